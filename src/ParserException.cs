@@ -1,0 +1,9 @@
+using System;
+
+class ParserException : ApplicationException {
+  public ParserException(string str) : base(str) {}
+
+  public override string ToString() {
+    return Message;
+  }
+}
