@@ -13,7 +13,6 @@ using System.Diagnostics.Eventing.Reader;
 
 using Oracle.DataAccess.Client;
 using MySql.Data.MySqlClient;
-using FileServer.Services;
 using FirebirdSql.Data.FirebirdClient;
 using MathParserDataStructures;
 

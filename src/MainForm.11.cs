@@ -21,41 +21,23 @@ using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using Ionic.Zip;
 
-using edtFTPnet;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 
-using DBOWIN40NetClientCOMLib;
-using COMTIGRLIB;
-using COMGIPLIB;
-using COMISTILib;
-using COMGETLIB;
-using COMTELLIB;
 
 // PDF
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
 // Mail
-using IMAP4;
 
 using System.Drawing;
 // Tiff
 using System.Drawing.Imaging;
 
-using DalviVik.MyClass;
-using DalviVik.StrisL;
-using DalviVik.ReportLibrary;
-using DalviVik.MatthewsBinaryClass;
-using DalviVik.ISLDMClass;
-using DalviVik.XCELITEClass;
-using DalviVik.CIMPLICITYClass;
-using DalviVik.COMTRADEClass;
 
 using Microsoft.Reporting.WinForms;
 using Microsoft.Win32;
-using MathParser;
-using OpcDaNet;
 
 namespace DalviVik
 {

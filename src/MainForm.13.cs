@@ -6,8 +6,6 @@ using System.Data;
 using System.Net.Sockets;
 using System.IO;
 using System.Text;
-using LumiSoft.Net.IMAP.Client;
-using LumiSoft.Net.IMAP;
 using System.Threading;
 using System.ServiceModel;
 using System.Management;

@@ -17,23 +17,13 @@ using System.Drawing.Drawing2D; //!!! IL EXPLORER - INTERVAL EXPLORER !!!//
 using System.Drawing.Imaging; //!!! IL DURUM RESIMLERI !!!//
 using System.Linq;
 using Oracle.DataAccess.Client;
-using Oracle.DataAccess.Types;
-using OpcDaNet; //!!! OPC DA !!!//
 using System.Net.Mail;
-using LumiSoft.Net; //!!! E Mail !!!//
-using LumiSoft.Net.IMAP.Client; //!!! IMAP !!!//
-using LumiSoft.Net.IMAP; //!!! IMAP !!!//
-using LumiSoft.Net.MIME; //!!! IMAP !!!//
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 using System.Data.OleDb;
 using System.Data.Odbc;
-using MathParser;
 
-using ModbusTCPPoll;   //!!! PING !!!//
-using hostCOMMS;  //!!! HOST COMMUNICATION !!!//
 using Ionic.Zip;
 using iTextSharp; //!!! PDF !!!//
 

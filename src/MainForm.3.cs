@@ -12,9 +12,7 @@ using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Ionic.Zip;
 using System.Security.Cryptography;
-using MathParser;
 using System.ServiceModel;
-using FileServer.Services;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -22,9 +20,6 @@ using iTextSharp.text.xml;
 
 
 
-using LumiSoft.Net.SMTP.Client;
-using LumiSoft.Net.Mime;
-using LumiSoft.Net.SMTP;
 
 using Net = System.Net;
 using Microsoft.Reporting.WinForms;

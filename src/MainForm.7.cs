@@ -79,13 +79,13 @@ namespace DalviVik
         /// <summary>
         /// The data source name is "BralevexDataTable" plus the index, for example
         /// "BralevexDataTable3" for i = 3. ReportViewer matches it against the data set names in
-        /// the report definition, so the naming and the table order in BralevexData1 have to stay
+        /// the report definition, so the naming and the table order in TeiasData1 have to stay
         /// in step with the report.
         /// </summary>
         private ReportDataSource GetMyDataTable(int i)
         {
             string DataTableNr = "BralevexDataTable" + i.ToString().Trim();
-            return new ReportDataSource(DataTableNr, BralevexData1.Tables[i]);
+            return new ReportDataSource(DataTableNr, TeiasData1.Tables[i]);
         }        
 
         /// <summary>

@@ -5,14 +5,9 @@ using System.Resources;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using System.Management;
-using EmailHelper;
-using LumiSoft.Net.IMAP.Client;
-using LumiSoft.Net.SIP;
-using LumiSoft.Net.MIME;
 using Ionic.Zip;
 using MySql.Data.MySqlClient;
 using System.ServiceModel;
-using FileServer.Services;
 using FirebirdSql.Data.FirebirdClient; 
 using System.Runtime.InteropServices.ComTypes;
 

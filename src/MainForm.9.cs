@@ -19,13 +19,10 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
 
 using FirebirdSql.Data.FirebirdClient;
 
-using Oracle.DataAccess;
 using Oracle.DataAccess.Client;
-using Oracle.DataAccess.Types;
 
 using MySql.Data.MySqlClient;
 

@@ -6,13 +6,10 @@ using System.Xml;
 using System.Net;
 using System.Diagnostics;
 using System.Threading;
-using MathParserTK;
 
 
 
 using System.Drawing;
-using MathParser;
-using PocketSolutions.Utilities;
 
 
 namespace DalviVik
@@ -23,7 +20,11 @@ namespace DalviVik
         public MainForm()
         {
             InitializeComponent();
-            
+            // The report tables that the primary analysis fills by name (MainForm.11-13.cs).
+            TeiasData1.Tables.AddRange(new System.Data.DataTable[] { MakeTableWithAutoIncrement2("TeiasDataTable0"),
+                MakeTableWithAutoIncrement1("TeiasDataTable1"), MakeTableWithAutoIncrement1("TeiasDataTable2"),
+                MakeTableWithAutoIncrement3("TeiasDataTable3"), MakeTableWithAutoIncrement3("TeiasDataTable4"),
+                MakeTableWithAutoIncrement4("TeiasDataTable5") });
         }
 
         [STAThread]
@@ -133,6 +134,61 @@ namespace DalviVik
         /// nothing.
         /// </summary>
         public string tatilgunleri = "";
+
+        // Settings nodes that READ_GENERAL_XML reads from DalviVik.xml, one list per tag.
+        XmlNodeList _AutoStart, _Butunlestirme, _ButunlestirmeAktif, _CorrAktif, _CorrAuto, _CorrValue, _DataDilute, _DataMode;
+        XmlNodeList _DataNormalization, _DetayliAnaliz, _DogrudanIslem, _DoldurChecked, _DoldurmaYontemi, _EMailActive, _EPosta, _EksikVeri;
+        XmlNodeList _FK, _FTPPass, _FTPPort1, _FTPUser, _FrekansAdresi, _FrekansEntegrasyon, _FrekansOkumaZamanAsimi, _HamVeri;
+        XmlNodeList _IKGunlukStatuRaporu, _IKNormalIslemAraligi, _IKNormalIslemBaslangic, _IKNormalIslemBitis, _IKTatilModu, _IKUyariModu, _IKYogunIslemAraligi, _IKYogunIslemBaslangic;
+        XmlNodeList _IKYogunIslemBitis, _IKYogunIslemModu, _IKYoneticiAdresi1, _IKYoneticiAdresi2, _IOEncoding, _IPAdresi1, _InitPack, _KG1;
+        XmlNodeList _KokDizini, _KurtarmaAktif, _LOG2DBName, _LOG2Host, _LOG2On, _LOG2Password, _LOG2Port, _LOG2SID;
+        XmlNodeList _LOG2ServerTimeOut, _LOG2Type, _LOG2UName, _MWsetAyari, _MinAktif, _NTPAddress, _NTPChecked, _NTPSureklilikModu;
+        XmlNodeList _NTPYenilemeZamani, _OndalikSifirlariDoldur, _ProxyAddress, _ProxyChecked, _ProxyPassword, _ProxyUName, _RMEmul, _RMEmulValue;
+        XmlNodeList _Rapor24Ekle, _RaporFormati, _RaporsuzGonder, _SDEmul, _SDEmulValue, _SMTPAddress, _SMTPChecked, _SMTPDefaultCredentials;
+        XmlNodeList _SMTPPassword, _SMTPPort, _SMTPSSLKullan, _SMTPServer, _SMTPTimeOut, _SMTPUName, _SMTPYontem, _SunucuDelayTime;
+        XmlNodeList _TamZamanFormati, _TekZip, _UYARIChecked, _Uc1Label, _UcAdi, _UcAktif, _UcKisaAdi, _VendorInfo;
+        XmlNodeList _Veri, _Veri2, _VeriSayisi, _VeriTuru;
+
+        bool CalismaEnd = true, CalismaStart, CurrentDayNotFirstEntrance, ERKENUYKUMODU, FFFDataNormalization, FFFDetayliAnalizBool, FFFEMailActive;
+        bool FFFInitPack, FFFSDEmul, FIRSTSTART = true, FREKANSBASARI, FREKANSBASARI2, FREKANSREADACTIVE, GunlukStatuRaporuTamam, ISLEMBASLADI;
+        bool LOCKCHECKSTART, NORMALISLEMACTIVE, NOTDEMOUSER, RegionEnd = true, RegionLock, RegionStart, SYSTEMACTIVE, TIMERINIT;
+        bool YOGUNISLEMACTIVE, YOGUNTIMERINIT, analizcountRESET;
+        int BaslikCount, CurrentDay, EnterpriseDTbt, MAXUC, MAXVERI, NumOfBloks, SELECTEDBASLIKUCID = -1, SELECTEDBASLIKVERITURUID = -1;
+        int SELECTEDDATAIND, SELECTEDDATAIND2, SELECTEDDATAIND3, SELECTEDDATAIND4, SELECTEDIND, SELECTEDTATILGUNUIND, analizcount, bantdisicount;
+        int calismacount, curritem, datetimeformatARC, errcount, itcount, numberofthreads;
+        double FFFRMEmulValue, FFFSDEmulValue, SetLowerY1, SetLowerY2, SetMedianY1, SetMedianY2, SetUpperY1, SetUpperY2, SetX1, SetX2;
+        double coefficientA, coefficientB;
+        string CurrentDir, CurrentHeaderFileName, FFFDetayliAnaliz, FFFFTPMethod, FFFFTPPass, FFFFTPPort, FFFFTPUser, FFFRMEmul;
+        string FKTipiChangingValue, FKTipiNewValue, TIMELIMITDATE, VendorInfo, VeriTipiChangingValue, VeriTipiNewValue, Seviye1SifreValue;
+        string genpass1 = "DvK-lisans-7Q2m", genpass2 = "DvK-ayar-4Tz9";
+        TimeSpan NormalIslemBaslangic, NormalIslemBitis, YogunIslemBaslangic, YogunIslemBitis;
+        DateTime dtActive;
+        string[] BTNBUFFER, BlokDeposu = new string[500], STATUSINFO = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat("0", 500));
+        string[,,] VeriDeposu = new string[500, 500, 23];
+        int[] FAILCOUNT = new int[500], GelenVeriSayisi = new int[500];
+        int[] analizstart = new int[500], analizend = new int[500], transientstart = new int[500], transientend = new int[500];
+        int[] calismastart = new int[500], calismaend = new int[500];
+        string[] aylar = { "Ocak", "Subat", "Mart", "Nisan", "Mayis", "Haziran", "Temmuz", "Agustos", "Eylul", "Ekim", "Kasim", "Aralik" };
+        string[] aylar2 = { "Ocak", "Şubat", "Mart", "Nisan", "Mayıs", "Haziran", "Temmuz", "Ağustos", "Eylül", "Ekim", "Kasım", "Aralık" };
+        DateTime[] col1 = new DateTime[86400];
+        double[] col2 = new double[86400], col3 = new double[86400], col4 = new double[86400], col5 = new double[86400];
+        double[] col6 = new double[86400], col7 = new double[86400], col8 = new double[86400], col4norm = new double[86400];
+        DriveInfo[] DINFO;
+        char[] MyChar = { ';', ',' };
+        System.Threading.Thread[] T_SONBUTUNLESTIRME;
+        System.Threading.Thread T_LOCKCHECK;
+        System.Data.DataSet ds = new System.Data.DataSet(), TeiasData1 = new System.Data.DataSet();
+        Encoding IOEnc = Encoding.Default;
+        System.Globalization.CultureInfo m_TurkishCulture;
+        System.Net.Mail.MailMessage mail;
+        EncDec encdec1;
+        StrIsl strisl1;
+        NTPClient ntpclient1;
+        ORACLEManager ORACLEManagerARC;
+        SQLSERVERManager SQLSERVERManagerARC;
+        FIREBIRDManager FIREBIRDManagerARC;
+        MYSQLManager MYSQLManagerARC;
+        OLEDBManager OLEDBManagerARC;
 
         #endregion
 

@@ -1,0 +1,9 @@
+// Stand-in for EnterpriseDT.Net.Ftp (the edtFTPnet library), which cannot be had here. Only the
+// event arguments type src/MainForm.13.cs reads.
+namespace EnterpriseDT.Net.Ftp
+{
+    public class BytesTransferredEventArgs : System.EventArgs
+    {
+        public long ByteCount { get; set; }
+    }
+}
