@@ -1,9 +1,10 @@
 /* Stand-in for wininet.dll (Windows Internet library), not the real library: only the calls that
    src/TestFtpDll.cs's wrappers make in the "ftp" data mode (open, connect and log in, change
    directory, binary download, connected state, last response text), done for real over FTP with
-   libcurl. Failures set the last error (libkernel32.so) to the WinINet code; server replies give
-   12003 with the reply kept for InternetGetLastResponseInfo. Strings arrive as UTF-8 (Mono's
-   CharSet.Auto on Linux). Every call runs on a fresh FTP login, relative to the login folder. */
+   libcurl. Failures set the last error (libkernel32.so) to the WinINet code; a server's refusal
+   gives 12003, and InternetGetLastResponseInfo then gives its reply line and code (e.g. 550).
+   Strings arrive as UTF-8 (Mono's CharSet.Auto on Linux). Every call is a fresh FTP login, and
+   paths are relative to the login folder. */
 #include <stdio.h>
 #include <string.h>
 #include <stdlib.h>
