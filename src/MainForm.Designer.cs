@@ -262,7 +262,7 @@ namespace DalviVik
 			p = Page("Hakkında");
 			Put(p, tb_UcSayisi = new TextBox { ReadOnly = true, Text = "1" }, 500);
 			Put(p, tb_VeriSayisi = new TextBox { ReadOnly = true, Text = "3" }, 500);
-			Put(p, tb_YetkiliKurulus = new TextBox { ReadOnly = true }, 500);
+			Put(p, tb_YetkiliKurulus = new TextBox { ReadOnly = true, Text = "Deneme Kullanıcısı" }, 500);
 			Put(p, tb_VendorEMAIL = new TextBox { ReadOnly = true }, 500);
 			Put(p, tb_VendorHTTP = new TextBox { ReadOnly = true }, 500);
 			Put(p, bt_GotoHTTP = new Button());

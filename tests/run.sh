@@ -15,7 +15,6 @@ su postgres -c "psql -q -c \"DO \\\$\\\$ BEGIN IF NOT EXISTS (SELECT FROM pg_rol
 su postgres -c "psql -q -tc \"SELECT 1 FROM pg_database WHERE datname='dvtest'\" | grep -q 1 || psql -q -c 'CREATE DATABASE dvtest OWNER dv'"
 # ORACLEManager's CheckTable asks Oracle's all_tables; the test database answers it with a view.
 su postgres -c "psql -q -d dvtest -c 'CREATE OR REPLACE VIEW all_tables AS SELECT upper(tablename)::varchar AS table_name, upper(schemaname)::varchar AS owner FROM pg_catalog.pg_tables'"
-export MONO_IOMAP=all
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
 export LANG=tr_TR.UTF-8
 xvfb-run -a mono "$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$out/DalviVik.Tests.dll" -parallel none -noshadow "$@" 2>&1 | tee /tmp/dv-xunit.log

@@ -56,7 +56,8 @@ public class DatabaseTests
     {
         var m = new MYSQLManager("dvtest");
         m.OpenDatabase("127.0.0.1", "3306", "dv", "dvpass", "10");
-        var e = Assert.Throws<Exception>(() => m.RETURNSingleTable("13.12.2026 00:00:00", "13.12.2026 23:59:59", "UC9_01011999", 4));
+        int format = m.FindDateTimeFormat();
+        var e = Assert.Throws<Exception>(() => m.RETURNSingleTable("13.12.2026 00:00:00", "13.12.2026 23:59:59", "UC9_01011999", format));
         Assert.Equal("MYSQL Hatası - Tablodan Okuma Hatası.", e.Message);
         m.DbManagarClose();
     }
