@@ -624,7 +624,7 @@ namespace DalviVik {
 
 
                     object[] objx = new object[8];
-                    objx[0] = tb_LOGBASE;
+                    objx[0] = tb_LOGBASE.Text;
                     objx[1] = "\\CSV\\";
                     objx[2] = th;
                     objx[3] = "\\";
