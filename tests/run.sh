@@ -17,7 +17,7 @@ su postgres -c "psql -q -tc \"SELECT 1 FROM pg_database WHERE datname='dvtest'\"
 su postgres -c "psql -q -d dvtest -c 'CREATE OR REPLACE VIEW all_tables AS SELECT upper(tablename)::varchar AS table_name, upper(schemaname)::varchar AS owner FROM pg_catalog.pg_tables'"
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
 export LANG=tr_TR.UTF-8
-xvfb-run -a mono "$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$out/DalviVik.Tests.dll" -parallel none -noshadow "$@" 2>&1 | tee /tmp/dv-xunit.log
+xvfb-run -a env LD_PRELOAD="$PWD/$out/libiomap.so" mono "$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$out/DalviVik.Tests.dll" -parallel none -noshadow "$@" 2>&1 | tee /tmp/dv-xunit.log
 rc=${PIPESTATUS[0]}
 for s in firebird3.0 postgresql mariadb; do service $s stop >/dev/null 2>&1; done
 tot=$(grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' /tmp/dv-xunit.log | tail -1)
