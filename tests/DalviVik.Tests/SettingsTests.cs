@@ -35,8 +35,36 @@ public class SettingsTests
         File.WriteAllText(file, s.Replace(from, to));
     }
 
+    // H.Licensed's state, with the lists that the trial read filled emptied first: a licensed
+    // start reads the settings once.
+    internal static MainForm Lic()
+    {
+        var f = H.Start();
+        C<ListBox>(f, "lb_Veri").Items.Clear();
+        C<ComboBox>(f, "cb_BaslikVeriTuru").Items.Clear();
+        H.Set(f, "NOTDEMOUSER", true);
+        H.Set(f, "MAXUC", 10);
+        H.Set(f, "MAXVERI", 50);
+        H.Call(f, "CHANGESTATUSOFCONTROLS", true);
+        H.Call(f, "READ_GENERAL_XML");
+        return f;
+    }
+
     internal static object Click(MainForm f, string handler) => H.Call(f, handler, null, EventArgs.Empty);
     internal static DataGridView G(MainForm f, string name) => H.Get<DataGridView>(f, name);
+    internal static string Row(DataGridView g, int r) => string.Join("|", g.Rows[r].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+    internal static string[] Items(DataGridView g, string col) => ((DataGridViewComboBoxColumn)g.Columns[col]).Items.Cast<string>().ToArray();
+
+    // A user's edit of a text cell: the cell made current, typed into and left.
+    internal static void Type(DataGridView g, int r, int c, string v)
+    {
+        g.CurrentCell = g.Rows[r].Cells[c];
+        g.BeginEdit(true);
+        g.EditingControl.Text = v;
+        g.NotifyCurrentCellDirty(true);
+        g.EndEdit();
+    }
+
     internal static T C<T>(MainForm f, string name) => H.Get<T>(f, name);
 
     // Every value the settings file carries, as the form shows it after a load.
@@ -61,7 +89,7 @@ public class SettingsTests
     {
         H.WorkDir();
         TwoUnits();
-        var f = H.Licensed();
+        var f = Lic();
         var uc = G(f, "dgv_Uc");
         uc.Rows[1].Cells["DataMode"].Value = "ftp";
         uc.Rows[1].Cells["FtpUser"].Value = "ftpkullanici";
@@ -89,7 +117,7 @@ public class SettingsTests
         foreach (var plain in secret.Select(t => "gizli_" + t).Concat(new[] { "ftpkullanici", "ftpsifre1" }))
             Assert.DoesNotContain(plain, xml);
         Assert.Contains("<SunucuDelayTime>750</SunucuDelayTime>", xml);
-        var g = H.Licensed();
+        var g = Lic();
         Assert.Equal(before, Dump(g));
         Assert.Contains("gizli_tb_password2", before);
         g.Dispose();
@@ -119,7 +147,7 @@ public class SettingsTests
     public void MakeAutoInputWritesAFreshFileFromTheLoggersUnitsAndCounts()
     {
         H.WorkDir();
-        var f = H.Licensed();
+        var f = Lic();
         LoggerUnitB();
         Edit("MAESTROlogger.xml", "<UcName>Unit B</UcName>", "<UcName>Çağ Ünite 2</UcName>");
         File.Delete("DalviVik.xml");
@@ -132,7 +160,7 @@ public class SettingsTests
         Assert.Equal(5, d.GetElementsByTagName("Veri").Count);
         Assert.Equal(new[] { "True", "false", "false", "True" }, new[] { Tag(d, "InitPack"), Tag(d, "InitPack", 1), Tag(d, "EMailActive"), Tag(d, "EMailActive", 1) });
         Assert.Equal("02", Tag(d, "Uc1Label", 1));
-        var g = H.Licensed();
+        var g = Lic();
         Assert.Equal(2, G(g, "dgv_Uc").RowCount);
         Assert.Equal("db", G(g, "dgv_Uc").Rows[1].Cells["DataMode"].Value);
         g.Dispose();
@@ -147,7 +175,7 @@ public class SettingsTests
         Edit("DalviVik.xml", "<Veri ID=\"V2\">|false|false|none", "<Veri ID=\"V2\">FRE_HZ|true|false|linear");
         Edit("DalviVik.xml", "<FK>GEN_MOD|rea|</FK>", "<FK>GEN_MOD|rea|</FK><FK>OZEL_FK|sek|</FK>");
         Edit("DalviVik.xml", "support@vendor.example|", "ops@plant.example|1");
-        var f = H.Licensed();
+        var f = Lic();
         LoggerUnitB();
         MainForm.MoveWithReplace("DalviVik.xml", "DalviVikESKI.xml");
         f.MakeAutoInput();
@@ -169,7 +197,7 @@ public class SettingsTests
         Assert.Equal("OZEL_FK|sek|", Tag(d, "FK", 29));
         Assert.Equal("ops@plant.example|1", Tag(d, "EPosta"));
         Assert.Equal("127.0.0.1", Tag(d, "SMTPServer"));
-        var g = H.Licensed();
+        var g = Lic();
         Assert.Equal(2, G(g, "dgv_Uc").RowCount);
         Assert.Equal("linear", H.Get<string[,,]>(g, "VeriDeposu")[0, 1, 19]);
         g.Dispose();
@@ -189,7 +217,7 @@ public class SettingsTests
     public void RepairInputReplacesTurkishLettersSoTheFileLoads()
     {
         H.WorkDir();
-        var f = H.Licensed();
+        var f = Lic();
         // The Default encoding of the program's home platform (Turkish Windows), in which it
         // writes its files; an XML file without a declaration is read as UTF-8.
         var tr = Encoding.GetEncoding(1254);
@@ -199,6 +227,213 @@ public class SettingsTests
         f.RepairInput();
         Assert.Equal("Cag Unitesi Sog", Tag(Xml(), "UcAdi"));
         Assert.False(File.Exists("DalviVikTEMP.xml"));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ChoosingAUnitFillsItsDataItemsAndEditsGoBackToTheStore()
+    {
+        H.WorkDir();
+        TwoUnits();
+        var f = Lic();
+        var veri = G(f, "dgv_Veri");
+        C<ListBox>(f, "lb_Veri").SelectedIndex = 1;
+        Assert.Equal(new[] { "B_GUC", "B_HZ" }, veri.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+        Assert.Equal("4", veri.Rows[1].Cells[3].Value);
+        string[] vals = { "FRE_HZ", "true", "true", "cubicspline", "6", "false", "0,7" };
+        veri.Rows[1].Cells[8].Value = vals[0];
+        for (int c = 9; c < 15; c++) Type(veri, 1, c, vals[c - 8]);
+        var store = H.Get<string[,,]>(f, "VeriDeposu");
+        Assert.Equal(vals, Enumerable.Range(16, 7).Select(k => store[1, 1, k]));
+        Assert.Equal("none", store[1, 0, 19]);
+        store[1, 0, 19] = "newton";
+        C<TabControl>(f, "tab_FC").SelectedIndex = 2;
+        Assert.Equal("newton", veri.Rows[0].Cells[11].Value);
+        C<TabControl>(f, "tab_FC").SelectedIndex = 0;
+        Assert.True(G(f, "dgv_Uc").Rows[1].Cells[0].Selected);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void EditingAShortNameRefreshesTheBlockChoicesAndClearsStaleBlocks()
+    {
+        H.WorkDir();
+        TwoUnits();
+        var f = Lic();
+        var uc = G(f, "dgv_Uc");
+        Type(uc, 0, 2, "blok1");
+        var dl = G(f, "dgv_DosyaListesi");
+        Assert.Equal(new[] { "", "blok1", "unitb" }, ((DataGridViewComboBoxColumn)dl.Columns["DLBlokTuru"]).Items.Cast<string>());
+        Assert.Equal("", dl.Rows[0].Cells["DLBlokTuru"].Value);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void EditingEMailActiveRefreshesTheTargetChoicesAndClearsStaleTargets()
+    {
+        H.WorkDir();
+        TwoUnits();
+        Edit("DalviVik.xml", "support@vendor.example|", "support@vendor.example|1;2");
+        var f = Lic();
+        var ep = G(f, "dgv_EPosta");
+        var col = (DataGridViewComboBoxColumn)ep.Columns["HedefUc"];
+        Assert.Equal(new[] { "", "2", "1", "1;2" }, col.Items.Cast<string>());
+        Assert.Equal("1;2", ep.Rows[0].Cells["HedefUc"].Value);
+        var uc = G(f, "dgv_Uc");
+        Type(uc, 1, 22, "false");
+        Assert.Equal(new[] { "", "1" }, col.Items.Cast<string>());
+        Assert.Equal("", ep.Rows[0].Cells["HedefUc"].Value);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void DeletingAUnitTakesTwoConfirmations()
+    {
+        H.WorkDir();
+        TwoUnits();
+        var f = Lic();
+        var uc = G(f, "dgv_Uc");
+        uc.Rows[0].Selected = true;
+        H.Answer(DialogResult.Yes, DialogResult.No);
+        Click(f, "bt_sil_Click");
+        Assert.Equal(2, uc.RowCount);
+        H.Answer(DialogResult.Yes, DialogResult.Yes);
+        Click(f, "bt_sil_Click");
+        Assert.Equal("Unit B", uc.Rows.Cast<DataGridViewRow>().Single().Cells[0].Value);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void AddingADataTypeOffersItInEveryChoice()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Click(f, "bt_VeriTuruEkle_Click");
+        Assert.Equal("Yeni_FK_Verisi|kıs|saniye|false|", Row(G(f, "dgv_VeriTuru"), 3));
+        var tur = Items(G(f, "dgv_FK"), "Tur");
+        Assert.Equal(16, tur.Length);
+        Assert.Contains("pri;sek;rea;kıs", tur);
+        Assert.Equal(new[] { "", "pri", "sek", "rea", "kıs" }, Items(G(f, "dgv_DosyaListesi"), "DLVeriTuru"));
+        Assert.Equal(new object[] { "Primer", "Sekonder", "Reaktif", "Yeni_FK_Verisi" }, C<ComboBox>(f, "cb_BaslikVeriTuru").Items.Cast<object>());
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ADataTypeIsDeletedOnlyWhileNoFkRowUsesIt()
+    {
+        H.WorkDir();
+        var f = Lic();
+        var vt = G(f, "dgv_VeriTuru");
+        vt.CurrentCell = vt.Rows[0].Cells[0];
+        H.Answer(DialogResult.OK);
+        Click(f, "bt_VeriTuruSil_Click");
+        Assert.Equal(3, vt.RowCount);
+        vt.CurrentCell = vt.Rows[1].Cells[0];
+        H.Answer(DialogResult.Yes, DialogResult.Yes);
+        Click(f, "bt_VeriTuruSil_Click");
+        Assert.Equal(new[] { "pri", "rea" }, vt.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Kis"].Value));
+        Assert.Equal(new[] { "", "rea", "pri", "pri;rea" }, Items(G(f, "dgv_FK"), "Tur"));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void RenamingAShortNameCarriesIntoFkMergeAndFileRows()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Type(G(f, "dgv_VeriTuru"), 2, 1, "rkt");
+        Assert.Equal("rkt", G(f, "dgv_FK").Rows[20].Cells["Tur"].Value);
+        Assert.Equal("rkt", G(f, "dgv_Butunlestirme").Rows[20].Cells["BTTur"].Value);
+        Assert.Equal("rkt", G(f, "dgv_DosyaListesi").Rows[0].Cells["DLVeriTuru"].Value);
+        Assert.Contains("pri;rkt", Items(G(f, "dgv_FK"), "Tur"));
+        Assert.Contains("rkt", Items(G(f, "dgv_DosyaListesi"), "DLVeriTuru"));
+        f.Dispose();
+    }
+
+    // The shipped pair with the first data item linked to the first FK variable.
+    static MainForm LinkedFk()
+    {
+        H.WorkDir();
+        Edit("DalviVik.xml", "<Veri ID=\"V1\">|", "<Veri ID=\"V1\">FRE_HZ|");
+        return Lic();
+    }
+
+    static string[] Merge(MainForm f, int col) => G(f, "dgv_Butunlestirme").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[col].Value).ToArray();
+
+    [Fact]
+    public void AddingAnFkVariableNumbersItAndRebuildsTheMergeRows()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Click(f, "bt_FKEkle_Click");
+        var fk = G(f, "dgv_FK");
+        Assert.Equal("Yeni_FK_Verisi|30|False||", Row(fk, 29));
+        Assert.Equal(31, Items(G(f, "dgv_Veri"), "FKID").Length);
+        Assert.Equal(30, Merge(f, 0).Length);
+        Assert.Equal(new[] { "Yeni_FK_Verisi_UC1", "AACJ" }, new[] { Merge(f, 0)[29], Merge(f, 1)[29] });
+        f.Dispose();
+    }
+
+    [Fact]
+    public void DeletingAnFkVariableUnlinksItsDataItems()
+    {
+        var f = LinkedFk();
+        var fk = G(f, "dgv_FK");
+        Assert.Equal("True", fk.Rows[0].Cells["Bag"].Value.ToString());
+        fk.CurrentCell = fk.Rows[0].Cells[0];
+        H.Answer(DialogResult.Yes, DialogResult.Yes);
+        Click(f, "button5_Click_1");
+        Assert.Equal("BRM_GUC_REF_DEG_MW|1|False|pri|PSET_MW", Row(fk, 0));
+        Assert.Equal(28, fk.RowCount);
+        Assert.Equal("", H.Get<string[,,]>(f, "VeriDeposu")[0, 0, 16]);
+        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW_UC1", "AAAA" }, new[] { Merge(f, 0)[0], Merge(f, 1)[0] });
+        Assert.Equal(28, Merge(f, 0).Length);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void MovingAnFkVariableUpAndDownRenumbersAndRebuilds()
+    {
+        var f = LinkedFk();
+        var fk = G(f, "dgv_FK");
+        fk.CurrentCell = fk.Rows[1].Cells[0];
+        Click(f, "bt_FKYukari_Click");
+        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW|1|False|pri|PSET_MW", "FRE_HZ|2|True|pri|FREKANS" }, new[] { Row(fk, 0), Row(fk, 1) });
+        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW_UC1", "FRE_HZ_UC1" }, Merge(f, 0).Take(2));
+        Assert.Equal("True", Merge(f, 3)[1]);
+        fk.CurrentCell = fk.Rows[1].Cells[0];
+        Click(f, "bt_FKAsagi_Click");
+        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW", "BRM_AKT_CIK_GUCU_BRUTMW", "FRE_HZ" }, Merge(f, 0).Take(3).Select(n => n.Replace("_UC1", "")));
+        Assert.Equal("FRE_HZ|3|True|pri|FREKANS", Row(fk, 2));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void RenamingAnFkVariableStripsSpacesAndRenamesItsLinks()
+    {
+        var f = LinkedFk();
+        var fk = G(f, "dgv_FK");
+        Type(fk, 0, 0, "FRE HZ 2");
+        Assert.Equal("FREHZ2", fk.Rows[0].Cells[0].Value);
+        Assert.Equal("FREHZ2", H.Get<string[,,]>(f, "VeriDeposu")[0, 0, 16]);
+        Assert.Equal("True", fk.Rows[0].Cells["Bag"].Value.ToString());
+        Assert.Equal("FREHZ2_UC1", Merge(f, 0)[0]);
+        Assert.Contains("FREHZ2", Items(G(f, "dgv_Veri"), "FKID"));
+        Type(fk, 0, 0, " ");
+        Assert.Equal("FREHZ2", fk.Rows[0].Cells[0].Value);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void AnFkTypeTheListDoesNotOfferIsBlanked()
+    {
+        H.WorkDir();
+        Edit("DalviVik.xml", "<FK>FRE_HZ|pri|FREKANS</FK>", "<FK>FRE_HZ|xyz|FREKANS</FK>");
+        var f = Lic();
+        var fk = G(f, "dgv_FK");
+        // Mono's grid raises no DataError for a combo value outside its list; the handler runs as the grid would call it.
+        H.Call(f, "dgv_FK_DataError", fk, new DataGridViewDataErrorEventArgs(new FormatException(), 3, 0, DataGridViewDataErrorContexts.Formatting));
+        Assert.Equal("", fk.Rows[0].Cells["Tur"].Value);
         f.Dispose();
     }
 }
