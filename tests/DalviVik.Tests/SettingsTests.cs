@@ -172,7 +172,7 @@ public class SettingsTests
     {
         H.WorkDir();
         Edit("DalviVik.xml", "<KG1>10</KG1>", "<KG1>77</KG1>");
-        Edit("DalviVik.xml", "<Veri ID=\"V2\">|false|false|none", "<Veri ID=\"V2\">FRE_HZ|true|false|linear");
+        Edit("DalviVik.xml", "<Veri ID=\"V2\">BRM_GUC_REF_DEG_MW|false|false|none", "<Veri ID=\"V2\">FRE_HZ|true|false|linear");
         Edit("DalviVik.xml", "<FK>GEN_MOD|rea|</FK>", "<FK>GEN_MOD|rea|</FK><FK>OZEL_FK|sek|</FK>");
         Edit("DalviVik.xml", "support@vendor.example|", "ops@plant.example|1");
         var f = Lic();
@@ -350,11 +350,10 @@ public class SettingsTests
         f.Dispose();
     }
 
-    // The shipped pair with the first data item linked to the first FK variable.
+    // The shipped pair links its three data items to the first three FK variables.
     static MainForm LinkedFk()
     {
         H.WorkDir();
-        Edit("DalviVik.xml", "<Veri ID=\"V1\">|", "<Veri ID=\"V1\">FRE_HZ|");
         return Lic();
     }
 
@@ -383,7 +382,7 @@ public class SettingsTests
         fk.CurrentCell = fk.Rows[0].Cells[0];
         H.Answer(DialogResult.Yes, DialogResult.Yes);
         Click(f, "button5_Click_1");
-        Assert.Equal("BRM_GUC_REF_DEG_MW|1|False|pri|PSET_MW", Row(fk, 0));
+        Assert.Equal("BRM_GUC_REF_DEG_MW|1|True|pri|PSET_MW", Row(fk, 0));
         Assert.Equal(28, fk.RowCount);
         Assert.Equal("", H.Get<string[,,]>(f, "VeriDeposu")[0, 0, 16]);
         Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW_UC1", "AAAA" }, new[] { Merge(f, 0)[0], Merge(f, 1)[0] });
@@ -398,7 +397,7 @@ public class SettingsTests
         var fk = G(f, "dgv_FK");
         fk.CurrentCell = fk.Rows[1].Cells[0];
         Click(f, "bt_FKYukari_Click");
-        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW|1|False|pri|PSET_MW", "FRE_HZ|2|True|pri|FREKANS" }, new[] { Row(fk, 0), Row(fk, 1) });
+        Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW|1|True|pri|PSET_MW", "FRE_HZ|2|True|pri|FREKANS" }, new[] { Row(fk, 0), Row(fk, 1) });
         Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW_UC1", "FRE_HZ_UC1" }, Merge(f, 0).Take(2));
         Assert.Equal("True", Merge(f, 3)[1]);
         fk.CurrentCell = fk.Rows[1].Cells[0];
@@ -435,5 +434,139 @@ public class SettingsTests
         H.Call(f, "dgv_FK_DataError", fk, new DataGridViewDataErrorEventArgs(new FormatException(), 3, 0, DataGridViewDataErrorContexts.Formatting));
         Assert.Equal("", fk.Rows[0].Cells["Tur"].Value);
         f.Dispose();
+    }
+
+    [Fact]
+    public void EMailRowsAreAddedMovedAndDeleted()
+    {
+        H.WorkDir();
+        var f = Lic();
+        var ep = G(f, "dgv_EPosta");
+        Click(f, "bt_EPostaEkle_Click");
+        Assert.Equal("yenieposta@adres.com.tr|", Row(ep, 1));
+        ep.CurrentCell = ep.Rows[1].Cells[0];
+        Click(f, "bt_VeriYukari_Click");
+        Assert.Equal("yenieposta@adres.com.tr", ep.Rows[0].Cells[0].Value);
+        ep.CurrentCell = ep.Rows[0].Cells[0];
+        Click(f, "bt_VeriAsagi_Click");
+        Assert.Equal("yenieposta@adres.com.tr", ep.Rows[1].Cells[0].Value);
+        ep.CurrentCell = ep.Rows[1].Cells[0];
+        H.Answer(DialogResult.Yes, DialogResult.Yes);
+        Click(f, "bt_EPostaSil_Click");
+        Assert.Equal("support@vendor.example|", Row(ep, 0));
+        H.Answer(DialogResult.OK);
+        Click(f, "bt_EPostaSil_Click");
+        Assert.Equal(1, ep.RowCount);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void AnInvalidAddressTurnsRed()
+    {
+        H.WorkDir();
+        var f = Lic();
+        var ep = G(f, "dgv_EPosta");
+        Type(ep, 0, 0, "destek@vendor");
+        Assert.Equal(System.Drawing.Color.Red, ep.Rows[0].Cells[0].Style.BackColor);
+        Type(ep, 0, 0, "destek@santral.com.tr");
+        Assert.Equal(System.Drawing.Color.White, ep.Rows[0].Cells[0].Style.BackColor);
+        foreach (var t in new[] { "tb_IKYoneticiAdresi1", "tb_IKYoneticiAdresi2", "tb_SMTPEPostaAdresi" })
+        {
+            var box = C<TextBox>(f, t);
+            box.Text = "yonetici@@santral.example";
+            Assert.Equal(System.Drawing.Color.Red, box.BackColor);
+            box.Text = "yonetici@santral.com.tr";
+            Assert.Equal(System.Drawing.Color.AliceBlue, box.BackColor);
+        }
+        f.Dispose();
+    }
+
+    [Fact]
+    public void FileListRowsAreAddedAndDeleted()
+    {
+        H.WorkDir();
+        var f = Lic();
+        var dl = G(f, "dgv_DosyaListesi");
+        Click(f, "bt_DLEkle_Click");
+        Assert.Equal("Yeni_Dosya_Adı|||AAAA;AAAB|false", Row(dl, 1));
+        dl.CurrentCell = dl.Rows[0].Cells[0];
+        H.Answer(DialogResult.Yes, DialogResult.Yes);
+        Click(f, "bt_DLSil_Click");
+        Assert.Equal("Yeni_Dosya_Adı", dl.Rows.Cast<DataGridViewRow>().Single().Cells[0].Value);
+        Assert.Equal(new object[] { "Unit A", "Yeni_Dosya_Adı" }, C<ComboBox>(f, "cb_BaslikUc").Items.Cast<object>());
+        H.Answer(DialogResult.OK);
+        Click(f, "bt_DLSil_Click");
+        Assert.Equal(1, dl.RowCount);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ChoosingAFileRowShowsItsListAndEditsAreWrittenBack()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Click(f, "bt_DLEkle_Click");
+        var dl = G(f, "dgv_DosyaListesi");
+        dl.CurrentCell = dl.Rows[0].Cells[0];
+        var satir = C<RichTextBox>(f, "rtb_VeriSatiri");
+        var hane = C<RichTextBox>(f, "rtb_OndalikHaneDuzeni");
+        Assert.Equal(new[] { "AAAA;AAAB;AAAC+AAAD", "3;3;3" }, new[] { satir.Text, hane.Text });
+        satir.Text = "AAAA;AAAB";
+        hane.Text = "2";
+        Assert.Equal("AAAA;AAAB|2", dl.Rows[0].Cells["VeriListesi"].Value);
+        Assert.StartsWith("DİKKAT", C<RichTextBox>(f, "rtb_ButunlestirmeMesaj").Text);
+        hane.Text = "2;4";
+        Assert.Equal("AAAA;AAAB|2;4", dl.Rows[0].Cells["VeriListesi"].Value);
+        Assert.Equal("", C<RichTextBox>(f, "rtb_ButunlestirmeMesaj").Text);
+        dl.CurrentCell = dl.Rows[1].Cells[0];
+        Assert.Equal(new[] { "AAAA;AAAB", "3;3" }, new[] { satir.Text, hane.Text });
+        Assert.Equal("AAAA;AAAB|2;4", dl.Rows[0].Cells["VeriListesi"].Value);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void RenamingAFileRowMovesItsHeader()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Directory.CreateDirectory("data/HEADERS");
+        File.WriteAllText("data/HEADERS/head_ORNEK.txt", "BASLIK");
+        Type(G(f, "dgv_DosyaListesi"), 0, 0, "YENI");
+        Assert.Equal("BASLIK", File.ReadAllText("data/HEADERS/head_YENI.txt"));
+        Assert.False(File.Exists("data/HEADERS/head_ORNEK.txt"));
+        Assert.Contains("YENI", C<ComboBox>(f, "cb_BaslikUc").Items.Cast<string>());
+        f.Dispose();
+    }
+
+    // The check button on a file row of the primary type in block unita.
+    static string Check(string formula)
+    {
+        H.WorkDir();
+        Edit("DalviVik.xml", "ORNEK|rea|AAAA;AAAB;AAAC+AAAD|false", "ORNEK|pri|unita|AAAA|3|false");
+        var f = Lic();
+        G(f, "dgv_DosyaListesi").CurrentCell = G(f, "dgv_DosyaListesi").Rows[0].Cells[0];
+        C<RichTextBox>(f, "rtb_VeriSatiri").Text = formula;
+        Click(f, "button1_Click_1");
+        string r = C<RichTextBox>(f, "rtb_ButunlestirmeMesaj").Text + "#" + G(f, "dgv_DosyaListesi").Rows[0].Cells["VeriListesi"].Value;
+        f.Dispose();
+        return r;
+    }
+
+    [Fact]
+    public void TheFormulaCheckPassesAGoodList()
+    {
+        Assert.Equal("HATA MEJASI:   Hata Bulunamadı... Veri Listesi Düzgün...#(AAAA+AAAB)*2;AAAC|3;3", Check("(AAAA++AAAB)*2;AAAC;"));
+    }
+
+    [Fact]
+    public void TheFormulaCheckFindsAnUnbalancedParenthesis()
+    {
+        Assert.StartsWith("HATA MEJASI:   1 Nolu Karakterde Bulunan Parantez Örtüşmüyor", Check("(AAAA+AAAB;AAAC"));
+    }
+
+    [Fact]
+    public void TheFormulaCheckDropsAnItemOfAnotherType()
+    {
+        Assert.Equal("HATA MEJASI:   AACA rea veri türü olduğundan kaldırıldı;   #AAAA|3", Check("AAAA;AACA"));
     }
 }
