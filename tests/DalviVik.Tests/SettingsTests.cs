@@ -7,7 +7,7 @@ using DalviVik;
 using Xunit;
 
 // The settings and configuration jobs of the form (issue 5), each started from its handler
-// behind the licence check: H.Licensed, then the handler, then the grids, boxes and files.
+// behind the licence check (Lic: H.Licensed's state), then read from the grids, boxes and files.
 public class SettingsTests
 {
     // A second unit (two data items) added to both files of the shipped pair.
@@ -80,7 +80,7 @@ public class SettingsTests
                 sb.AppendLine("Veri: " + string.Join("|", Enumerable.Range(16, 7).Select(k => v[u, i, k])));
         foreach (var c in f.Controls.Find("tab_FC", false)[0].Controls.Cast<Control>().SelectMany(p => p.Controls.Cast<Control>())
             .Where(c => c is GroupBox).SelectMany(g => g.Controls.Cast<Control>()).Where(c => c is TextBoxBase || c is CheckBox || c is ComboBox))
-            sb.AppendLine(c.Name + "=" + (c is CheckBox cb ? cb.Checked.ToString() : c is ComboBox co ? co.SelectedItem : c is TextBoxBase ? c.Text : ""));
+            sb.AppendLine(c.Name + "=" + (c is CheckBox cb ? cb.Checked.ToString() : c is ComboBox co ? co.SelectedItem : c.Text));
         return sb.ToString();
     }
 
@@ -568,5 +568,217 @@ public class SettingsTests
     public void TheFormulaCheckDropsAnItemOfAnotherType()
     {
         Assert.Equal("HATA MEJASI:   AACA rea veri türü olduğundan kaldırıldı;   #AAAA|3", Check("AAAA;AACA"));
+    }
+
+    // The header page with unit index u of cb_BaslikUc and data type index t chosen.
+    static MainForm Headers(int u, int t)
+    {
+        H.WorkDir();
+        var f = Lic();
+        C<TabControl>(f, "tab_FC").SelectedIndex = 5;
+        C<ComboBox>(f, "cb_BaslikUc").SelectedIndex = u;
+        if (t >= 0) C<ComboBox>(f, "cb_BaslikVeriTuru").SelectedIndex = t;
+        return f;
+    }
+
+    [Fact]
+    public void AUnitsHeaderIsSavedUnderHeadersAndLoadedWhenChosen()
+    {
+        var f = Headers(0, 0);
+        var rtb = C<RichTextBox>(f, "rtb_Baslik");
+        var lamp = C<Button>(f, "bt_BaslikExists");
+        Assert.Equal(System.Drawing.Color.Red, lamp.BackColor);
+        Assert.True(C<Button>(f, "bt_BaslikSakla").Enabled);
+        rtb.Text = "TARIH;FREKANS";
+        Assert.True(C<Label>(f, "lb_BaslikSakla").Visible);
+        Click(f, "bt_BaslikSakla_Click");
+        Assert.Equal("TARIH;FREKANS", File.ReadAllText("data/HEADERS/head_pri_1.txt").TrimEnd());
+        Assert.Equal(System.Drawing.Color.LimeGreen, lamp.BackColor);
+        Assert.False(C<Label>(f, "lb_BaslikSakla").Visible);
+        C<ComboBox>(f, "cb_BaslikVeriTuru").SelectedIndex = 1;
+        Assert.Equal(new[] { "", "Red" }, new[] { rtb.Text, lamp.BackColor.Name });
+        C<ComboBox>(f, "cb_BaslikVeriTuru").SelectedIndex = 0;
+        Assert.Equal("TARIH;FREKANS", rtb.Text.TrimEnd());
+        f.Dispose();
+    }
+
+    [Fact]
+    public void AFileEntrysHeaderIsNamedAfterTheFile()
+    {
+        var f = Headers(1, -1);
+        Assert.False(C<ComboBox>(f, "cb_BaslikVeriTuru").Enabled);
+        C<RichTextBox>(f, "rtb_Baslik").Text = "DOSYA";
+        Click(f, "bt_BaslikSakla_Click");
+        Assert.Equal("DOSYA", File.ReadAllText("data/HEADERS/head_ORNEK.txt").TrimEnd());
+        f.Dispose();
+    }
+
+    [Fact]
+    public void TheTemplateButtonLoadsSablonFromHeadersElseFromTheWorkingFolder()
+    {
+        var f = Headers(0, 0);
+        Directory.CreateDirectory("data/HEADERS");
+        File.WriteAllText("data/HEADERS/sablon_pri.txt", "SABLON PRI");
+        File.WriteAllText("sablon_sek.txt", "SABLON SEK");
+        Click(f, "bt_BaslikSablonYukle_Click");
+        Assert.Equal("SABLON PRI", C<RichTextBox>(f, "rtb_Baslik").Text.TrimEnd());
+        C<ComboBox>(f, "cb_BaslikVeriTuru").SelectedIndex = 1;
+        Click(f, "bt_BaslikSablonYukle_Click");
+        Assert.Equal("SABLON SEK", C<RichTextBox>(f, "rtb_Baslik").Text.TrimEnd());
+        f.Dispose();
+    }
+
+    [Fact]
+    public void TheHeaderBoxMenuCutsCopiesAndPastes()
+    {
+        var f = Headers(0, 0);
+        var rtb = C<RichTextBox>(f, "rtb_Baslik");
+        var menu = rtb.ContextMenu.MenuItems;
+        Assert.Equal(new[] { "Kes", "Kopyala", "Yapıştır" }, menu.Cast<MenuItem>().Select(m => m.Text));
+        rtb.Text = "TARIH;FREKANS";
+        rtb.Select(0, 6);
+        menu[0].PerformClick();
+        Assert.Equal("FREKANS", rtb.Text);
+        Assert.Equal("TARIH;", Clipboard.GetText());
+        rtb.Select(0, 3);
+        menu[1].PerformClick();
+        Assert.Equal("FRE", Clipboard.GetText());
+        Clipboard.SetData(DataFormats.Rtf, @"{\rtf1\ansi MW;}");
+        rtb.Select(0, 0);
+        menu[2].PerformClick();
+        Assert.Equal("MW;FREKANS", rtb.Text);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ClearingADayDeletesItsFolderAndResetsTheStatus()
+    {
+        H.WorkDir();
+        var f = Lic();
+        C<CheckBox>(f, "cb_FrekansEntegrasyon").Checked = false;
+        C<DateTimePicker>(f, "dateTimePicker1").Value = new DateTime(2026, 3, 11);
+        Assert.Equal("10_03_2026", C<TextBox>(f, "tb_FileName").Text);
+        string day = "data/2026/03_Mart/10", status = "data/2026/03_Mart/STATUS/s_2026_03_10.xml";
+        File.WriteAllText(day + "/unita/cikti.txt", "x");
+        H.Get<string[]>(f, "STATUSINFO")[0] = "5";
+        f.WriteStatusInfo("2026", "03", "10");
+        H.Answer(DialogResult.No);
+        Click(f, "bt_Temizle_Click");
+        Assert.True(File.Exists(day + "/unita/cikti.txt"));
+        H.Answer(DialogResult.Yes, DialogResult.OK);
+        Click(f, "bt_Temizle_Click");
+        Assert.False(Directory.Exists(day));
+        Assert.Equal("0", H.Get<string[]>(f, "STATUSINFO")[0]);
+        Assert.Equal("0", Tag(Xml(status), "UC"));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void TheTrayButtonHidesTheWindowAndADoubleClickRestoresIt()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Click(f, "button4_Click");
+        // Mono reads a hidden window's state as Normal, so only the hiding is checked here.
+        Assert.Equal(new object[] { false, true, false }, new object[] { f.Visible, C<NotifyIcon>(f, "notifyIcon1").Visible, f.ShowInTaskbar });
+        H.Call(f, "notifyIcon1_MouseDoubleClick", null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
+        Assert.Equal(new object[] { true, false, true, FormWindowState.Normal }, new object[] { f.Visible, C<NotifyIcon>(f, "notifyIcon1").Visible, f.ShowInTaskbar, f.WindowState });
+        f.Dispose();
+    }
+
+    [Fact]
+    public void InfoShowsTheVersionAndTheDoubleClicksToggleTheDeveloperText()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Click(f, "bt_Info_Click");
+        Assert.EndsWith("Sürüm 6.1a", C<TextBox>(f, "tb_Message").Text);
+        C<TabControl>(f, "tab_FC").SelectedIndex = 10;
+        var dev = C<TextBox>(f, "tb_Gelistiren");
+        Click(f, "panel10_DoubleClick");
+        Assert.True(dev.Visible);
+        Click(f, "lb_HHS_DoubleClick");
+        Assert.False(dev.Visible);
+        Click(f, "lb_Surum_DoubleClick");
+        Assert.True(dev.Visible);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void TheSmtpPresetButtonFillsTheChosenProvider()
+    {
+        H.WorkDir();
+        var f = Lic();
+        C<TextBox>(f, "tb_SMTPKullanici").Text = "santral";
+        string Preset(string rb)
+        {
+            C<RadioButton>(f, rb).Checked = true;
+            Click(f, "button2_Click_1");
+            return C<TextBox>(f, "tb_SMTPSunucu").Text + " " + C<TextBox>(f, "tb_SMTPPort").Text + " " + C<CheckBox>(f, "cb_SMTPSSLKullan").Checked + " " + C<TextBox>(f, "tb_SMTPKullanici").Text;
+        }
+        Assert.Equal("smtp.mail.yahoo.com 587 False santral", Preset("rb_yahoo"));
+        Assert.Equal("smtp.live.com 587 True santral@hotmail.com", Preset("rb_hotmail"));
+        C<CheckBox>(f, "cb_SMTPSSLKullan").Checked = false;
+        Assert.Equal("smtp.gmail.com 587 True santral@hotmail.com", Preset("rb_gmail"));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void TheEncodingChoiceSetsTheFilesEncoding()
+    {
+        H.WorkDir();
+        var f = Lic();
+        C<ComboBox>(f, "cb_IOEncoding").SelectedItem = "BigEndianUnicode";
+        Assert.Equal(Encoding.BigEndianUnicode, H.Get<Encoding>(f, "IOEnc"));
+        Click(f, "bt_sakla_Click");
+        f.Dispose();
+        Assert.Equal(new byte[] { 0xFE, 0xFF }, File.ReadAllBytes("DalviVik.xml").Take(2));
+        var g = Lic();
+        Assert.Equal("BigEndianUnicode", C<ComboBox>(g, "cb_IOEncoding").SelectedItem);
+        Assert.Equal(Encoding.BigEndianUnicode, H.Get<Encoding>(g, "IOEnc"));
+        g.Dispose();
+    }
+
+    [Fact]
+    public void TheVendorComesFromTheSettingsElseFromVendorInfoElseTheDefault()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Assert.Equal(new object[] { "destek@vendor.example", false }, new object[] { C<TextBox>(f, "tb_VendorEMAIL").Text, C<Button>(f, "bt_GotoHTTP").Enabled });
+        f.Dispose();
+        File.WriteAllText("vendor.info", "belsalix\n");
+        f = Lic();
+        Assert.Equal("support@partner.example www.partner.example {X=603,Y=169,Width=203,Height=35} True", Vendor(f));
+        f.Dispose();
+        File.Delete("vendor.info");
+        Edit("DalviVik.xml", "</General>", "<VendorInfo>Kurum</VendorInfo></General>");
+        f = Lic();
+        Assert.Equal("support@vendor.example www.vendor.example {X=630,Y=166,Width=150,Height=84} True", Vendor(f));
+        Assert.Equal("kurum", H.Get<string>(f, "VendorInfo"));
+        f.Dispose();
+    }
+
+    static string Vendor(MainForm f) => C<TextBox>(f, "tb_VendorEMAIL").Text + " " + C<TextBox>(f, "tb_VendorHTTP").Text + " " + C<PictureBox>(f, "pb_VendorIcon").Bounds + " " + C<Button>(f, "bt_GotoHTTP").Enabled;
+
+    [Fact]
+    public void TheNetworkBoxesTakeTheFallbackWhenWmiFails()
+    {
+        H.WorkDir();
+        var f = Lic();
+        Assert.ThrowsAny<Exception>(() => f.RETURNIPSETTINGS());
+        Assert.Equal("127.0.0.1 255.255.255.0 0.0.0.0", C<TextBox>(f, "tb_IP").Text + " " + C<TextBox>(f, "tb_AgMaskesi").Text + " " + C<TextBox>(f, "tb_VarsayilanAgGecidi").Text);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void CloseEndsTheProgramsMessageLoop()
+    {
+        H.WorkDir();
+        var f = Lic();
+        var t = new Timer { Interval = 100 };
+        t.Tick += (s, e) => { t.Stop(); Click(f, "bt_kapat_Click"); };
+        t.Start();
+        Application.Run(f);
+        Assert.True(f.IsDisposed);
     }
 }
