@@ -34,6 +34,9 @@ static class H
     public static MainForm Licensed(int units = 10, int items = 50)
     {
         var f = Start();
+        // READ_GENERAL_XML adds to these two lists without clearing them.
+        Get<ListBox>(f, "lb_Veri").Items.Clear();
+        Get<ComboBox>(f, "cb_BaslikVeriTuru").Items.Clear();
         Set(f, "NOTDEMOUSER", true);
         Set(f, "MAXUC", units);
         Set(f, "MAXVERI", items);

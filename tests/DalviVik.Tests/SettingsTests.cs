@@ -37,18 +37,7 @@ public class SettingsTests
 
     // H.Licensed's state, with the lists that the trial read filled emptied first: a licensed
     // start reads the settings once.
-    internal static MainForm Lic()
-    {
-        var f = H.Start();
-        C<ListBox>(f, "lb_Veri").Items.Clear();
-        C<ComboBox>(f, "cb_BaslikVeriTuru").Items.Clear();
-        H.Set(f, "NOTDEMOUSER", true);
-        H.Set(f, "MAXUC", 10);
-        H.Set(f, "MAXVERI", 50);
-        H.Call(f, "CHANGESTATUSOFCONTROLS", true);
-        H.Call(f, "READ_GENERAL_XML");
-        return f;
-    }
+    internal static MainForm Lic() => H.Licensed();
 
     internal static object Click(MainForm f, string handler) => H.Call(f, handler, null, EventArgs.Empty);
     internal static DataGridView G(MainForm f, string name) => H.Get<DataGridView>(f, name);
@@ -103,8 +92,6 @@ public class SettingsTests
         var secret = new[] { "tb_SMTPKullanici", "tb_SMTPSifre", "tb_uname", "tb_sifre", "tb_user2", "tb_password2" };
         foreach (var t in secret) C<TextBox>(f, t).Text = "gizli_" + t;
         C<TextBox>(f, "tb_SunucuDelayTime").Text = "750";
-        // The added data type is named "kıs"; without a Turkish C locale Mono's Default is ASCII.
-        C<ComboBox>(f, "cb_IOEncoding").SelectedItem = "UTF8";
         C<CheckBox>(f, "cb_MinAktif").Checked = true;
         C<ComboBox>(f, "cb_TekZip").SelectedItem = "toplu grup zip";
         C<ComboBox>(f, "cb_DoldurmaYontemi").SelectedIndex = 1;
