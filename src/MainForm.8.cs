@@ -54,14 +54,14 @@ namespace DalviVik
 
             if (DoldurmaYontemi == 0)
             {
-                // Method 0 copies a present row back into the null slot directly before it.
-                // Because i rises, a run of nulls before a present row only gets its last slot
-                // filled in one call.
+                // Method 0 copies a present row into the null slot directly after it. Because i
+                // rises, each filled slot is the source for the next, so a whole run of nulls
+                // takes the last present row before it.
                 for (int i = 0; i < maxsize - 1; i++)
                 {
-                    if (BUFFERA[i] == null && BUFFERA[i + 1] != null)
+                    if (BUFFERA[i] != null && BUFFERA[i + 1] == null)
                     {
-                        string[] LASTLINE = strisl1.SplitByString(BUFFERA[i + 1], ";");
+                        string[] LASTLINE = strisl1.SplitByString(BUFFERA[i], ";");
 
                         string ss_RESBUFFER = "";
                         // A "!" on the source row's slot field is carried over to the filled row,
@@ -71,16 +71,15 @@ namespace DalviVik
                         else
                         { ss_RESBUFFER = RESBUFFER; }
 
-                        // Slot number is i + 1 because slots are 1-based in the text while the
-                        // array is 0-based.
-                        string LASTBUFFERA = "" + LASTLINE[0] + ";" + GETTEMPDATESTR(i, maxsize) + ";" + System.Convert.ToString(i + 1) + ss_RESBUFFER + ";";
+                        // The filled slot is i + 1, so its 1-based number is i + 2.
+                        string LASTBUFFERA = "" + LASTLINE[0] + ";" + GETTEMPDATESTR(i + 1, maxsize) + ";" + System.Convert.ToString(i + 2) + ss_RESBUFFER + ";";
                         for (int Mi = 3; Mi < lastdataindex; Mi++)
                         {
                             LASTBUFFERA = LASTBUFFERA + LASTLINE[Mi] + ";";
                         }
                         LASTBUFFERA = LASTBUFFERA + LASTLINE[lastdataindex];
 
-                        BUFFERA[i] = LASTBUFFERA;
+                        BUFFERA[i + 1] = LASTBUFFERA;
                     }
                 }
             }
