@@ -826,12 +826,13 @@ namespace DalviVik
             TATILGUNLERISAKLA();//Tüm Değerleri Sıfırdan Yazıyor.
         }
         /// <summary>
-        /// Reprocesses each listed holiday in turn. A date is removed from the list only after
-        /// AllSuccessCheck passes, so failed days stay queued for another run.
+        /// Reprocesses each listed holiday, from the last row up so that removing one skips none. A
+        /// date is removed from the list only after AllSuccessCheck passes, so failed days stay
+        /// queued for another run.
         /// </summary>
         private void TATILGUNLERIPROCEED()
         {
-            for (int i = 0; i < dgv_TatilGunleri.RowCount; i++)
+            for (int i = dgv_TatilGunleri.RowCount - 1; i >= 0; i--)
             {
                 if (dgv_TatilGunleri.Rows[i].Cells[0].Value != null && dgv_TatilGunleri.Rows[i].Cells[0].Value.ToString() != "")
                 {
