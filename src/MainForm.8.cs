@@ -660,7 +660,7 @@ namespace DalviVik
                 tw = new System.IO.StreamWriter(FILENAME);
                 // The date is written with the current culture's format; CheckCurrentProcess
                 // parses it after ResetCultureeInfo, so both must use the same culture.
-                tw.WriteLine(dateTimePicker1.Value.ToString());
+                tw.WriteLine(dateTimePicker1.Value.AddDays(-1).ToString());
                 tw.Close();
                 return true;
             }
