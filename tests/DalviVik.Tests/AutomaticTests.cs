@@ -74,6 +74,7 @@ public class AutomaticTests
         H.Get<CheckBox>(f, "cb_IKYogunIslemModu").Checked = false;
         Click(f, "timer2_Tick");
         Assert.Equal("NORMAL", Text(f, "tb_IslemModu"));
+        Assert.InRange(DateTime.Parse(H.Get<Label>(f, "lb_TimeNow").Text), DateTime.Now.AddMinutes(-1), DateTime.Now);
         Assert.StartsWith("Otomatik Mod Aktif... Bir Sonraki İşlem Saati: ", Text(f, "tb_Message"));
         Assert.True(T(f, "timer4").Enabled);
         Assert.Equal(DateTime.Now.AddHours(9).Day, H.Get<int>(f, "CurrentDay"));
