@@ -211,6 +211,7 @@ public class AutomaticTests
         H.WorkDir();
         var done = D.AddDays(-1);
         var f = WithPendingDays(done, D);
+        Directory.CreateDirectory(Path.GetDirectoryName(StatusFile(f, done).Replace('\\', '/')));
         File.WriteAllText(StatusFile(f, done), "<?xml version=\"1.0\"?><DalviVik><StatusData><Uc ID=\"1\"><UC>6</UC></Uc></StatusData></DalviVik>");
         Click(f, "button5_Click");
         Click(f, "bt_Islem_Click");
