@@ -6,6 +6,8 @@ cd "$(dirname "$0")/.."
 dotnet build src/DalviVik.csproj -v q -nologo || exit 1
 dotnet build tests/DalviVik.Tests/DalviVik.Tests.csproj -v q -nologo || exit 1
 out=tests/DalviVik.Tests/bin/Debug/net48
+# The data logger's peer stand-in, found by the p2p tests beside their dll.
+dotnet build stubs/P2PPeer/P2PPeer.csproj -v q -nologo -o "$out/P2PPeer" || exit 1
 # Servers: MariaDB, PostgreSQL and Firebird, bound to this machine only.
 printf '[mysqld]\nbind-address=127.0.0.1\n' > /etc/mysql/mariadb.conf.d/99-tests.cnf
 sed -i 's/^#*RemoteBindAddress.*/RemoteBindAddress = 127.0.0.1/' /etc/firebird/3.0/firebird.conf
