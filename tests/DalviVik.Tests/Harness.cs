@@ -14,6 +14,8 @@ static class H
 
     public static string WorkDir()
     {
+        // A form left by an earlier test would keep its timers running into this one.
+        foreach (var old in Application.OpenForms.Cast<Form>().ToList()) old.Dispose();
         string dir = Path.Combine(Path.GetTempPath(), "dvtest-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(dir);
         foreach (var f in new[] { "DalviVik.xml", "MAESTROlogger.xml" }) File.Copy(Path.Combine(Bin, f), Path.Combine(dir, f));
