@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using DalviVik;
+using Xunit;
+
+/// An SMTP server on 127.0.0.1 that keeps each message it receives.
+sealed class Smtp : IDisposable
+{
+    readonly System.Net.Sockets.TcpListener l;
+    public readonly int Port;
+    readonly List<string> raw = new List<string>();
+    static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+
+    /// On `port`, else on a free port below 32768 (the program reads it as Int16).
+    public Smtp(int port = 0)
+    {
+        var rnd = new Random();
+        for (int n = 0; ; n++, Thread.Sleep(100))
+            try { l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port > 0 ? port : rnd.Next(20000, 32000)); l.Start(); break; }
+            catch (System.Net.Sockets.SocketException) { if (n > 300) throw; }
+        Port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+        new Thread(() => { try { while (true) using (var c = l.AcceptTcpClient()) Serve(c.GetStream()); } catch { } }) { IsBackground = true }.Start();
+    }
+
+    void Serve(Stream s)
+    {
+        var r = new StreamReader(s, Latin1);
+        var w = new StreamWriter(s, Latin1) { NewLine = "\r\n", AutoFlush = true };
+        w.WriteLine("220 test");
+        string line, rcpt = "";
+        while ((line = r.ReadLine()) != null)
+        {
+            string c = line.ToUpperInvariant();
+            if (c.StartsWith("DATA"))
+            {
+                w.WriteLine("354 go");
+                var sb = new StringBuilder(rcpt + "\n");
+                while ((line = r.ReadLine()) != null && line != ".") sb.Append(line).Append('\n');
+                lock (raw) raw.Add(sb.ToString());
+                rcpt = "";
+            }
+            else if (c.StartsWith("QUIT")) { w.WriteLine("221 bye"); return; }
+            else if (c.StartsWith("RCPT TO:")) rcpt += line.Substring(8).Trim('<', '>', ' ') + ";";
+            w.WriteLine("250 ok");
+        }
+    }
+
+    public List<Mime> Mails { get { lock (raw) return raw.Select(m => new Mime(m)).ToList(); } }
+    public Mime With(string subject) => Mails.Single(m => m.Head["Subject"] == subject);
+    public void Dispose() => l.Stop();
+}
+
+/// A received message: envelope recipients, decoded headers, the HTML body and the attachments.
+sealed class Mime
+{
+    public readonly string Rcpt, Html;
+    public readonly Dictionary<string, string> Head = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+
+    public Mime(string raw)
+    {
+        int e = raw.IndexOf('\n');
+        Rcpt = raw.Substring(0, e);
+        var parts = new List<string>();
+        string body = Part(raw.Substring(e + 1), Head);
+        var b = Regex.Match(Head["Content-Type"], "boundary=\"?([^\";]+)");
+        if (!b.Success) { Html = Encoding.UTF8.GetString(Decode(body, Head)); return; }
+        foreach (string p in body.Split(new[] { "--" + b.Groups[1].Value }, StringSplitOptions.None).Skip(1))
+        {
+            if (p.StartsWith("--")) break;
+            var h = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            string c = Part(p.TrimStart('\n'), h);
+            var name = Regex.Match(h.ContainsKey("Content-Disposition") ? h["Content-Disposition"] : "", "filename=\"?([^\";]+)");
+            if (name.Success) Files[name.Groups[1].Value] = Decode(c, h);
+            else if (h["Content-Type"].StartsWith("text/html")) Html = Encoding.UTF8.GetString(Decode(c, h));
+        }
+    }
+
+    /// Reads the headers (unfolded, encoded words decoded) and returns the rest.
+    static string Part(string s, Dictionary<string, string> head)
+    {
+        int i = s.IndexOf("\n\n");
+        foreach (string line in Regex.Replace(s.Substring(0, i), "\n[ \t]+", " ").Split('\n'))
+            head[line.Substring(0, line.IndexOf(':'))] = Words(line.Substring(line.IndexOf(':') + 1).Trim());
+        return s.Substring(i + 2);
+    }
+
+    static string Words(string s) => Regex.Replace(Regex.Replace(s, @"\?=\s+=\?", "?==?"), @"=\?utf-8\?([BQ])\?([^?]*)\?=", m =>
+        Encoding.UTF8.GetString(m.Groups[1].Value.ToUpper() == "B" ? Convert.FromBase64String(m.Groups[2].Value) : Qp(m.Groups[2].Value.Replace('_', ' '))), RegexOptions.IgnoreCase);
+
+    static byte[] Qp(string s)
+    {
+        var o = new List<byte>();
+        for (int i = 0; i < s.Length; i++)
+            if (s[i] == '=' && i + 2 < s.Length + 0 && Uri.IsHexDigit(s[i + 1])) { o.Add(Convert.ToByte(s.Substring(i + 1, 2), 16)); i += 2; }
+            else if (s[i] == '=' && i + 1 < s.Length && s[i + 1] == '\n') i++;
+            else o.Add((byte)s[i]);
+        return o.ToArray();
+    }
+
+    static byte[] Decode(string c, Dictionary<string, string> h)
+    {
+        string cte = h.ContainsKey("Content-Transfer-Encoding") ? h["Content-Transfer-Encoding"].ToLower() : "";
+        if (cte == "base64") return Convert.FromBase64String(Regex.Replace(c, @"\s", ""));
+        return cte == "quoted-printable" ? Qp(c) : Encoding.GetEncoding(28591).GetBytes(c);
+    }
+
+    /// Entry names of an attached zip.
+    public string[] Zip(string name)
+    {
+        using (var z = Ionic.Zip.ZipFile.Read(new MemoryStream(Files[name]))) return z.EntryFileNames.OrderBy(n => n).ToArray();
+    }
+}
+
+[Collection("day")]
+public class DailyRunSecondHalfMailTests
+{
+    const string Subject = "unita 12.12.2026 Günlük Verileri";
+    readonly DayFixture day;
+    public DailyRunSecondHalfMailTests(DayFixture day) { this.day = day; }
+
+    /// Mail on through the given method and port; two of three addresses target unit 1. The
+    /// proxy points at a closed port here, so the usage report never leaves the machine.
+    static void Mail(string method, int port, params string[] tv)
+    {
+        Day.Settings("SMTPChecked", "true", "SMTPYontem", method, "SMTPPort", port.ToString(), "SMTPAddress", "dv@plant.test",
+            "ProxyChecked", "true", "ProxyAddress", "http://127.0.0.1:9/", "IKYoneticiAdresi1", "boss@plant.test", "IKYoneticiAdresi2", "deputy@plant.test");
+        Day.Settings(tv);
+        File.WriteAllText("DalviVik.xml", File.ReadAllText("DalviVik.xml").Replace("<EPosta>support@vendor.example|</EPosta>",
+            "<EPosta>ops@plant.test|1</EPosta><EPosta>other@plant.test|</EPosta><EPosta>cc@plant.test|1</EPosta>"));
+    }
+
+    [Fact]
+    public void NetSmtpMailsTheUnitZipToTheUnitsRecipients()
+    {
+        using (var smtp = new Smtp())
+        {
+            Day.Prepare();
+            Mail("NETsmtp", smtp.Port);
+            var f = H.Licensed();
+            Assert.EndsWith("3456", Day.Press(f));
+            Assert.Equal(System.Drawing.Color.Lime, H.Get<DataGridView>(f, "dgv_Uc").Rows[0].Cells["DownloadStatus1"].Style.BackColor);
+            f.Dispose();
+            var m = smtp.With(Subject);
+            Assert.Equal("ops@plant.test;cc@plant.test;", m.Rcpt);
+            Assert.Equal("dv@plant.test", m.Head["From"]);
+            Assert.Contains("unita 12.12.2026 Günü Primer ,Reaktif  Verileri Ektedir. 12.12.2026 Tarihinde Gerçekleşen Toplam Bant-Dışı Sayısı 1 Olmuştur.", m.Html);
+            Assert.Equal(new[] { "unita_2026_12_12.zip" }, m.Files.Keys);
+            Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, m.Zip("unita_2026_12_12.zip"));
+            Assert.Contains("<UC>6</UC>", File.ReadAllText("data/2026/12_Aralik/STATUS/s_2026_12_12.xml"));
+        }
+    }
+}
