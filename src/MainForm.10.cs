@@ -150,7 +150,7 @@ namespace DalviVik
                                 try
                                 {
                                     zipper.Encryption = Ionic.Zip.EncryptionAlgorithm.None;
-                                    zipper.AddFile(attachmentpath + "\\" + fn, "");
+                                    zipper.AddFile(attachmentpath + "\\" + fn.Name, "");
                                     zipper.Save(attachmentpath + "\\" + newfzipname);
                                     adZ = true;
                                 }
@@ -261,7 +261,7 @@ namespace DalviVik
                                             // the type's short name followed by '_'.
                                             if (rgFiles[k].Name.StartsWith(dgv_VeriTuru.Rows[i].Cells["Kis"].Value.ToString() + "_"))
                                             {
-                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[k], "");
+                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[k].Name, "");
                                                 isChecked[k] = true;
                                             }
 
@@ -275,7 +275,7 @@ namespace DalviVik
 
                                                 if (rgFiles[k].Name.StartsWith(dgv_DosyaListesi.Rows[h].Cells["DosyaAdi"].Value.ToString() + "_") && datatypename == dgv_DosyaListesi.Rows[h].Cells["DLVeriTuru"].Value.ToString())
                                                 {
-                                                    zipRar.AddFile(attachmentpath + "\\" + rgFiles[k], "");
+                                                    zipRar.AddFile(attachmentpath + "\\" + rgFiles[k].Name, "");
                                                     isChecked[k] = true;
                                                 }
                                             }
@@ -284,7 +284,7 @@ namespace DalviVik
                                             // named with the unit short name followed by '-'.
                                             if (SelectionType == 2 && dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value.ToString() == "primer" && rgFiles[k].Name.StartsWith(dgv_Uc.Rows[idx].Cells["UcKisaAdi"].Value.ToString() + "-"))
                                             {
-                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[k], "");
+                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[k].Name, "");
                                                 isChecked[k] = true;
                                             }
                                         }
@@ -332,7 +332,7 @@ namespace DalviVik
                                             #region normal
                                             if (!isChecked[l])
                                             {
-                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[l], "");
+                                                zipRar.AddFile(attachmentpath + "\\" + rgFiles[l].Name, "");
                                                 isChecked[l] = true;
                                             }
                                             #endregion

@@ -156,4 +156,159 @@ public class DailyRunSecondHalfMailTests
             Assert.Contains("<UC>6</UC>", File.ReadAllText("data/2026/12_Aralik/STATUS/s_2026_12_12.xml"));
         }
     }
+
+    /// A copy of the finished day (status 5) with mail on; returns the status codes of the run.
+    static string Again(DayFixture day, string method, int port, params string[] tv)
+    {
+        Day.Copy(day.Dir);
+        Mail(method, port, tv);
+        Environment.SetEnvironmentVariable("OUTLOOK_OUTBOX", Path.GetFullPath("outbox"));
+        var f = H.Licensed();
+        try { return Day.Press(f); }
+        finally { f.Dispose(); Environment.SetEnvironmentVariable("OUTLOOK_OUTBOX", null); }
+    }
+
+    [Fact]
+    public void SystemNetSendsOneZipPerFileToTheFirstRecipientWithTheOthersInCopy()
+    {
+        // SystemNet sets no port: the SMTP default, 25.
+        using (var smtp = new Smtp(25))
+        {
+            Assert.Equal("56", Again(day, "SystemNet", 1, "TekZip", "ayri ayri zip"));
+            var m = smtp.With(Subject);
+            Assert.Equal("ops@plant.test", m.Head["To"]);
+            Assert.Equal("cc@plant.test", m.Head["Cc"]);
+            Assert.Equal(new[] { "pri_20261212U01.zip", Day.Report + ".zip" }, m.Files.Keys.OrderBy(n => n));
+            Assert.Equal(new[] { Day.Report + ".pdf" }, m.Zip(Day.Report + ".zip"));
+            Assert.False(Directory.Exists("ZIPDATA"));
+        }
+    }
+
+    [Fact]
+    public void OutlookSendsOneZipPerDataTypeWithTheReportInThePrimaryOne()
+    {
+        Assert.Equal("56", Again(day, "MSOutlook", 1, "TekZip", "toplu grup zip"));
+        string sent = Directory.GetDirectories("outbox").Single(d => File.ReadAllText(d + "/message.txt").Contains(Subject));
+        Assert.StartsWith("To: ops@plant.test; cc@plant.test\r\nSubject: " + Subject + "\r\nAttachments: unita_pri_20261212.zip\r\n", File.ReadAllText(sent + "/message.txt"));
+        Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, Day.Entries(sent + "/unita_pri_20261212.zip"));
+    }
+
+    [Fact]
+    public void GroupZipAndReportKeepsTheReportInAZipOfItsOwn()
+    {
+        using (var smtp = new Smtp())
+        {
+            Assert.Equal("56", Again(day, "NETsmtp", smtp.Port, "TekZip", "grup zip ve rapor"));
+            var m = smtp.With(Subject);
+            Assert.Equal(new[] { "unita_dgr_20261212.zip", "unita_pri_20261212.zip" }, m.Files.Keys.OrderBy(n => n));
+            Assert.Equal(new[] { "pri_20261212U01.csv" }, m.Zip("unita_pri_20261212.zip"));
+            Assert.Equal(new[] { Day.Report + ".pdf" }, m.Zip("unita_dgr_20261212.zip"));
+        }
+    }
+
+    [Fact]
+    public void AUnitWithoutMailGoesToSixUnsent()
+    {
+        using (var smtp = new Smtp())
+        {
+            Assert.Equal("56", Again(day, "NETsmtp", smtp.Port, "EMailActive", "False"));
+            Assert.DoesNotContain(smtp.Mails, m => m.Head["Subject"] == Subject);
+        }
+    }
+
+    [Fact]
+    public void AFailedSendLeavesFiveAndIsLogged()
+    {
+        int port;
+        using (var closed = new Smtp()) port = closed.Port;
+        Assert.Equal("5", Again(day, "NETsmtp", port));
+        Assert.Contains("E-Mail Exception Yakalandı!...", File.ReadAllText("DalviVikHR.txt"));
+        Assert.Contains("<UC>5</UC>", File.ReadAllText("data/2026/12_Aralik/STATUS/s_2026_12_12.xml"));
+    }
+
+    /// A day without logger data (its download fails) and without frequency integration.
+    static MainForm Empty(int port, params string[] tv)
+    {
+        H.WorkDir();
+        Mail("NETsmtp", port, "FrekansEntegrasyon", "false");
+        Day.Settings(tv);
+        return H.Licensed();
+    }
+
+    [Fact]
+    public void AfterMoreThanTenDownloadFailuresTheManagersAreAlerted()
+    {
+        using (var smtp = new Smtp())
+        {
+            var f = Empty(smtp.Port);
+            Day.Press(f, before: () => H.Get<int[]>(f, "FAILCOUNT")[0] = 9);
+            Assert.Equal(10, H.Get<int[]>(f, "FAILCOUNT")[0]);
+            Assert.DoesNotContain(smtp.Mails, m => m.Head["Subject"].StartsWith("ÖNEMLİ"));
+            Day.Press(f);
+            f.Dispose();
+            var a = smtp.With("ÖNEMLİ: Veri İndirme Hatası...Lütfen Okuyunuz...");
+            Assert.Equal("boss@plant.test;deputy@plant.test;", a.Rcpt);
+            Assert.Contains(" İtibariyle 127.0.0.1 Adresinden Veri İndirme Problemi Yaşanmaktadır.", a.Html);
+            Assert.Equal(0, H.Get<int[]>(f, "FAILCOUNT")[0]);
+        }
+    }
+
+    [Fact]
+    public void TheUsageReportFallsBackToTheLocalAddressAndWaitsThirtyDays()
+    {
+        using (var smtp = new Smtp())
+        {
+            var f = Empty(smtp.Port);
+            Day.Press(f);
+            var u = smtp.With("MAESTRO Kullanım Periyodik Denetim Raporu");
+            Assert.Equal("admin@mail.example;backup@mail.example;", u.Rcpt);
+            Assert.Contains("<b>IP ADRESİ:</b> " + H.Get<TextBox>(f, "tb_IP").Text + " (İç IP)<br><b>UÇ BİLGİLERİ:</b> Unit A;3;10---", u.Html);
+            Assert.Equal(new[] { "DalviVik.xml", "MAESTROlogger.xml" }, u.Zip("MAESTROpack.zip"));
+            Assert.Equal(DateTime.Today, H.Call(f, "ReadKullanimUyariInfo"));
+            Day.Press(f);
+            f.Dispose();
+            Assert.Single(smtp.Mails, m => m.Head["Subject"] == "MAESTRO Kullanım Periyodik Denetim Raporu");
+        }
+    }
+
+    [Fact]
+    public void TheDailyStatusReportCarriesTheLoggerAndProgramStatusLines()
+    {
+        using (var smtp = new Smtp())
+        {
+            var f = Empty(smtp.Port, "IKGunlukStatuRaporu", "true", "KurulumKokDizini", "root");
+            Directory.CreateDirectory("root/MAESTROsystems/MAESTROlogger");
+            Directory.CreateDirectory("root/MAESTROsystems/DalviVik");
+            File.WriteAllText("root/MAESTROsystems/MAESTROlogger/loggerstatusreport.txt", "LOGGER REPORT (x):  *****UC1; OK\n");
+            File.WriteAllText("root/MAESTROsystems/DalviVik/fcmasterstatusreport.txt", "FCMASTER REPORT (y):  *****UC1;  ST:Mail Basarili\n");
+            Day.Press(f);
+            Assert.True(H.Get<bool>(f, "GunlukStatuRaporuTamam"));
+            f.Dispose();
+            var r = smtp.With("MAESTRO Günlük Durum Raporu...Lütfen İnceleyiniz...");
+            Assert.Equal("boss@plant.test;deputy@plant.test;", r.Rcpt);
+            Assert.StartsWith("<html><body><font color=\"red\"><b>LOGGER REPORT</b></font> (x):  <br>* UC1; OK<br><br><br><font color=\"red\"><b>FCMASTER REPORT</b></font> (y):  <br>* UC1;  ST:Mail Basarili<br><br><br>", r.Html);
+        }
+    }
+
+    [Fact]
+    public void AnUnfinishedDayIsAddedToThePendingDays()
+    {
+        var f = Empty(1, "SMTPChecked", "false");
+        Day.Press(f, before: () => H.Set(f, "SYSTEMACTIVE", true));
+        f.Dispose();
+        Assert.Equal(new[] { "12.12.2026" }, File.ReadAllLines("APPDATA/tatilgunleri.txt"));
+    }
+
+    [Fact]
+    public void AFinishedDayLeavesThePendingDays()
+    {
+        Day.Copy(day.Dir);
+        Directory.CreateDirectory("APPDATA");
+        File.WriteAllLines("APPDATA/tatilgunleri.txt", new[] { "01.12.2026", "12.12.2026" });
+        var f = H.Licensed();
+        Day.Press(f);
+        Assert.Equal(new[] { "01.12.2026" }, H.Get<DataGridView>(f, "dgv_TatilGunleri").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+        f.Dispose();
+        Assert.Equal(new[] { "01.12.2026" }, File.ReadAllLines("APPDATA/tatilgunleri.txt"));
+    }
 }

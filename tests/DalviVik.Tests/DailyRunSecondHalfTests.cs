@@ -72,9 +72,10 @@ static class Day
     /// Presses the manual-run button for the day and returns the unit's status codes as they
     /// changed during the run ("3456"). button1_Click loops while ProcessStart fails, so a
     /// watchdog aborts it after `seconds`.
-    public static string Press(MainForm f, int seconds = 300)
+    public static string Press(MainForm f, int seconds = 300, Action before = null)
     {
         H.Get<DateTimePicker>(f, "dateTimePicker1").Value = Date.AddDays(1);
+        before?.Invoke();
         var st = H.Get<string[]>(f, "STATUSINFO");
         var trace = new StringBuilder(st[0]);
         var me = Thread.CurrentThread;
