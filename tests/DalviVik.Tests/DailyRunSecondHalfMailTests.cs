@@ -10,7 +10,7 @@ using DalviVik;
 using Xunit;
 
 /// An SMTP server on 127.0.0.1 that keeps each message it receives.
-sealed class Smtp : IDisposable
+sealed class SmtpSink : IDisposable
 {
     readonly System.Net.Sockets.TcpListener l;
     public readonly int Port;
@@ -18,7 +18,7 @@ sealed class Smtp : IDisposable
     static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
     /// On `port`, else on a free port below 32768 (the program reads it as Int16).
-    public Smtp(int port = 0)
+    public SmtpSink(int port = 0)
     {
         var rnd = new Random();
         for (int n = 0; ; n++, Thread.Sleep(100))
@@ -51,19 +51,19 @@ sealed class Smtp : IDisposable
         }
     }
 
-    public List<Mime> Mails { get { lock (raw) return raw.Select(m => new Mime(m)).ToList(); } }
-    public Mime With(string subject) => Mails.Single(m => m.Head["Subject"] == subject);
+    public List<SmtpMail> Mails { get { lock (raw) return raw.Select(m => new SmtpMail(m)).ToList(); } }
+    public SmtpMail With(string subject) => Mails.Single(m => m.Head["Subject"] == subject);
     public void Dispose() => l.Stop();
 }
 
 /// A received message: envelope recipients, decoded headers, the HTML body and the attachments.
-sealed class Mime
+sealed class SmtpMail
 {
     public readonly string Rcpt, Html;
     public readonly Dictionary<string, string> Head = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 
-    public Mime(string raw)
+    public SmtpMail(string raw)
     {
         int e = raw.IndexOf('\n');
         Rcpt = raw.Substring(0, e);
@@ -118,20 +118,21 @@ sealed class Mime
     }
 }
 
-[Collection("day")]
-public class DailyRunSecondHalfMailTests
+[Collection("daily run second half")]
+public class DailyRunSecondHalfMailTests : IDisposable
 {
     const string Subject = "unita 12.12.2026 Günlük Verileri";
-    readonly DayFixture day;
-    public DailyRunSecondHalfMailTests(DayFixture day) { this.day = day; }
+    readonly DayRunFixture day;
+    public DailyRunSecondHalfMailTests(DayRunFixture day) { this.day = day; }
+    public void Dispose() { if (Directory.GetCurrentDirectory() != day.Dir) DayRun.Remove(Directory.GetCurrentDirectory()); }
 
     /// Mail on through the given method and port; two of three addresses target unit 1. The
     /// proxy points at a closed port here, so the usage report never leaves the machine.
     static void Mail(string method, int port, params string[] tv)
     {
-        Day.Settings("SMTPChecked", "true", "SMTPYontem", method, "SMTPPort", port.ToString(), "SMTPAddress", "dv@plant.test",
+        DayRun.Settings("SMTPChecked", "true", "SMTPYontem", method, "SMTPPort", port.ToString(), "SMTPAddress", "dv@plant.test",
             "ProxyChecked", "true", "ProxyAddress", "http://127.0.0.1:9/", "IKYoneticiAdresi1", "boss@plant.test", "IKYoneticiAdresi2", "deputy@plant.test");
-        Day.Settings(tv);
+        DayRun.Settings(tv);
         File.WriteAllText("DalviVik.xml", File.ReadAllText("DalviVik.xml").Replace("<EPosta>support@vendor.example|</EPosta>",
             "<EPosta>ops@plant.test|1</EPosta><EPosta>other@plant.test|</EPosta><EPosta>cc@plant.test|1</EPosta>"));
     }
@@ -139,12 +140,12 @@ public class DailyRunSecondHalfMailTests
     [Fact]
     public void NetSmtpMailsTheUnitZipToTheUnitsRecipients()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
-            Day.Prepare();
+            DayRun.Prepare();
             Mail("NETsmtp", smtp.Port);
             var f = H.Licensed();
-            Assert.EndsWith("3456", Day.Press(f));
+            Assert.EndsWith("3456", DayRun.Press(f));
             Assert.Equal(System.Drawing.Color.Lime, H.Get<DataGridView>(f, "dgv_Uc").Rows[0].Cells["DownloadStatus1"].Style.BackColor);
             f.Dispose();
             var m = smtp.With(Subject);
@@ -152,19 +153,19 @@ public class DailyRunSecondHalfMailTests
             Assert.Equal("dv@plant.test", m.Head["From"]);
             Assert.Contains("unita 12.12.2026 Günü Primer ,Reaktif  Verileri Ektedir. 12.12.2026 Tarihinde Gerçekleşen Toplam Bant-Dışı Sayısı 1 Olmuştur.", m.Html);
             Assert.Equal(new[] { "unita_2026_12_12.zip" }, m.Files.Keys);
-            Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, m.Zip("unita_2026_12_12.zip"));
+            Assert.Equal(new[] { "pri_20261212U01.csv", DayRun.Report + ".pdf" }, m.Zip("unita_2026_12_12.zip"));
             Assert.Contains("<UC>6</UC>", File.ReadAllText("data/2026/12_Aralik/STATUS/s_2026_12_12.xml"));
         }
     }
 
     /// A copy of the finished day (status 5) with mail on; returns the status codes of the run.
-    static string Again(DayFixture day, string method, int port, params string[] tv)
+    static string Again(DayRunFixture day, string method, int port, params string[] tv)
     {
-        Day.Copy(day.Dir);
+        DayRun.Copy(day.Dir);
         Mail(method, port, tv);
         Environment.SetEnvironmentVariable("OUTLOOK_OUTBOX", Path.GetFullPath("outbox"));
         var f = H.Licensed();
-        try { return Day.Press(f); }
+        try { return DayRun.Press(f); }
         finally { f.Dispose(); Environment.SetEnvironmentVariable("OUTLOOK_OUTBOX", null); }
     }
 
@@ -172,14 +173,14 @@ public class DailyRunSecondHalfMailTests
     public void SystemNetSendsOneZipPerFileToTheFirstRecipientWithTheOthersInCopy()
     {
         // SystemNet sets no port: the SMTP default, 25.
-        using (var smtp = new Smtp(25))
+        using (var smtp = new SmtpSink(25))
         {
             Assert.Equal("56", Again(day, "SystemNet", 1, "TekZip", "ayri ayri zip"));
             var m = smtp.With(Subject);
             Assert.Equal("ops@plant.test", m.Head["To"]);
             Assert.Equal("cc@plant.test", m.Head["Cc"]);
-            Assert.Equal(new[] { "pri_20261212U01.zip", Day.Report + ".zip" }, m.Files.Keys.OrderBy(n => n));
-            Assert.Equal(new[] { Day.Report + ".pdf" }, m.Zip(Day.Report + ".zip"));
+            Assert.Equal(new[] { "pri_20261212U01.zip", DayRun.Report + ".zip" }, m.Files.Keys.OrderBy(n => n));
+            Assert.Equal(new[] { DayRun.Report + ".pdf" }, m.Zip(DayRun.Report + ".zip"));
             Assert.False(Directory.Exists("ZIPDATA"));
         }
     }
@@ -190,26 +191,26 @@ public class DailyRunSecondHalfMailTests
         Assert.Equal("56", Again(day, "MSOutlook", 1, "TekZip", "toplu grup zip"));
         string sent = Directory.GetDirectories("outbox").Single(d => File.ReadAllText(d + "/message.txt").Contains(Subject));
         Assert.StartsWith("To: ops@plant.test; cc@plant.test\r\nSubject: " + Subject + "\r\nAttachments: unita_pri_20261212.zip\r\n", File.ReadAllText(sent + "/message.txt"));
-        Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, Day.Entries(sent + "/unita_pri_20261212.zip"));
+        Assert.Equal(new[] { "pri_20261212U01.csv", DayRun.Report + ".pdf" }, DayRun.Entries(sent + "/unita_pri_20261212.zip"));
     }
 
     [Fact]
     public void GroupZipAndReportKeepsTheReportInAZipOfItsOwn()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
             Assert.Equal("56", Again(day, "NETsmtp", smtp.Port, "TekZip", "grup zip ve rapor"));
             var m = smtp.With(Subject);
             Assert.Equal(new[] { "unita_dgr_20261212.zip", "unita_pri_20261212.zip" }, m.Files.Keys.OrderBy(n => n));
             Assert.Equal(new[] { "pri_20261212U01.csv" }, m.Zip("unita_pri_20261212.zip"));
-            Assert.Equal(new[] { Day.Report + ".pdf" }, m.Zip("unita_dgr_20261212.zip"));
+            Assert.Equal(new[] { DayRun.Report + ".pdf" }, m.Zip("unita_dgr_20261212.zip"));
         }
     }
 
     [Fact]
     public void AUnitWithoutMailGoesToSixUnsent()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
             Assert.Equal("56", Again(day, "NETsmtp", smtp.Port, "EMailActive", "False"));
             Assert.DoesNotContain(smtp.Mails, m => m.Head["Subject"] == Subject);
@@ -220,7 +221,7 @@ public class DailyRunSecondHalfMailTests
     public void AFailedSendLeavesFiveAndIsLogged()
     {
         int port;
-        using (var closed = new Smtp()) port = closed.Port;
+        using (var closed = new SmtpSink()) port = closed.Port;
         Assert.Equal("5", Again(day, "NETsmtp", port));
         Assert.Contains("E-Mail Exception Yakalandı!...", File.ReadAllText("DalviVikHR.txt"));
         Assert.Contains("<UC>5</UC>", File.ReadAllText("data/2026/12_Aralik/STATUS/s_2026_12_12.xml"));
@@ -231,20 +232,20 @@ public class DailyRunSecondHalfMailTests
     {
         H.WorkDir();
         Mail("NETsmtp", port, "FrekansEntegrasyon", "false");
-        Day.Settings(tv);
+        DayRun.Settings(tv);
         return H.Licensed();
     }
 
     [Fact]
     public void AfterMoreThanTenDownloadFailuresTheManagersAreAlerted()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
             var f = Empty(smtp.Port);
-            Day.Press(f, before: () => H.Get<int[]>(f, "FAILCOUNT")[0] = 9);
+            DayRun.Press(f, before: () => H.Get<int[]>(f, "FAILCOUNT")[0] = 9);
             Assert.Equal(10, H.Get<int[]>(f, "FAILCOUNT")[0]);
             Assert.DoesNotContain(smtp.Mails, m => m.Head["Subject"].StartsWith("ÖNEMLİ"));
-            Day.Press(f);
+            DayRun.Press(f);
             f.Dispose();
             var a = smtp.With("ÖNEMLİ: Veri İndirme Hatası...Lütfen Okuyunuz...");
             Assert.Equal("boss@plant.test;deputy@plant.test;", a.Rcpt);
@@ -256,16 +257,16 @@ public class DailyRunSecondHalfMailTests
     [Fact]
     public void TheUsageReportFallsBackToTheLocalAddressAndWaitsThirtyDays()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
             var f = Empty(smtp.Port);
-            Day.Press(f);
+            DayRun.Press(f);
             var u = smtp.With("MAESTRO Kullanım Periyodik Denetim Raporu");
             Assert.Equal("admin@mail.example;backup@mail.example;", u.Rcpt);
             Assert.Contains("<b>IP ADRESİ:</b> " + H.Get<TextBox>(f, "tb_IP").Text + " (İç IP)<br><b>UÇ BİLGİLERİ:</b> Unit A;3;10---", u.Html);
             Assert.Equal(new[] { "DalviVik.xml", "MAESTROlogger.xml" }, u.Zip("MAESTROpack.zip"));
             Assert.Equal(DateTime.Today, H.Call(f, "ReadKullanimUyariInfo"));
-            Day.Press(f);
+            DayRun.Press(f);
             f.Dispose();
             Assert.Single(smtp.Mails, m => m.Head["Subject"] == "MAESTRO Kullanım Periyodik Denetim Raporu");
         }
@@ -274,14 +275,14 @@ public class DailyRunSecondHalfMailTests
     [Fact]
     public void TheDailyStatusReportCarriesTheLoggerAndProgramStatusLines()
     {
-        using (var smtp = new Smtp())
+        using (var smtp = new SmtpSink())
         {
             var f = Empty(smtp.Port, "IKGunlukStatuRaporu", "true", "KurulumKokDizini", "root");
             Directory.CreateDirectory("root/MAESTROsystems/MAESTROlogger");
             Directory.CreateDirectory("root/MAESTROsystems/DalviVik");
             File.WriteAllText("root/MAESTROsystems/MAESTROlogger/loggerstatusreport.txt", "LOGGER REPORT (x):  *****UC1; OK\n");
             File.WriteAllText("root/MAESTROsystems/DalviVik/fcmasterstatusreport.txt", "FCMASTER REPORT (y):  *****UC1;  ST:Mail Basarili\n");
-            Day.Press(f);
+            DayRun.Press(f);
             Assert.True(H.Get<bool>(f, "GunlukStatuRaporuTamam"));
             f.Dispose();
             var r = smtp.With("MAESTRO Günlük Durum Raporu...Lütfen İnceleyiniz...");
@@ -294,7 +295,7 @@ public class DailyRunSecondHalfMailTests
     public void AnUnfinishedDayIsAddedToThePendingDays()
     {
         var f = Empty(1, "SMTPChecked", "false");
-        Day.Press(f, before: () => H.Set(f, "SYSTEMACTIVE", true));
+        DayRun.Press(f, before: () => H.Set(f, "SYSTEMACTIVE", true));
         f.Dispose();
         Assert.Equal(new[] { "12.12.2026" }, File.ReadAllLines("APPDATA/tatilgunleri.txt"));
     }
@@ -302,11 +303,11 @@ public class DailyRunSecondHalfMailTests
     [Fact]
     public void AFinishedDayLeavesThePendingDays()
     {
-        Day.Copy(day.Dir);
+        DayRun.Copy(day.Dir);
         Directory.CreateDirectory("APPDATA");
         File.WriteAllLines("APPDATA/tatilgunleri.txt", new[] { "01.12.2026", "12.12.2026" });
         var f = H.Licensed();
-        Day.Press(f);
+        DayRun.Press(f);
         Assert.Equal(new[] { "01.12.2026" }, H.Get<DataGridView>(f, "dgv_TatilGunleri").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
         f.Dispose();
         Assert.Equal(new[] { "01.12.2026" }, File.ReadAllLines("APPDATA/tatilgunleri.txt"));

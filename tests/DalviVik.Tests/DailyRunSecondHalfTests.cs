@@ -11,7 +11,7 @@ using Xunit;
 
 // Issue 8: the second half of the daily run (analysis report, merged files, packing, mail,
 // archiving, usage and status reports, status bookkeeping), started from the manual-run button.
-static class Day
+static class DayRun
 {
     public static readonly DateTime Date = new DateTime(2026, 12, 12);
     public const string DayDir = "data/2026/12_Aralik/12/", UnitDir = DayDir + "unita/", UcDir = UnitDir + "uc_01/";
@@ -71,7 +71,8 @@ static class Day
 
     /// Presses the manual-run button for the day and returns the unit's status codes as they
     /// changed during the run ("3456"). button1_Click loops while ProcessStart fails, so a
-    /// watchdog aborts it after `seconds`.
+    /// watchdog aborts it after `seconds`; where Mono does not deliver the abort (it can stay
+    /// pending in ProcessStart's catch), it ends the test process rather than let CI hang.
     public static string Press(MainForm f, int seconds = 300, Action before = null)
     {
         H.Get<DateTimePicker>(f, "dateTimePicker1").Value = Date.AddDays(1);
@@ -87,19 +88,31 @@ static class Day
             while (!Volatile.Read(ref done))
             {
                 if (st[0] != trace[trace.Length - 1].ToString()) trace.Append(st[0]);
-                if (DateTime.Now > end) { lock (gate) if (!done) me.Abort(); return; }
+                if (DateTime.Now > end)
+                {
+                    lock (gate) if (!done) me.Abort();
+                    for (int i = 0; i < 100 && !Volatile.Read(ref done); i++) Thread.Sleep(100);
+                    if (!Volatile.Read(ref done)) Environment.FailFast("button1_Click did not return within " + seconds + " s");
+                    return;
+                }
                 Thread.Sleep(2);
             }
         }) { IsBackground = true };
         watch.Start();
         try { H.Call(f, "button1_Click", null, EventArgs.Empty); lock (gate) done = true; }
-        catch (ThreadAbortException) { Thread.ResetAbort(); throw new TimeoutException("button1_Click did not return"); }
+        catch (ThreadAbortException) { Volatile.Write(ref done, true); Thread.ResetAbort(); throw new TimeoutException("button1_Click did not return"); }
         watch.Join();
         if (st[0] != trace[trace.Length - 1].ToString()) trace.Append(st[0]);
         return trace.ToString();
     }
 
-    public static string Status(MainForm f) => H.Get<string[]>(f, "STATUSINFO")[0];
+    /// Deletes a working folder of these tests (not the finished day while others copy it).
+    public static void Remove(string dir)
+    {
+        if (!Path.GetFileName(dir).StartsWith("dvtest-")) return;
+        Directory.SetCurrentDirectory(Path.GetTempPath());
+        try { Directory.Delete(dir, true); } catch (IOException) { }
+    }
 
     /// Entry names of a zip file.
     public static string[] Entries(string zip)
@@ -117,32 +130,35 @@ static class Day
 
 /// The day run once to status 5 with the shipped settings (PDF report, "2gen", InitPack, no
 /// mail), on nine data items; an older unit zip holding old.txt lies in the unit folder.
-public class DayFixture
+public class DayRunFixture : IDisposable
 {
     public readonly string Dir, Trace, Bds, Xml, FcMaster;
     public readonly System.Drawing.Color Colour;
 
-    public DayFixture()
+    public DayRunFixture()
     {
-        Dir = Day.Prepare();
-        Directory.CreateDirectory(Day.UnitDir);
-        using (var z = new Ionic.Zip.ZipFile()) { z.AddEntry("old.txt", "old"); z.Save(Day.UnitZip); }
+        Dir = DayRun.Prepare();
+        Directory.CreateDirectory(DayRun.UnitDir);
+        using (var z = new Ionic.Zip.ZipFile()) { z.AddEntry("old.txt", "old"); z.Save(DayRun.UnitZip); }
         var f = H.Licensed();
-        Trace = Day.Press(f);
+        Trace = DayRun.Press(f);
         Bds = H.Get<Label>(f, "label_bds").Text;
         Colour = H.Get<DataGridView>(f, "dgv_Uc").Rows[0].Cells["DownloadStatus1"].Style.BackColor;
         f.Dispose();
     }
+
+    public void Dispose() => DayRun.Remove(Dir);
 }
 
-[CollectionDefinition("day")]
-public class DayCollection : ICollectionFixture<DayFixture> { }
+[CollectionDefinition("daily run second half")]
+public class DayRunCollection : ICollectionFixture<DayRunFixture> { }
 
-[Collection("day")]
-public class DailyRunSecondHalfTests
+[Collection("daily run second half")]
+public class DailyRunSecondHalfTests : IDisposable
 {
-    readonly DayFixture day;
-    public DailyRunSecondHalfTests(DayFixture day) { this.day = day; }
+    readonly DayRunFixture day;
+    public DailyRunSecondHalfTests(DayRunFixture day) { this.day = day; }
+    public void Dispose() { if (Directory.GetCurrentDirectory() != day.Dir) DayRun.Remove(Directory.GetCurrentDirectory()); }
 
     string P(string rel) => Path.Combine(day.Dir, rel);
 
@@ -154,31 +170,31 @@ public class DailyRunSecondHalfTests
         Assert.Equal("2026.12.13.nor.cra", File.ReadAllText(P("data/datetoprocess.txt")).Trim());
         // "2gen": three control-point windows, two on the first page and one on the last, so the
         // report merges two parts, each marked by its name; the parts are gone.
-        Assert.Equal(new[] { Day.Report + ".pdf" }, Day.Entries(P(Day.UcDir + Day.Report + ".zip")));
-        using (var z = Ionic.Zip.ZipFile.Read(P(Day.UcDir + Day.Report + ".zip")))
+        Assert.Equal(new[] { DayRun.Report + ".pdf" }, DayRun.Entries(P(DayRun.UcDir + DayRun.Report + ".zip")));
+        using (var z = Ionic.Zip.ZipFile.Read(P(DayRun.UcDir + DayRun.Report + ".zip")))
         using (var m = new MemoryStream())
         {
             z[0].Extract(m);
             var names = iTextSharp.text.pdf.SimpleNamedDestination.GetNamedDestination(new iTextSharp.text.pdf.PdfReader(m.ToArray()), false).Keys;
-            Assert.Equal(new[] { "1_" + Day.Report + ".pdf", "2_" + Day.Report + ".pdf" }, names.OrderBy(n => n));
+            Assert.Equal(new[] { "1_" + DayRun.Report + ".pdf", "2_" + DayRun.Report + ".pdf" }, names.OrderBy(n => n));
         }
-        Assert.Empty(Directory.GetFiles(P(Day.UcDir), "?_*"));
+        Assert.Empty(Directory.GetFiles(P(DayRun.UcDir), "?_*"));
     }
 
     [Fact]
     public void PackingZipsTheSplitFileAndTheReportAfresh()
     {
         // InitPack: the older zip (old.txt) is replaced.
-        Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, Day.Entries(P(Day.UnitZip)));
-        Assert.StartsWith("UC ADI: Unit A", Day.Text(P(Day.UnitZip), "pri_20261212U01.csv"));
+        Assert.Equal(new[] { "pri_20261212U01.csv", DayRun.Report + ".pdf" }, DayRun.Entries(P(DayRun.UnitZip)));
+        Assert.StartsWith("UC ADI: Unit A", DayRun.Text(P(DayRun.UnitZip), "pri_20261212U01.csv"));
         Assert.EndsWith("5", day.Trace);
     }
 
     [Fact]
     public void EndOfDayArchivingZipsTheSplitFileAndTheReport()
     {
-        Assert.Equal(new[] { "pri_20261212U01.zip", "rea_20261212U01.zip", Day.Report + ".zip" }, Directory.GetFiles(P(Day.UcDir)).Select(Path.GetFileName).OrderBy(n => n));
-        Assert.Equal(new[] { "pri_20261212U01.csv" }, Day.Entries(P(Day.UcDir + "pri_20261212U01.zip")));
+        Assert.Equal(new[] { "pri_20261212U01.zip", "rea_20261212U01.zip", DayRun.Report + ".zip" }, Directory.GetFiles(P(DayRun.UcDir)).Select(Path.GetFileName).OrderBy(n => n));
+        Assert.Equal(new[] { "pri_20261212U01.csv" }, DayRun.Entries(P(DayRun.UcDir + "pri_20261212U01.zip")));
     }
 
     [Fact]
@@ -192,9 +208,9 @@ public class DailyRunSecondHalfTests
 
     static string Report(string ext)
     {
-        string zip = Day.UcDir + Day.Report + ".zip";
-        Assert.Equal(new[] { Day.Report + ext }, Day.Entries(zip));
-        Assert.Empty(Directory.GetFiles(Day.UcDir, "?_*"));
+        string zip = DayRun.UcDir + DayRun.Report + ".zip";
+        Assert.Equal(new[] { DayRun.Report + ext }, DayRun.Entries(zip));
+        Assert.Empty(Directory.GetFiles(DayRun.UcDir, "?_*"));
         string to = Path.GetFullPath("out" + ext);
         using (var z = Ionic.Zip.ZipFile.Read(zip)) using (var o = File.Create(to)) z[0].Extract(o);
         return to;
@@ -203,16 +219,16 @@ public class DailyRunSecondHalfTests
     [Fact]
     public void ExcelReportOf1genWith24HourPageHasOneSheetAPart()
     {
-        Day.Prepare("DetayliAnaliz", "1gen", "Rapor24Ekle", "true", "RaporFormati", "Excel");
+        DayRun.Prepare("DetayliAnaliz", "1gen", "Rapor24Ekle", "true", "RaporFormati", "Excel");
         var f = H.Licensed();
-        Assert.Contains("345", Day.Press(f));
+        Assert.Contains("345", DayRun.Press(f));
         Assert.Equal("0001", H.Get<Label>(f, "label_bds").Text);
         f.Dispose();
         // The 24-hour page first, then the one event "1gen" found in the data.
         using (var s = File.OpenRead(Report(".xls")))
         {
             var book = new NPOI.HSSF.UserModel.HSSFWorkbook(s);
-            Assert.Equal(new[] { "1_" + Day.Report, "2_" + Day.Report }, Enumerable.Range(0, book.NumberOfSheets).Select(book.GetSheetName));
+            Assert.Equal(new[] { "1_" + DayRun.Report, "2_" + DayRun.Report }, Enumerable.Range(0, book.NumberOfSheets).Select(book.GetSheetName));
             Func<int, string> text = n => string.Join(" ", Enumerable.Range(0, book.GetSheetAt(n).LastRowNum + 1).Select(r => book.GetSheetAt(n).GetRow(r)?.GetCell(0)?.StringCellValue));
             Assert.Contains("24 saat 0 dakika", text(0));
             Assert.DoesNotContain("24 saat 0 dakika", text(1));
@@ -222,9 +238,9 @@ public class DailyRunSecondHalfTests
     [Fact]
     public void WordReportJoinsThePartsWithAPageBreak()
     {
-        Day.Prepare("RaporFormati", "Word");
+        DayRun.Prepare("RaporFormati", "Word");
         var f = H.Licensed();
-        Assert.Contains("345", Day.Press(f));
+        Assert.Contains("345", DayRun.Press(f));
         f.Dispose();
         string doc = File.ReadAllText(Report(".doc"));
         Assert.Equal(2, doc.Split('\f').Length);
@@ -234,9 +250,9 @@ public class DailyRunSecondHalfTests
     [Fact]
     public void ImageReportOf2genHasTwoPages()
     {
-        Day.Prepare("RaporFormati", "Image");
+        DayRun.Prepare("RaporFormati", "Image");
         var f = H.Licensed();
-        Assert.Contains("345", Day.Press(f));
+        Assert.Contains("345", DayRun.Press(f));
         f.Dispose();
         using (var img = System.Drawing.Image.FromFile(Report(".tiff")))
             Assert.Equal(2, img.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page));
@@ -245,25 +261,25 @@ public class DailyRunSecondHalfTests
     [Fact]
     public void WithoutFrequencyIntegrationTheUnitGoesStraightToPacking()
     {
-        Day.Prepare("FrekansEntegrasyon", "false");
+        DayRun.Prepare("FrekansEntegrasyon", "false");
         var f = H.Licensed();
-        Assert.EndsWith("345", Day.Press(f));
+        Assert.EndsWith("345", DayRun.Press(f));
         f.Dispose();
-        Assert.Equal(new[] { "pri_20261212U01.csv" }, Day.Entries(Day.UnitZip));
+        Assert.Equal(new[] { "pri_20261212U01.csv" }, DayRun.Entries(DayRun.UnitZip));
         Assert.False(File.Exists("data/datetoprocess.txt"));
-        Assert.Empty(Directory.GetFiles(Day.UcDir, Day.Report + "*"));
+        Assert.Empty(Directory.GetFiles(DayRun.UcDir, DayRun.Report + "*"));
     }
 
     [Fact]
     public void WhenDotNetZipCannotOpenTheOldZipSharpZipLibPacks()
     {
-        Day.Prepare("InitPack", "False");
-        Directory.CreateDirectory(Day.UnitDir);
-        File.WriteAllText(Day.UnitZip, "not a zip");
+        DayRun.Prepare("InitPack", "False");
+        Directory.CreateDirectory(DayRun.UnitDir);
+        File.WriteAllText(DayRun.UnitZip, "not a zip");
         var f = H.Licensed();
-        Assert.EndsWith("345", Day.Press(f));
+        Assert.EndsWith("345", DayRun.Press(f));
         f.Dispose();
-        Assert.Equal(new[] { "pri_20261212U01.csv", Day.Report + ".pdf" }, Day.Entries(Day.UnitZip));
+        Assert.Equal(new[] { "pri_20261212U01.csv", DayRun.Report + ".pdf" }, DayRun.Entries(DayRun.UnitZip));
     }
 
     [Fact]
@@ -271,7 +287,7 @@ public class DailyRunSecondHalfTests
     {
         // The merge is slow per line, so the day has only 20 seconds of data, left unfilled,
         // and no analysis.
-        Day.Prepare(i => i > 39990 && i <= 40010, "ButunlestirmeAktif", "true", "DoldurChecked", "false", "FrekansEntegrasyon", "false");
+        DayRun.Prepare(i => i > 39990 && i <= 40010, "ButunlestirmeAktif", "true", "DoldurChecked", "false", "FrekansEntegrasyon", "false");
         string d = File.ReadAllText("DalviVik.xml");
         // AAAA FRE_HZ, AAAC BRM_AKT_CIK_GUCU_BRUTMW, AABC BRM_PFK_REZ_MIK_MW. "49,75*2" is beyond
         // SimpleParser (decimal comma) and is evaluated by MathObj with a decimal point.
@@ -280,16 +296,16 @@ public class DailyRunSecondHalfTests
         Directory.CreateDirectory("data/HEADERS");
         File.WriteAllLines("data/HEADERS/head_OZEL.txt", new[] { "OZEL BASLIK", "TARIH;SAAT;SIRA_NO;ORAN", "", "not copied" });
         var f = H.Licensed();
-        Assert.EndsWith("345", Day.Press(f));
+        Assert.EndsWith("345", DayRun.Press(f));
         f.Dispose();
-        Assert.Equal(new[] { "GENEL_20261212.csv", "OZEL_20261212.csv", "pri_20261212U01.csv" }, Day.Entries(Day.UnitZip));
-        string[] g = Day.Text(Day.UnitDir + "GENEL_20261212.zip", "GENEL_20261212.csv").Split('\n');
+        Assert.Equal(new[] { "GENEL_20261212.csv", "OZEL_20261212.csv", "pri_20261212U01.csv" }, DayRun.Entries(DayRun.UnitZip));
+        string[] g = DayRun.Text(DayRun.UnitDir + "GENEL_20261212.zip", "GENEL_20261212.csv").Split('\n');
         Assert.Equal(new[] { "TESIS TANIMI: unita", "TESIS ETIKETI: GENEL" }, g.Take(2));
         Assert.Equal("TARIH;SAAT;SIRA_NO;FRE_HZ_UC1*2;BRM_AKT_CIK_GUCU_BRUTMW_UC1/3;BRM_AKT_CIK_GUCU_BRUTMW_UC1+BRM_PFK_REZ_MIK_MW_UC1", g[3]);
         Assert.Equal("12.12.2026;11:06:40;40001;100;33,33;110", g[4 + 9]);
         Assert.Equal("12.12.2026;11:06:41;40002;99,5;35;115", g[4 + 10]);
-        string[] o = Day.Text(Day.UnitDir + "OZEL_20261212.zip", "OZEL_20261212.csv").Split('\n');
+        string[] o = DayRun.Text(DayRun.UnitDir + "OZEL_20261212.zip", "OZEL_20261212.csv").Split('\n');
         Assert.Equal(new[] { "OZEL BASLIK", "TARIH;SAAT;SIRA_NO;ORAN", "12.12.2026;11:06:31;39992;10" }, o.Take(3));
-        Assert.False(File.Exists(Day.UnitDir + "TEMP_GENEL_20261212.csv"));
+        Assert.False(File.Exists(DayRun.UnitDir + "TEMP_GENEL_20261212.csv"));
     }
 }
