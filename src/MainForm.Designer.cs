@@ -124,10 +124,10 @@ namespace DalviVik
 			timer2 = new System.Windows.Forms.Timer(components);
 			timer3 = new System.Windows.Forms.Timer(components);
 			timer4 = new System.Windows.Forms.Timer(components);
-			notifyIcon1 = new NotifyIcon(components) { Icon = SystemIcons.Application, Text = "MAESTRO fcmaster" };
+			notifyIcon1 = new NotifyIcon(components) { Icon = SystemIcons.Application, Text = "DalviVik" };
 			SuspendLayout();
 			ClientSize = new Size(1000, 720);
-			Text = "MAESTRO fcmaster";
+			Text = "DalviVik";
 
 			// command and status strip
 			Put(this, dateTimePicker1 = new DateTimePicker(), 190);
@@ -267,7 +267,7 @@ namespace DalviVik
 			Put(p, tb_VendorHTTP = new TextBox { ReadOnly = true }, 500);
 			Put(p, bt_GotoHTTP = new Button());
 			Put(p, panel10 = new Panel(), 400, 60);
-			Put(panel10, lb_HHS = new Label { Text = "MAESTRO fcmaster" }, 180);
+			Put(panel10, lb_HHS = new Label { Text = "DalviVik" }, 180);
 			Put(panel10, lb_Surum = new Label { Text = "6.1a" }, 180);
 			panel10.Controls.Add(tb_Gelistiren = new TextBox { Bounds = new Rectangle(6, 32, 380, 20), Visible = false });
 			p.Controls.Add(pb_VendorIcon = new PictureBox { Bounds = new Rectangle(603, 169, 203, 35), BackgroundImageLayout = ImageLayout.Stretch });

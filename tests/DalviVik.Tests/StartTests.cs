@@ -14,6 +14,7 @@ public class StartTests
         Assert.False(H.Get<bool>(f, "NOTDEMOUSER"));
         Assert.Equal("Deneme Kullanıcısı", H.Get<TextBox>(f, "tb_YetkiliKurulus").Text);
         Assert.False(H.Get<GroupBox>(f, "gb_ProgramAyarlari").Enabled);
+        Assert.Equal(new[] { "DalviVik", "DalviVik", "DalviVik" }, new[] { f.Text, H.Get<NotifyIcon>(f, "notifyIcon1").Text, H.Get<Label>(f, "lb_HHS").Text });
         var uc = H.Get<DataGridView>(f, "dgv_Uc");
         Assert.Equal(1, uc.RowCount);
         Assert.Equal("unita", uc.Rows[0].Cells["UcKisaAdi"].Value);
