@@ -354,20 +354,13 @@ namespace DalviVik
         }
         /// <summary>
         /// FK references equal to the selected value are blanked in every slice of VeriDeposu
-        /// before the confirmation dialogs are shown.
+        /// once both confirmation dialogs are answered Yes.
         /// </summary>
         private void button5_Click_1(object sender, EventArgs e)
         {
             string vv;
             Int32 ind = SELECTEDDATAIND2;
             vv = dgv_FK.Rows[ind].Cells[0].Value.ToString();
-            for (int icount = 0; icount < numberofthreads; icount++)
-            {
-                for (int jcount = 0; jcount < GelenVeriSayisi[icount]; jcount++)
-                {
-                    if (VeriDeposu[icount, jcount, 16] == vv) { VeriDeposu[icount, jcount, 16] = ""; }
-                }
-            }
             if ((ind == 0) && (dgv_FK.Rows.Count == 1)) { MessageBox.Show("En Az 1 FK Veri Satırı Bulunmalı. Silme İşlemi Gerçekleştirilemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); }
             else
             {
@@ -377,6 +370,13 @@ namespace DalviVik
                     DialogResult dg2 = MessageBox.Show("Lütfen Silme İşlemini Yeniden Onaylayınız...", "DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                     if ((dg2 == DialogResult.Yes))
                     {
+                        for (int icount = 0; icount < numberofthreads; icount++)
+                        {
+                            for (int jcount = 0; jcount < GelenVeriSayisi[icount]; jcount++)
+                            {
+                                if (VeriDeposu[icount, jcount, 16] == vv) { VeriDeposu[icount, jcount, 16] = ""; }
+                            }
+                        }
                         dgv_FK.Rows[ind].Cells[0].Selected = false;
                         if (ind > 0) { dgv_FK.Rows[ind - 1].Cells[0].Selected = true; }
                         dgv_FK.Rows.RemoveAt(ind);

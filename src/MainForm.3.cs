@@ -276,6 +276,7 @@ namespace DalviVik
                 satir = satir.Replace("Ü", "U");
                 satir = satir.Replace("ö", "o");
                 satir = satir.Replace("Ö", "O");
+                satir = satir.Replace("İ", "I");
 
                 sW.WriteLine(satir);
 

@@ -67,6 +67,7 @@ namespace DalviVik
                 _name = _name.Replace("Ü", "U");
                 _name = _name.Replace("ö", "o");
                 _name = _name.Replace("Ö", "O");
+                _name = _name.Replace("İ", "I");
                 // The short name is built from the already transliterated name, so it holds only
                 // the ASCII replacements.
                 string _ucshortname = _name;

@@ -162,8 +162,6 @@ namespace DalviVik
 
             if (NOTDEMOUSER)
             {
-                CheckCurrentProcess();
-
                 timer2.Interval = 1000;
                 timer2.Start();
 
@@ -182,6 +180,9 @@ namespace DalviVik
 
             if (NOTDEMOUSER)
             {
+                // The interrupted day is resumed once the settings (units, data folder) are read.
+                CheckCurrentProcess();
+
                 try
                 {
                     // The first line is expected as year.month.day.otom.atom, split on dots. Any

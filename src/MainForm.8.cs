@@ -517,7 +517,7 @@ namespace DalviVik
         }
 
         /// <summary>
-        /// Sets Bag on a dgv_FK row when its FKVeri matches field 16 of a stored entry.
+        /// Sets Bag on a dgv_FK row when its FKVeri matches field 16 of a stored entry of any unit.
         /// </summary>
         public void DOBAGCHECK()
         {
@@ -525,7 +525,7 @@ namespace DalviVik
             {
                 for (int j = 0; j < dgv_FK.RowCount; j++)
                 {
-                    dgv_FK.Rows[j].Cells["Bag"].Value = false;
+                    if (i == 0) { dgv_FK.Rows[j].Cells["Bag"].Value = false; }
                     for (int Mi = 0; Mi < GelenVeriSayisi[i]; Mi++)
                     {
                         if (dgv_FK.Rows[j].Cells["FKVeri"].Value.ToString() == VeriDeposu[i,Mi,16])

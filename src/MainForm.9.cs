@@ -993,7 +993,9 @@ namespace DalviVik {
 
                             // EmptyDataCount comes from the last source that was read. For the
                             // database it is the column count without the timestamp; for files it
-                            // is the field count of the last line read.
+                            // is the field count of the last line read. Each unit starts from
+                            // the three key columns, so it carries only its own digits.
+                            Sdetotalinformation = "0;0;0;";
                             for (int i = 0; i < EmptyDataCount; i++)
                             {
                                 Sdetotalinformation = Sdetotalinformation + VeriDeposu[j, i, 9] + ";";

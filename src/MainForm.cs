@@ -152,7 +152,7 @@ namespace DalviVik
         bool CalismaEnd = true, CalismaStart, CurrentDayNotFirstEntrance, ERKENUYKUMODU, FFFDataNormalization, FFFDetayliAnalizBool, FFFEMailActive;
         bool FFFInitPack, FFFSDEmul, FIRSTSTART = true, FREKANSBASARI, FREKANSBASARI2, FREKANSREADACTIVE, GunlukStatuRaporuTamam, ISLEMBASLADI;
         bool LOCKCHECKSTART, NORMALISLEMACTIVE, NOTDEMOUSER, RegionEnd = true, RegionLock, RegionStart, SYSTEMACTIVE, TIMERINIT;
-        bool YOGUNISLEMACTIVE, YOGUNTIMERINIT, analizcountRESET;
+        bool YOGUNISLEMACTIVE, YOGUNTIMERINIT, analizcountRESET = true;
         int BaslikCount, CurrentDay, EnterpriseDTbt, MAXUC, MAXVERI, NumOfBloks, SELECTEDBASLIKUCID = -1, SELECTEDBASLIKVERITURUID = -1;
         int SELECTEDDATAIND, SELECTEDDATAIND2, SELECTEDDATAIND3, SELECTEDDATAIND4, SELECTEDIND, SELECTEDTATILGUNUIND, analizcount, bantdisicount;
         int calismacount, curritem, datetimeformatARC, errcount, itcount, numberofthreads;
@@ -783,8 +783,8 @@ namespace DalviVik
                     if (valueValidated)
                     {
                         tmpvalue = dgv_TatilGunleri.Rows[i].Cells[0].Value.ToString();
+                        writer.WriteLine(tmpvalue);
                     }
-                    writer.WriteLine(tmpvalue);
                 }
             }
             writer.Close();

@@ -241,6 +241,18 @@ public class AutomaticTests
     }
 
     [Fact]
+    public void SavingThePendingDaysLeavesOutARowThatIsNotADate()
+    {
+        H.WorkDir();
+        var f = Lic();
+        File.WriteAllLines(H.Get<string>(f, "tatilgunleri"), new[] { "30.02.2026", "01.12.2026", "31.11.2026", "02.12.2026" });
+        H.Call(f, "TATILGUNLERIOKU");
+        H.Call(f, "TATILGUNLERISIL", "02.12.2026");
+        Assert.Equal(new[] { "01.12.2026" }, Pending(f));
+        f.Dispose();
+    }
+
+    [Fact]
     public void AnEmptyPendingListIsHarmless()
     {
         H.WorkDir();

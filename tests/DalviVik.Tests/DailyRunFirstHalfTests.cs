@@ -111,11 +111,11 @@ public class DailyRunFirstHalfTests : IDisposable
         return "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
     }
 
-    /// The licensed form with the day picked (first call), then the manual-run button, aborted
-    /// after `seconds`. Each status the unit takes during the run is added to `trail`, with a copy
+    /// The licensed form with the day picked (first call), then the manual-run button, waited for
+    /// as a user would. Each status the unit takes during the run is added to `trail`, with a copy
     /// of the unit folder and status file as they are then (folder at<status>/); the archive
     /// lamp's colours go to `ar1`.
-    void Press(Action<MainForm> before = null, int seconds = 240)
+    void Press(Action<MainForm> before = null, int seconds = 900)
     {
         if (f == null)
         {
@@ -134,11 +134,12 @@ public class DailyRunFirstHalfTests : IDisposable
         }
         before?.Invoke(f);
         trail.Clear();
-        var me = Thread.CurrentThread;
+        // A busy machine only makes the run slower. Aborting it is no time limit: ProcessStart's
+        // catch takes the abort (Mono does not raise it again) and the run ends with status 1. So
+        // only a run still going after `seconds` ends the test process, so that a hang cannot stall CI.
         var done = new ManualResetEvent(false);
-        new Thread(() => { if (!done.WaitOne(seconds * 1000)) me.Abort(); }) { IsBackground = true }.Start();
+        new Thread(() => { if (!done.WaitOne(seconds * 1000)) Environment.FailFast("manual run did not end within " + seconds + " s"); }) { IsBackground = true }.Start();
         try { H.Call(f, "button1_Click", null, EventArgs.Empty); }
-        catch (ThreadAbortException) { Thread.ResetAbort(); throw new TimeoutException("manual run did not end within " + seconds + " s"); }
         finally { done.Set(); }
     }
 
@@ -380,6 +381,18 @@ public class DailyRunFirstHalfTests : IDisposable
         Assert.Equal("12.12.2026;" + first, lines[0]);
         Assert.Equal("12.12.2026;" + fourth, lines.First(l => l.StartsWith("12.12.2026;00:00:04;")));
         Assert.Equal("12.12.2026;" + last, lines.Last());
+    }
+
+    [Fact]
+    public void TheSecondUnitFillsWithItsOwnDecimalDigits()
+    {
+        // Unit B (two items of 1 and 4 digits) runs after unit A (3, 2 and 2 digits).
+        SettingsTests.TwoUnits();
+        Edit("DalviVik.xml", "<DoldurmaYontemi>3", "<DoldurmaYontemi>2");
+        Source(Rows(new[] { 3, 5 }, i => "50,00;100;" + i));
+        Source(Rows(new[] { 3, 5 }, i => i == 3 ? "100,10;50,00010" : "100,42;50,00042"), "UC2_12122026.csv");
+        Press();
+        Assert.Equal("12.12.2026;00:00:04;5*;100,3;50,0003", File.ReadAllLines(DayDir + "unitb/uc_02/unitb-u02-12_12_2026.csv")[1]);
     }
 
     [Fact]

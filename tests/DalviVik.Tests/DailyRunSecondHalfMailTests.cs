@@ -202,6 +202,8 @@ public class DailyRunSecondHalfMailTests : IDisposable
             Assert.Equal("56", Again(day, "NETsmtp", smtp.Port, "TekZip", "grup zip ve rapor"));
             var m = smtp.With(Subject);
             Assert.Equal(new[] { "unita_dgr_20261212.zip", "unita_pri_20261212.zip" }, m.Files.Keys.OrderBy(n => n));
+            // The analysis ran in an earlier run: its out-of-band count is not known here.
+            Assert.DoesNotContain("Bant-Dışı", m.Html);
             Assert.Equal(new[] { "pri_20261212U01.csv" }, m.Zip("unita_pri_20261212.zip"));
             Assert.Equal(new[] { DayRun.Report + ".pdf" }, m.Zip("unita_dgr_20261212.zip"));
         }

@@ -136,12 +136,12 @@ public class SettingsTests
         H.WorkDir();
         var f = Lic();
         LoggerUnitB();
-        Edit("MAESTROlogger.xml", "<UcName>Unit B</UcName>", "<UcName>Çağ Ünite 2</UcName>");
+        Edit("MAESTROlogger.xml", "<UcName>Unit B</UcName>", "<UcName>Çağ Ünite İki</UcName>");
         File.Delete("DalviVik.xml");
         f.MakeAutoInput();
         f.Dispose();
         var d = Xml();
-        Assert.Equal(new[] { "Unit A", "Cag Unite 2" }, d.GetElementsByTagName("UcAdi").Cast<System.Xml.XmlNode>().Select(n => n.InnerText));
+        Assert.Equal(new[] { "Unit A", "Cag Unite Iki" }, d.GetElementsByTagName("UcAdi").Cast<System.Xml.XmlNode>().Select(n => n.InnerText));
         Assert.Equal("cagun", Tag(d, "UcKisaAdi", 1));
         Assert.Equal(new[] { "3", "2" }, new[] { Tag(d, "VeriSayisi"), Tag(d, "VeriSayisi", 1) });
         Assert.Equal(5, d.GetElementsByTagName("Veri").Count);
@@ -209,10 +209,10 @@ public class SettingsTests
         // writes its files; an XML file without a declaration is read as UTF-8.
         var tr = Encoding.GetEncoding(1254);
         H.Set(f, "IOEnc", tr);
-        File.WriteAllText("DalviVik.xml", File.ReadAllText("DalviVik.xml").Replace("Unit A", "Çağ Ünitesi Şöğ"), tr);
+        File.WriteAllText("DalviVik.xml", File.ReadAllText("DalviVik.xml").Replace("Unit A", "İkitelli Çağ Ünitesi Şöğ"), tr);
         Assert.Contains("Invalid character", Assert.ThrowsAny<System.Xml.XmlException>(() => Xml()).Message);
         f.RepairInput();
-        Assert.Equal("Cag Unitesi Sog", Tag(Xml(), "UcAdi"));
+        Assert.Equal("Ikitelli Cag Unitesi Sog", Tag(Xml(), "UcAdi"));
         Assert.False(File.Exists("DalviVikTEMP.xml"));
         f.Dispose();
     }
@@ -374,6 +374,30 @@ public class SettingsTests
         Assert.Equal("", H.Get<string[,,]>(f, "VeriDeposu")[0, 0, 16]);
         Assert.Equal(new[] { "BRM_GUC_REF_DEG_MW_UC1", "AAAA" }, new[] { Merge(f, 0)[0], Merge(f, 1)[0] });
         Assert.Equal(28, Merge(f, 0).Length);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void CancellingAnFkDeleteKeepsItsLinks()
+    {
+        var f = LinkedFk();
+        var fk = G(f, "dgv_FK");
+        fk.CurrentCell = fk.Rows[0].Cells[0];
+        H.Answer(DialogResult.Yes, DialogResult.No);
+        Click(f, "button5_Click_1");
+        Assert.Equal(29, fk.RowCount);
+        Assert.Equal("FRE_HZ", H.Get<string[,,]>(f, "VeriDeposu")[0, 0, 16]);
+        Assert.Equal("True", fk.Rows[0].Cells["Bag"].Value.ToString());
+        f.Dispose();
+    }
+
+    [Fact]
+    public void AnFkVariableLinkedOnlyByTheFirstOfTwoUnitsIsLinked()
+    {
+        H.WorkDir();
+        TwoUnits();
+        var f = Lic();
+        Assert.Equal("BRM_AKT_CIK_GUCU_BRUTMW|3|True|pri|AKTIF_MW", Row(G(f, "dgv_FK"), 2));
         f.Dispose();
     }
 
