@@ -212,11 +212,11 @@ namespace DalviVik
 
             if (TYPEA)
             {
-                querytouse= "create table "+DBNAME+"\\"+tb_table + ".CSV (" + tb_ucid + " INTEGER, TARIH CHAR(23), " + tb_degerid + " FLOAT)";
+                querytouse= "create table ["+DBNAME+"\\"+tb_table + ".CSV] (" + tb_ucid + " INTEGER, TARIH CHAR(23), " + tb_degerid + " FLOAT)";
             }
             else
             {
-               querytouse = "create table " + DBNAME + "\\" + tb_table + ".CSV (" + tb_ucid + " INTEGER, TARIH CHAR(23), " + tb_degerturuid + " INTEGER, " + tb_degerid + " FLOAT)";
+               querytouse = "create table [" + DBNAME + "\\" + tb_table + ".CSV] (" + tb_ucid + " INTEGER, TARIH CHAR(23), " + tb_degerturuid + " INTEGER, " + tb_degerid + " FLOAT)";
             }
 
             if (ExecuteNonQueryRun(querytouse))
@@ -441,11 +441,12 @@ namespace DalviVik
         {
             bool DBO = false;
             FirebirdSql.Data.FirebirdClient.FbTransaction transaction = null;
+            FirebirdSql.Data.FirebirdClient.FbCommand sqlcomm = null;
             try
             {
 
                 transaction = conn.BeginTransaction();
-                FirebirdSql.Data.FirebirdClient.FbCommand sqlcomm = new FirebirdSql.Data.FirebirdClient.FbCommand();
+                sqlcomm = new FirebirdSql.Data.FirebirdClient.FbCommand();
                 sqlcomm.Connection = conn;
                 sqlcomm.Transaction = transaction;
 
@@ -453,7 +454,6 @@ namespace DalviVik
                 sqlcomm.ExecuteNonQuery();
                 transaction.Commit();
 
-                sqlcomm.Dispose();
 
 
                 DBO = true;
@@ -468,6 +468,10 @@ namespace DalviVik
 
                 DBO = false;
 
+            }
+            finally
+            {
+                if (sqlcomm != null) { sqlcomm.Dispose(); }
             }
             return DBO;
         }
@@ -485,7 +489,7 @@ namespace DalviVik
                 sqlcomm.Transaction = transaction;
 
                 sqlcomm.CommandText = commandtext;
-                commandresult = (int)sqlcomm.ExecuteScalar();
+                commandresult = Convert.ToInt32(sqlcomm.ExecuteScalar());
                 transaction.Commit();
 
                 sqlcomm.Dispose();

@@ -381,7 +381,7 @@ namespace DalviVik
 
         /// <summary>
         /// Same naming rules as the SQL Server version: UC&lt;unit&gt;_VR&lt;data&gt;_DDMMYYYY
-        /// taken from a day.month.year timestamp.
+        /// taken from the timestamp's date in the type's layout.
         /// </summary>
         private string RETURNTABLENAME(DateTime dtcur, string tb_timestamp, int TimeStampType, string UCVAL, string DATAVAL)
         {
@@ -400,7 +400,8 @@ namespace DalviVik
                 case 2:      //2010-01-24 11:00:00.100.0
                 case 3:      //23-01-2010 11:00:00.100.0
                     elma = strisl1.SplitByString(tb_timestamp, " ");
-                    armut = strisl1.SplitByString(elma[0], ".");
+                    armut = strisl1.SplitByString(elma[0], TimeStampType == 1 ? "." : "-");
+                    if (TimeStampType == 2) { Array.Reverse(armut); }
                     yl = armut[2];
                     mm = string.Format("{0:00}", Convert.ToInt32(armut[1]));
                     ddss = string.Format("{0:00}", Convert.ToInt32(armut[0]));
@@ -428,7 +429,8 @@ namespace DalviVik
                 case 2:      //2010-01-24 11:00:00.100.0
                 case 3:      //23-01-2010 11:00:00.100.0
                     elma = strisl1.SplitByString(tb_timestamp, " ");
-                    armut = strisl1.SplitByString(elma[0], ".");
+                    armut = strisl1.SplitByString(elma[0], TimeStampType == 1 ? "." : "-");
+                    if (TimeStampType == 2) { Array.Reverse(armut); }
                     yl = armut[2];
                     mm = string.Format("{0:00}", Convert.ToInt32(armut[1]));
                     ddss = string.Format("{0:00}", Convert.ToInt32(armut[0]));

@@ -40,19 +40,19 @@ namespace DalviVik
         {
             bool transactionstate = false;
             OracleTransaction trans = null;
+            OracleCommand myCmd = null;
             try
             {
                 // Every command runs in its own transaction, committed on success. Any exception
                 // rolls back and returns false instead of propagating, so callers see only success
                 // or failure.
                 trans = conn.BeginTransaction();
-                OracleCommand myCmd = new OracleCommand();
+                myCmd = new OracleCommand();
                 myCmd.Connection = conn;
                 myCmd.Transaction = trans;
                 myCmd.CommandText = commandtext;
                 myCmd.ExecuteNonQuery();
                 trans.Commit();
-                myCmd.Dispose();
                 transactionstate = true;
 
             }
@@ -68,6 +68,11 @@ namespace DalviVik
                 {
                 }
                 transactionstate = false;
+            }
+            finally
+            {
+                // The command is released on failure too.
+                if (myCmd != null) myCmd.Dispose();
             }
             return transactionstate;
         }
@@ -261,9 +266,9 @@ namespace DalviVik
             int findresult = -1;
             // Quotes are doubled so the name stays one literal; null is searched as empty.
             // Unquoted table names are stored upper case and the match is exact, so pass names
-            // that way. Returns -1 when the count query fails; 1 means a table of that name is
-            // visible to this user under any owner.
-            string sqlresult = "select count(*) from all_tables where table_name = '" + (tb_table ?? "").Replace("'", "''") + "'";
+            // that way. Returns -1 when the count query fails; 1 means this user owns a table of
+            // that name, the one its unqualified name reaches.
+            string sqlresult = "select count(*) from user_tables where table_name = '" + (tb_table ?? "").Replace("'", "''") + "'";
             if (ExecuteScalarRun(sqlresult, ref findresult))
             {
                 if (findresult == 0)

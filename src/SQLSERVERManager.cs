@@ -372,16 +372,16 @@ namespace DalviVik
             gun = string.Format("{0:00}", dtcur.Day);
             tbl = "UC" + UCVAL + "_VR" + DATAVAL + "_" + gun + ay + yil;
             // For types 1 to 3 the date is taken from the timestamp text, not from dtcur. It is
-            // split on the space and then on '.', so the text must be day.month.year; "21.02.2010
-            // 11:00:10 AM" gives 21022010. Text using '-' leaves fewer than three parts, and
-            // indexing them throws.
+            // split on the space and then on '.' (type 1, day.month.year) or '-' (type 2
+            // year-month-day, type 3 day-month-year); "21.02.2010 11:00:10 AM" gives 21022010.
             switch (TimeStampType)
             {
                 case 1:      //21.02.2010 11:00:10 AM
                 case 2:      //2010-01-24 11:00:00.100.0
                 case 3:      //23-01-2010 11:00:00.100.0
                     elma = strisl1.SplitByString(tb_timestamp, " ");
-                    armut = strisl1.SplitByString(elma[0], ".");
+                    armut = strisl1.SplitByString(elma[0], TimeStampType == 1 ? "." : "-");
+                    if (TimeStampType == 2) { Array.Reverse(armut); }
                     yl = armut[2];
                     // Month and day are padded to two digits, so "5.3.2010" still gives 05032010.
                     // The year is copied as written.
@@ -414,7 +414,8 @@ namespace DalviVik
                 case 2:      //2010-01-24 11:00:00.100.0
                 case 3:      //23-01-2010 11:00:00.100.0
                     elma = strisl1.SplitByString(tb_timestamp, " ");
-                    armut = strisl1.SplitByString(elma[0], ".");
+                    armut = strisl1.SplitByString(elma[0], TimeStampType == 1 ? "." : "-");
+                    if (TimeStampType == 2) { Array.Reverse(armut); }
                     yl = armut[2];
                     mm = string.Format("{0:00}", Convert.ToInt32(armut[1]));
                     ddss = string.Format("{0:00}", Convert.ToInt32(armut[0]));

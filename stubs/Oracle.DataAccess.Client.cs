@@ -2,7 +2,7 @@
 // Only the members src/ORACLEManager.cs calls. It hands every call on to PostgreSQL through Npgsql:
 // HOST, PORT, SID (as the database), uid and pwd are taken from the connection string that
 // ORACLEManager.OpenDatabase builds. The SQL is passed on unchanged, so the PostgreSQL database
-// must hold what Oracle would have, e.g. a view all_tables(table_name) with upper-case names.
+// must hold what Oracle would have, e.g. a view user_tables(table_name) with upper-case names.
 using System.Data;
 using System.Text.RegularExpressions;
 using Npgsql;

@@ -18,8 +18,8 @@ done
 mysql -e "CREATE DATABASE IF NOT EXISTS dvtest; CREATE USER IF NOT EXISTS 'dv'@'127.0.0.1' IDENTIFIED BY 'dvpass'; GRANT ALL ON *.* TO 'dv'@'127.0.0.1'; FLUSH PRIVILEGES;"
 su postgres -c "psql -q -c \"DO \\\$\\\$ BEGIN IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname='dv') THEN CREATE ROLE dv LOGIN SUPERUSER PASSWORD 'dvpass'; END IF; END \\\$\\\$;\"" 
 su postgres -c "psql -q -tc \"SELECT 1 FROM pg_database WHERE datname='dvtest'\" | grep -q 1 || psql -q -c 'CREATE DATABASE dvtest OWNER dv'"
-# ORACLEManager's CheckTable asks Oracle's all_tables; the test database answers it with a view.
-su postgres -c "psql -q -d dvtest -c 'CREATE OR REPLACE VIEW all_tables AS SELECT upper(tablename)::varchar AS table_name, upper(schemaname)::varchar AS owner FROM pg_catalog.pg_tables'"
+# ORACLEManager's CheckTable asks Oracle's user_tables; the test database answers it with a view.
+su postgres -c "psql -q -d dvtest -c 'CREATE OR REPLACE VIEW user_tables AS SELECT upper(tablename)::varchar AS table_name FROM pg_catalog.pg_tables WHERE tableowner = current_user'"
 pkgs=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
 export LANG=tr_TR.UTF-8
 xvfb-run -a env LD_PRELOAD="$PWD/$out/libiomap.so" mono "$pkgs/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$out/DalviVik.Tests.dll" -parallel none -noshadow "$@" 2>&1 | tee /tmp/dv-xunit.log

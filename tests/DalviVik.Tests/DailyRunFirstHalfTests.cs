@@ -358,6 +358,8 @@ public class DailyRunFirstHalfTests : IDisposable
         Press();
         AssertDbDay(Color.Red, Color.LawnGreen, Color.LightGray);
         Assert.Equal(new[] { "fb/logger\\FDB\\2026\\12\\12\\logdb_12122026.FDB" }, Directory.GetFiles("fb"));
+        // The probe table is found absent (Firebird counts in 64 bits), made, and takes dd.MM.yyyy.
+        Assert.Equal(1, H.Get<int>(f, "datetimeformatARC"));
     }
 
     // ---- 4. gap filling, spike filters, interpolations --------------------------------------
