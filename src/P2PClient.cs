@@ -20,9 +20,11 @@ namespace DalviVik
          }
          public void DownloadToClient(String server, String remotefilename, String localfilename, Int32 portno)
          {
+             TcpClient tclient = null;
+             FileStream outputfile = null;
              try
              {
-                 TcpClient tclient = new TcpClient();
+                 tclient = new TcpClient();
                  Byte[] read = new Byte[1024];
                  Int32 sport = 0;
                  // Zero or negative ports fall back to 8081.
@@ -46,7 +48,7 @@ namespace DalviVik
                  Int32 rLength;
 
                  // An existing local file is overwritten.
-                 FileStream outputfile = new FileStream(localfilename, FileMode.Create);
+                 outputfile = new FileStream(localfilename, FileMode.Create);
 
 
 
@@ -68,6 +70,13 @@ namespace DalviVik
              {
                  // Callers get a plain Exception whose message is the original's full text.
                  throw new Exception(a.ToString());
+             }
+             finally
+             {
+                 // A failed read or a reset closes the local file (its data written) and the
+                 // socket too.
+                 if (outputfile != null) { outputfile.Close(); }
+                 if (tclient != null) { tclient.Close(); }
              }
          }
 

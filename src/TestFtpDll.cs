@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows;
 using System.Windows.Forms;
 
@@ -14,8 +15,8 @@ namespace DalviVik
         }
         /// <summary>
         /// The sequential layout mirrors the native find-data record. The fields must keep this
-        /// order and these sizes: the name holds 256 characters and the short name 14. CharSet.Auto
-        /// picks the wide form to match the Auto imports.
+        /// order and these sizes: the name holds 260 characters (MAX_PATH) and the short name 14.
+        /// CharSet.Auto picks the wide form to match the Auto imports.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public class FileData
@@ -31,7 +32,7 @@ namespace DalviVik
             public int nFileSizeLow;
             public int dwReserved0;
             public int dwReserved1;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
             public String fileName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 14)]
             public String alternateFileName;
@@ -77,14 +78,14 @@ namespace DalviVik
 
 
             //  regarding WinINet (handling Internet protocols):
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool InternetGetLastResponseInfo(
                     ref uint ulError,
-                    [MarshalAs(UnmanagedType.LPTStr)]	String strBuffer,
+                    [MarshalAs(UnmanagedType.LPTStr)]	StringBuilder strBuffer,
                     ref uint ulBufferLength
                     );
 
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern IntPtr InternetOpen(
                     String strAppName,	// A null-terminated string that contains the name of an application or entity
                                         // calling the Win32 Internet functions. This name is used as the user
@@ -108,7 +109,7 @@ namespace DalviVik
 
                     uint ulFlags		// flags
                     );
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern IntPtr InternetConnect(
                     IntPtr ulSession,	// binary session identifier
                     String strServer,
@@ -121,18 +122,18 @@ namespace DalviVik
                     uint ulContext		// context=0
                     );
 
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool InternetGetConnectedState(
                     ref uint ulFlags,	// flags
                     uint ulReserved		// reserved=0
                     );
 
             //  regarding FTP:
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool FtpSetCurrentDirectory(
                     IntPtr ulSession,	// binary session identifier
                     String strPath);
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern IntPtr FtpFindFirstFile(
                     IntPtr ulSession,
                     String strPath,
@@ -141,7 +142,7 @@ namespace DalviVik
                     uint ulFlags,
                     uint ulContext);
 
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool FtpGetFile(
                     IntPtr ulSession,
                     String strRemoteFile,
@@ -151,7 +152,7 @@ namespace DalviVik
                     uint ulInetFals,
                     uint ulContext
                     );
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool FtpPutFile(
                     IntPtr ulSession,
                     String strLocalFile,
@@ -160,14 +161,14 @@ namespace DalviVik
                     uint ulFlags,
                     uint ulContext
                     );
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool FtpDeleteFile(
                     IntPtr ulSession,
                     String strFileName
                     );
 
             //  internet closing process:
-            [DllImport("wininet.dll", SetLastError = false, CharSet = CharSet.Auto)]
+            [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
             public static extern bool InternetCloseHandle(
                 IntPtr ulSession
                 );
@@ -227,11 +228,10 @@ namespace DalviVik
                     // ulFlags options: INTERNET_FLAG_ASYNC - calls become background events
                     //					INTERNET_FLAG_FROM_CACHE - ignored at the moment...
 
-                    if (funGetError())
+                    if (hInternetSession == IntPtr.Zero && funGetError())
                     {
-                        // Codes 127 and 87 reported after InternetOpen are not treated as
-                        // failures. Any other nonzero code throws. The session handle itself is
-                        // not checked for zero here.
+                        // Only a zero session handle is a failure; its codes 127 and 87 are still
+                        // not treated as failures. Any other nonzero code throws.
                         if ((intErrorValue != 127) && (intErrorValue != 87)) // try to stop spurious error values... 
                         {
                             throw new Exception("funIOpen failed, error value: " + intErrorValue + " - " + strErrorText);
@@ -261,13 +261,13 @@ namespace DalviVik
                     if (hInternetConnection != IntPtr.Zero)
                     {
                         funClearError();
-                        InternetGetConnectedState(ref sFlags, 0);
+                        bool bolState = InternetGetConnectedState(ref sFlags, 0);
 
                         // Flags hold bits such as CONNECTION_LAN (2) or CONNECTION_MODEM (1), so
                         // any one bit set gives true.
                         if (sFlags > 0) bolConnected = true;
 
-                        if (funGetError())
+                        if (!bolState && funGetError())
                         {
                             throw new Exception("funIConnected failed, error value: " + intErrorValue + " - " + strErrorText);
                         }
@@ -305,8 +305,7 @@ namespace DalviVik
             /// <summary>
             /// This connects to an FTP host on the session and opens the session first if needed.
             /// The connection handle is kept in hInternetConnection and used by all the Ftp*
-            /// wrappers. Calling it again replaces the stored handle without closing the earlier
-            /// one.
+            /// wrappers. Calling it again closes the earlier handle before replacing it.
             /// </summary>
             public void funIConnect(String strHostURL, String strUser, String strPW)
             {
@@ -323,6 +322,8 @@ namespace DalviVik
                 }
                 try
                 {
+                    // An earlier connection is closed before its handle is replaced.
+                    if (hInternetConnection != IntPtr.Zero) { InternetCloseHandle(hInternetConnection); hInternetConnection = IntPtr.Zero; }
                     funClearError();
 
                     // A port of 0 or 21 both connect to 21. Any other value set through
@@ -332,7 +333,7 @@ namespace DalviVik
                     else
                         hInternetConnection = InternetConnect(hInternetSession, strHostURL, remotePort, strUser, strPW, SERVICE_FTP, 0, 0);
 
-                    if (funGetError())
+                    if (hInternetConnection == IntPtr.Zero && funGetError())
                     {
                         throw new Exception("funIConnect failed, error value: " + intErrorValue + " - " + strErrorText);
                     }
@@ -365,9 +366,7 @@ namespace DalviVik
                     }
 
                     funClearError();
-                    FtpSetCurrentDirectory(hInternetConnection, strDir);
-
-                    if (funGetError())
+                    if (!FtpSetCurrentDirectory(hInternetConnection, strDir) && funGetError())
                     {
                         throw new Exception("funFTPChangeDir failed, error value: " + intErrorValue + " - " + strErrorText);
                     }
@@ -395,11 +394,11 @@ namespace DalviVik
                     }
 
                     funClearError();
-                    // The search handle returned here is not kept or closed. Only the filled
-                    // FileData is used.
-                    FtpFindFirstFile(hInternetConnection, strPath, myFileData, 0, 0);
+                    // Only the filled FileData is used; the search handle is closed, as the
+                    // connection allows one search at a time.
+                    IntPtr hFind = FtpFindFirstFile(hInternetConnection, strPath, myFileData, 0, 0);
 
-                    if (funGetError())
+                    if (hFind == IntPtr.Zero && funGetError())
                     {
                         throw new Exception("funFTPFirstFile failed, error value: " + intErrorValue + " - " + strErrorText);
                     }
@@ -407,6 +406,7 @@ namespace DalviVik
                     {
                         // myFileData is reused across calls, so it holds the latest entry found.
                         strFile = myFileData.fileName;
+                        InternetCloseHandle(hFind);
                     }
                 }
                 catch (Exception e)
@@ -429,9 +429,7 @@ namespace DalviVik
                     funClearError();
                     // The false argument lets an existing local file be overwritten. A flag value
                     // of 0 selects no explicit transfer type.
-                    FtpGetFile(hInternetConnection, strRemoteFile, strLocalFile, false, 0, 0, 0);
-
-                    if (funGetError())
+                    if (!FtpGetFile(hInternetConnection, strRemoteFile, strLocalFile, false, 0, 0, 0) && funGetError())
                     {
                         throw new Exception("funFTPGet failed, error value: " + intErrorValue + " - " + strErrorText);
                     }
@@ -454,9 +452,7 @@ namespace DalviVik
                     funClearError();
                     // A flag value of 0 selects no explicit transfer type. The local path comes
                     // first, then the remote name.
-                    FtpPutFile(hInternetConnection, strLocalFile, strRemoteFile, 0, 0);
-
-                    if (funGetError())
+                    if (!FtpPutFile(hInternetConnection, strLocalFile, strRemoteFile, 0, 0) && funGetError())
                     {
                         throw new Exception("funFTPPut failed, error value: " + intErrorValue + " - " + strErrorText);
                     }
@@ -477,9 +473,7 @@ namespace DalviVik
                     }
 
                     funClearError();
-                    FtpDeleteFile(hInternetConnection, strFileName);
-
-                    if (funGetError())
+                    if (!FtpDeleteFile(hInternetConnection, strFileName) && funGetError())
                     {
                         // Code 2 (file not found) after a delete is only logged, never thrown, so
                         // deleting a missing remote file does not fail.
@@ -501,19 +495,17 @@ namespace DalviVik
             }
 
             /// <summary>
-            /// This closes only the session handle. Whether that also ends the connection handle
-            /// depends on WinINet. The session field is zeroed even when the close reports an
-            /// error, but the connection field is never reset.
+            /// This closes the connection handle and then the session handle. Both fields are
+            /// zeroed, the session field even when its close reports an error.
             /// </summary>
             public void funFTPDisconnect()
             {
                 if (hInternetSession != IntPtr.Zero)
                     try
                     {
+                        if (hInternetConnection != IntPtr.Zero) { InternetCloseHandle(hInternetConnection); hInternetConnection = IntPtr.Zero; }
                         funClearError();
-                        InternetCloseHandle(hInternetSession);
-
-                        if (funGetError())
+                        if (!InternetCloseHandle(hInternetSession) && funGetError())
                         {
                             throw new Exception("funFTPDisconnect failed, error value: " + intErrorValue + " - " + strErrorText);
                         }
@@ -534,13 +526,13 @@ namespace DalviVik
             }
 
             /// <summary>
-            /// This maps the current last-error code to a message in strErrorText and stores the
-            /// code in intErrorValue. It returns true for any nonzero code. Unlisted codes still
-            /// count as errors and get the "Unknown error code" text.
+            /// This maps the last-error code of the latest WinINet call to a message in
+            /// strErrorText and stores the code in intErrorValue. It returns true for any nonzero
+            /// code. Unlisted codes still count as errors and get the "Unknown error code" text.
             /// </summary>
             public bool funGetError()
             {
-                intErrorValue = GetLastError();
+                intErrorValue = (uint)Marshal.GetLastWin32Error();
 
                 switch (intErrorValue)
                 {
@@ -555,7 +547,7 @@ namespace DalviVik
                         //12003 - The server has returned an extended error. Retrieve the text using InternetGetLastResponseInfo
                         try
                         {
-                            String strError = "";
+                            StringBuilder strError = new StringBuilder();
                             uint ulBufferLength = 0;
                             // This call passes intErrorValue by ref, so it can replace the 12003
                             // code. The value returned from funGetError is tested after the
@@ -567,10 +559,9 @@ namespace DalviVik
                                         );
                             if (ulBufferLength > 0)
                             {
-                                // Padding with spaces makes the string ulBufferLength characters
-                                // long. For a reported length of 40, the string becomes 40 spaces
-                                // before the second call.
-                                strError += new String(' ', (int)ulBufferLength);
+                                // A buffer of ulBufferLength characters takes the reply text in
+                                // the second call.
+                                strError = new StringBuilder((int)ulBufferLength);
                                 InternetGetLastResponseInfo(
                                     ref intErrorValue,
                                     strError,

@@ -1,8 +1,9 @@
 /* Stand-in for wininet.dll (Windows Internet library), not the real library: only the calls that
    src/TestFtpDll.cs's wrappers make in the "ftp" data mode (open, connect and log in, change
-   directory, binary download, connected state, last response text), done for real over FTP with
-   libcurl. Failures set the last error (libkernel32.so) to the WinINet code; a server's refusal
-   gives 12003, and InternetGetLastResponseInfo then gives its reply line and code (e.g. 550).
+   directory, binary download, connected state, last response text, closing a handle), done for
+   real over FTP with libcurl. Failures set the last error (libkernel32.so) to the WinINet code;
+   a server's refusal gives 12003, and InternetGetLastResponseInfo then gives its reply line and
+   code (e.g. 550).
    Strings arrive as UTF-8 (Mono's CharSet.Auto on Linux). Every call is a fresh FTP login, and
    paths are relative to the login folder. */
 #include <stdio.h>
@@ -113,6 +114,14 @@ int FtpGetFile(void *conn, const char *remote, const char *local, int failIfExis
     fclose(f);
     if (!ok) remove(l);
     return ok;
+}
+
+/* Frees a session or connection handle. */
+int InternetCloseHandle(void *h)
+{
+    free(h);
+    SetLastError(0);
+    return 1;
 }
 
 /* Gives the last server reply; a buffer too short gets only the needed length. */

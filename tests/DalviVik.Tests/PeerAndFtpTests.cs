@@ -85,6 +85,15 @@ public class PeerAndFtpTests
     static Process Ftp(int port, string root) =>
         Server("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -d " + root + " -u unita -P " + new EncDec().Encrypt("unita", "ENCRYPTION_KEY_PLACEHOLDER"));
 
+    /// A peer that sends the first 100 bytes of the file, then resets the connection.
+    static Process ResettingPeer(int port, string root)
+    {
+        File.WriteAllText("reset.py", "import socket, struct, sys, time\ns = socket.create_server(('127.0.0.1', int(sys.argv[1])))\n" +
+            "c = s.accept()[0]\nc.recv(1024)\nc.sendall(bytes(100))\ntime.sleep(1)\n" +
+            "c.setsockopt(socket.SOL_SOCKET, socket.SO_LINGER, struct.pack('ii', 1, 0))\nc.close()\ntime.sleep(300)\n");
+        return Server("/usr/bin/python3", "reset.py " + port);
+    }
+
     [Fact]
     public void PeerZipBecomesTheMergedDay()
     {
@@ -107,9 +116,25 @@ public class PeerAndFtpTests
     }
 
     [Fact]
+    public void PeerResetMidFileLeavesStatusOneAndThePartClosed()
+    {
+        Assert.Equal("1", Run("p2p", false, ResettingPeer));
+        // The bytes received before the reset are written out, and the file is not held open.
+        Assert.Equal(100, new FileInfo(Out + "UC1_12122026.zip").Length);
+        var ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+        Assert.DoesNotContain("UC1_12122026.zip", ls.StandardOutput.ReadToEnd());
+    }
+
+    [Fact]
     public void MissingFtpFolderLeavesStatusOne()
     {
-        Assert.Equal("1", Run("ftp", false, Ftp));
+        var console = new StringWriter();
+        var was = Console.Out;
+        Console.SetOut(console);
+        try { Assert.Equal("1", Run("ftp", false, Ftp)); }
+        finally { Console.SetOut(was); }
         Assert.False(File.Exists(Out + "pri_20261212U01.csv"));
+        // The server's refusal of the CSV folder reaches the message with its reply line.
+        Assert.Contains("funFTPChangeDir failed, error value: 550 - The server has returned an extended error: 550 ", console.ToString());
     }
 }
