@@ -25,6 +25,7 @@ namespace DalviVik
         {
             object missing = System.Type.Missing;
             object pageBreak = Microsoft.Office.Interop.Word.WdBreakType.wdPageBreak;
+            object doNotSave = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
             object outputFileName = outputFilename;
 
             Microsoft.Office.Interop.Word._Application oWord;
@@ -77,8 +78,9 @@ namespace DalviVik
             }
             finally
             {
-                // Word is quit even when a step throws, so no hidden Word process is left running.
-                oWord.Quit(ref missing, ref missing, ref missing);
+                // Word is quit even when a step throws, without a save prompt for a document left
+                // unsaved, so no hidden Word process is left running.
+                oWord.Quit(ref doNotSave, ref missing, ref missing);
             }
         }
 

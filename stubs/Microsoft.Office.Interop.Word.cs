@@ -8,6 +8,7 @@ using System.IO;
 namespace Microsoft.Office.Interop.Word
 {
     public enum WdBreakType { wdPageBreak = 7 }
+    public enum WdSaveOptions { wdDoNotSaveChanges = 0 }
 
     public class _Application
     {
