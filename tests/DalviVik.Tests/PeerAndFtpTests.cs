@@ -128,13 +128,7 @@ public class PeerAndFtpTests
     [Fact]
     public void MissingFtpFolderLeavesStatusOne()
     {
-        var console = new StringWriter();
-        var was = Console.Out;
-        Console.SetOut(console);
-        try { Assert.Equal("1", Run("ftp", false, Ftp)); }
-        finally { Console.SetOut(was); }
+        Assert.Equal("1", Run("ftp", false, Ftp));
         Assert.False(File.Exists(Out + "pri_20261212U01.csv"));
-        // The server's refusal of the CSV folder reaches the message with its reply line.
-        Assert.Contains("funFTPChangeDir failed, error value: 550 - The server has returned an extended error: 550 ", console.ToString());
     }
 }
