@@ -39,8 +39,8 @@ namespace DalviVik
             string _row = null;
 
             // Passing false overwrites any existing DalviVik.xml. Every line after this is
-            // written as raw text, so the element names and nesting below are the file format
-            // itself.
+            // written as raw text (names and address XML-escaped), so the element names and
+            // nesting below are the file format itself.
             System.IO.StreamWriter file = new System.IO.StreamWriter("DalviVik.xml", false, IOEnc);
             _row = "<?xml version=\"1.0\"?>";
             file.WriteLine(_row);
@@ -73,14 +73,14 @@ namespace DalviVik
                 string _ucshortname = _name;
                 _ucshortname = _ucshortname.Replace(" ", ""); // Make UcAdi without blank
 
-                _row = "      <UcAdi>" + _name + "</UcAdi>";
+                _row = "      <UcAdi>" + System.Security.SecurityElement.Escape(_name) + "</UcAdi>";
                 file.WriteLine(_row);
                 _row = "      <UcAktif>true</UcAktif>";
                 file.WriteLine(_row);
                 // Substring with Math.Min stops names shorter than five characters from throwing.
                 // For example, "Unit A 2" becomes "UnitA2" and then "unita", while an empty name
                 // gives an empty UcKisaAdi.
-                _row = "      <UcKisaAdi>" + _ucshortname.Substring(0, Math.Min(5, _ucshortname.Length)).ToLower() + "</UcKisaAdi>";
+                _row = "      <UcKisaAdi>" + System.Security.SecurityElement.Escape(_ucshortname.Substring(0, Math.Min(5, _ucshortname.Length)).ToLower()) + "</UcKisaAdi>";
                 file.WriteLine(_row);
                 _row = "      <VeriSayisi>" + _VeriSayisi[i].InnerText + "</VeriSayisi>";
                 file.WriteLine(_row);
@@ -89,7 +89,7 @@ namespace DalviVik
                 _row = "      <Uc1Label>" + String.Format("{0:00}", i + 1) + "</Uc1Label>";
                 file.WriteLine(_row);
                 // Every unit gets the same address, taken from tb_IP at the moment of generation.
-                _row = "      <IPAdresi1>" + tb_IP.Text + "</IPAdresi1>";
+                _row = "      <IPAdresi1>" + System.Security.SecurityElement.Escape(tb_IP.Text) + "</IPAdresi1>";
                 file.WriteLine(_row);
                 _row = "      <DataMode>db</DataMode>";
                 file.WriteLine(_row);

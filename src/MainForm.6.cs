@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Security;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -42,17 +43,17 @@ namespace DalviVik
                 // renumbers every later unit on the next save.
                 strTemp = "    <Uc ID=\"" + (i + 1).ToString() + "\">";
                 stringWriter.WriteLine(strTemp);
-                strTemp = "      <UcAdi>" + dgv_Uc.Rows[i].Cells["UcAdi"].Value.ToString() + "</UcAdi>";
+                strTemp = "      <UcAdi>" + SecurityElement.Escape(dgv_Uc.Rows[i].Cells["UcAdi"].Value.ToString()) + "</UcAdi>";
                 stringWriter.WriteLine(strTemp);
                 strTemp = "      <UcAktif>" + dgv_Uc.Rows[i].Cells["UcAktif"].Value.ToString() + "</UcAktif>";
                 stringWriter.WriteLine(strTemp);
-                strTemp = "      <UcKisaAdi>" + dgv_Uc.Rows[i].Cells["UcKisaAdi"].Value.ToString() + "</UcKisaAdi>";
+                strTemp = "      <UcKisaAdi>" + SecurityElement.Escape(dgv_Uc.Rows[i].Cells["UcKisaAdi"].Value.ToString()) + "</UcKisaAdi>";
                 stringWriter.WriteLine(strTemp);
                 strTemp = "      <VeriSayisi>" + dgv_Uc.Rows[i].Cells["VeriSayisi"].Value.ToString() + "</VeriSayisi>";
                 stringWriter.WriteLine(strTemp);
-                strTemp = "      <Uc1Label>" + dgv_Uc.Rows[i].Cells["DownloadStatus1"].Value.ToString() + "</Uc1Label>";
+                strTemp = "      <Uc1Label>" + SecurityElement.Escape(dgv_Uc.Rows[i].Cells["DownloadStatus1"].Value.ToString()) + "</Uc1Label>";
                 stringWriter.WriteLine(strTemp);
-                strTemp = "      <IPAdresi1>" + dgv_Uc.Rows[i].Cells["IPAdresi1"].Value.ToString() + "</IPAdresi1>";
+                strTemp = "      <IPAdresi1>" + SecurityElement.Escape(dgv_Uc.Rows[i].Cells["IPAdresi1"].Value.ToString()) + "</IPAdresi1>";
                 stringWriter.WriteLine(strTemp);
                 strTemp = "      <DataMode>" + dgv_Uc.Rows[i].Cells["DataMode"].Value.ToString() + "</DataMode>";
                 stringWriter.WriteLine(strTemp);
@@ -82,15 +83,15 @@ namespace DalviVik
                 // Pass is reset before each credential so a value from the previous field or unit
                 // never carries over.
                 Pass = "";
-                // An empty user name or "-" is stored as an empty element; anything else is stored
-                // encrypted with genpass2. The same rule applies to every user and password field
-                // below.
-                if ((dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString() == null) | dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString() == "" | dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString() == "-") Pass = ""; else Pass = encdec1.Encrypt(dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString(), genpass2);
+                // An empty or never filled user name or "-" is stored as an empty element; anything
+                // else is stored encrypted with genpass2. The same rule applies to every user and
+                // password field below.
+                if (dgv_Uc.Rows[i].Cells["FtpUser"].Value == null || dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString() == "" || dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString() == "-") Pass = ""; else Pass = encdec1.Encrypt(dgv_Uc.Rows[i].Cells["FtpUser"].Value.ToString(), genpass2);
                 strTemp = "      <FTPUser>" + Pass + "</FTPUser>";
                 stringWriter.WriteLine(strTemp);
 
                 Pass = "";
-                if ((dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString() == null) | dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString() == "" | dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString() == "-") Pass = ""; else Pass = encdec1.Encrypt(dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString(), genpass2);
+                if (dgv_Uc.Rows[i].Cells["FTPPass"].Value == null || dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString() == "" || dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString() == "-") Pass = ""; else Pass = encdec1.Encrypt(dgv_Uc.Rows[i].Cells["FTPPass"].Value.ToString(), genpass2);
                 strTemp = "      <FTPPass>" + Pass + "</FTPPass>";
                 stringWriter.WriteLine(strTemp);
                 strTemp = "      <FTPPort1>" + dgv_Uc.Rows[i].Cells["FTPPort1"].Value.ToString() + "</FTPPort1>";
@@ -109,7 +110,7 @@ namespace DalviVik
                     // Each Veri line joins slots 16 to 22 of VeriDeposu, seven fields, with '|' in
                     // that order. A reader has to split on '|' and expect exactly seven parts. The
                     // IDs run V1, V2 and so on.
-                    strTemp = "      <Veri ID=\"V" + (j + 1).ToString() + "\">" + VeriDeposu[i, j, 16] + "|" + VeriDeposu[i, j, 17] + "|" + VeriDeposu[i, j, 18] + "|" + VeriDeposu[i, j, 19] + "|" + VeriDeposu[i, j, 20] + "|" + VeriDeposu[i, j, 21] + "|" + VeriDeposu[i, j, 22] + "</Veri>";
+                    strTemp = "      <Veri ID=\"V" + (j + 1).ToString() + "\">" + SecurityElement.Escape(VeriDeposu[i, j, 16]) + "|" + VeriDeposu[i, j, 17] + "|" + VeriDeposu[i, j, 18] + "|" + VeriDeposu[i, j, 19] + "|" + VeriDeposu[i, j, 20] + "|" + VeriDeposu[i, j, 21] + "|" + VeriDeposu[i, j, 22] + "</Veri>";
                     stringWriter.WriteLine(strTemp);
                 }
 
@@ -130,7 +131,7 @@ namespace DalviVik
                 // called, so saving also changes what the grid holds.
                 if (dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value == null) dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value = "";
                 // Five '|'-separated fields in this order: Ad, Kis, Period, Aktif, TEIASTuru.
-                strTemp = "      <VeriTuru>" + dgv_VeriTuru.Rows[i].Cells["Ad"].Value.ToString() + "|" + dgv_VeriTuru.Rows[i].Cells["Kis"].Value.ToString() + "|" + dgv_VeriTuru.Rows[i].Cells["Period"].Value.ToString() + "|" + dgv_VeriTuru.Rows[i].Cells["Aktif"].Value.ToString() + "|" + dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value.ToString() + "</VeriTuru>";
+                strTemp = "      <VeriTuru>" + SecurityElement.Escape(dgv_VeriTuru.Rows[i].Cells["Ad"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_VeriTuru.Rows[i].Cells["Kis"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_VeriTuru.Rows[i].Cells["Period"].Value.ToString()) + "|" + dgv_VeriTuru.Rows[i].Cells["Aktif"].Value.ToString() + "|" + SecurityElement.Escape(dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value.ToString()) + "</VeriTuru>";
                 stringWriter.WriteLine(strTemp);
             }
 
@@ -148,7 +149,7 @@ namespace DalviVik
                 if (dgv_FK.Rows[i].Cells["Tur"].Value == null) dgv_FK.Rows[i].Cells["Tur"].Value = "";
                 if (dgv_FK.Rows[i].Cells["VTuru"].Value == null) dgv_FK.Rows[i].Cells["VTuru"].Value = "";
                 // Three '|'-separated fields: FKVeri, Tur, VTuru.
-                strTemp = "      <FK>" + dgv_FK.Rows[i].Cells["FKVeri"].Value.ToString() + "|" + dgv_FK.Rows[i].Cells["Tur"].Value.ToString() + "|" + dgv_FK.Rows[i].Cells["VTuru"].Value.ToString() +"</FK>";
+                strTemp = "      <FK>" + SecurityElement.Escape(dgv_FK.Rows[i].Cells["FKVeri"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_FK.Rows[i].Cells["Tur"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_FK.Rows[i].Cells["VTuru"].Value.ToString()) +"</FK>";
                 stringWriter.WriteLine(strTemp);
             }
 
@@ -165,7 +166,7 @@ namespace DalviVik
                 // Only the second column is blanked when null. The first column is expected to
                 // hold a value.
                 if (dgv_EPosta.Rows[i].Cells[1].Value == null) dgv_EPosta.Rows[i].Cells[1].Value = "";
-                strTemp = "      <EPosta>" + dgv_EPosta.Rows[i].Cells[0].Value.ToString() + "|" + dgv_EPosta.Rows[i].Cells[1].Value.ToString() + "</EPosta>";
+                strTemp = "      <EPosta>" + SecurityElement.Escape(dgv_EPosta.Rows[i].Cells[0].Value.ToString()) + "|" + dgv_EPosta.Rows[i].Cells[1].Value.ToString() + "</EPosta>";
                 stringWriter.WriteLine(strTemp);
             }
 
@@ -179,7 +180,7 @@ namespace DalviVik
             // DAktif.
             for (int i = 0; i < dgv_DosyaListesi.RowCount; i++)
             {
-                strTemp = "      <Butunlestirme>" + dgv_DosyaListesi.Rows[i].Cells["DosyaAdi"].Value.ToString() + "|" + dgv_DosyaListesi.Rows[i].Cells["DLVeriTuru"].Value.ToString() + "|" + dgv_DosyaListesi.Rows[i].Cells["DLBlokTuru"].Value.ToString() + "|" + dgv_DosyaListesi.Rows[i].Cells["VeriListesi"].Value.ToString() + "|" + dgv_DosyaListesi.Rows[i].Cells["DAktif"].Value.ToString() + "</Butunlestirme>";
+                strTemp = "      <Butunlestirme>" + SecurityElement.Escape(dgv_DosyaListesi.Rows[i].Cells["DosyaAdi"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_DosyaListesi.Rows[i].Cells["DLVeriTuru"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_DosyaListesi.Rows[i].Cells["DLBlokTuru"].Value.ToString()) + "|" + SecurityElement.Escape(dgv_DosyaListesi.Rows[i].Cells["VeriListesi"].Value.ToString()) + "|" + dgv_DosyaListesi.Rows[i].Cells["DAktif"].Value.ToString() + "</Butunlestirme>";
                 stringWriter.WriteLine(strTemp);
             }
 
@@ -214,7 +215,7 @@ namespace DalviVik
 
             strTemp = "    <ProxyChecked>" + Convert.ToString(cb_Proxy.Checked) + "</ProxyChecked>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <ProxyAddress>" + tb_proxy.Text + "</ProxyAddress>";
+            strTemp = "    <ProxyAddress>" + SecurityElement.Escape(tb_proxy.Text) + "</ProxyAddress>";
             stringWriter.WriteLine(strTemp);
 
 
@@ -231,7 +232,7 @@ namespace DalviVik
             if (tb_FrekansAdresi.Text == "") tb_FrekansAdresi.Text = "-";
             strTemp = "    <FrekansEntegrasyon>" + Convert.ToString(cb_FrekansEntegrasyon.Checked) + "</FrekansEntegrasyon>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <FrekansAdresi>" + tb_FrekansAdresi.Text + "</FrekansAdresi>";
+            strTemp = "    <FrekansAdresi>" + SecurityElement.Escape(tb_FrekansAdresi.Text) + "</FrekansAdresi>";
             stringWriter.WriteLine(strTemp);
             strTemp = "    <FrekansOkumaZamanAsimi>" + tb_FrekansOkumaZamanAsimi.Text + "</FrekansOkumaZamanAsimi>";
             stringWriter.WriteLine(strTemp);
@@ -240,9 +241,9 @@ namespace DalviVik
             stringWriter.WriteLine(strTemp);
             strTemp = "    <SMTPDefaultCredentials>" + Convert.ToString(cb_SMTPDefaultCredentials.Checked) + "</SMTPDefaultCredentials>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <SMTPServer>" + tb_SMTPSunucu.Text + "</SMTPServer>";
+            strTemp = "    <SMTPServer>" + SecurityElement.Escape(tb_SMTPSunucu.Text) + "</SMTPServer>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <SMTPAddress>" + tb_SMTPEPostaAdresi.Text + "</SMTPAddress>";
+            strTemp = "    <SMTPAddress>" + SecurityElement.Escape(tb_SMTPEPostaAdresi.Text) + "</SMTPAddress>";
             stringWriter.WriteLine(strTemp);
             if (tb_SMTPKullanici.Text == "" | tb_SMTPKullanici.Text == "-") Pass = ""; else Pass = encdec1.Encrypt(tb_SMTPKullanici.Text, genpass2);
             strTemp = "    <SMTPUName>" + Pass + "</SMTPUName>";
@@ -291,9 +292,9 @@ namespace DalviVik
             // written.
             if (tb_IKYoneticiAdresi1.Text == null) tb_IKYoneticiAdresi1.Text = "";
             if (tb_IKYoneticiAdresi2.Text == null) tb_IKYoneticiAdresi2.Text = "";
-            strTemp = "    <IKYoneticiAdresi1>" + tb_IKYoneticiAdresi1.Text + "</IKYoneticiAdresi1>";
+            strTemp = "    <IKYoneticiAdresi1>" + SecurityElement.Escape(tb_IKYoneticiAdresi1.Text) + "</IKYoneticiAdresi1>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <IKYoneticiAdresi2>" + tb_IKYoneticiAdresi2.Text + "</IKYoneticiAdresi2>";
+            strTemp = "    <IKYoneticiAdresi2>" + SecurityElement.Escape(tb_IKYoneticiAdresi2.Text) + "</IKYoneticiAdresi2>";
             stringWriter.WriteLine(strTemp);
             strTemp = "    <IKNormalIslemAraligi>" + tb_IKNormalIslemAraligi.Text + "</IKNormalIslemAraligi>";
             stringWriter.WriteLine(strTemp);
@@ -313,13 +314,13 @@ namespace DalviVik
             stringWriter.WriteLine(strTemp);
             strTemp = "    <LOG2Type>" + Convert.ToString(cb_db2.SelectedItem) + "</LOG2Type>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <LOG2Host>" + tb_host2.Text + "</LOG2Host>";
+            strTemp = "    <LOG2Host>" + SecurityElement.Escape(tb_host2.Text) + "</LOG2Host>";
             stringWriter.WriteLine(strTemp);
             strTemp = "    <LOG2Port>" + tb_port2.Text + "</LOG2Port>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <LOG2DBName>" + tb_dbName2.Text + "</LOG2DBName>";
+            strTemp = "    <LOG2DBName>" + SecurityElement.Escape(tb_dbName2.Text) + "</LOG2DBName>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <LOG2SID>" + tb_sid2.Text + "</LOG2SID>";
+            strTemp = "    <LOG2SID>" + SecurityElement.Escape(tb_sid2.Text) + "</LOG2SID>";
             stringWriter.WriteLine(strTemp);
             strTemp = "    <LOG2ServerTimeOut>" + tb_timeout2.Text + "</LOG2ServerTimeOut>";
             stringWriter.WriteLine(strTemp);
@@ -346,9 +347,9 @@ namespace DalviVik
             stringWriter.WriteLine(strTemp);
             strTemp = "    <ButunlestirmeAktif>" + Convert.ToString(cb_ButunlestirmeAktif.Checked) + "</ButunlestirmeAktif>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <HamVeri>" + tb_HamVeri.Text + "</HamVeri>";
+            strTemp = "    <HamVeri>" + SecurityElement.Escape(tb_HamVeri.Text) + "</HamVeri>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <KurulumKokDizini>" + tb_KokDizini.Text + "</KurulumKokDizini>";
+            strTemp = "    <KurulumKokDizini>" + SecurityElement.Escape(tb_KokDizini.Text) + "</KurulumKokDizini>";
             stringWriter.WriteLine(strTemp);
 
             // Maps IOEnc onto one of the fixed names below. Any encoding not listed is saved as
@@ -367,7 +368,7 @@ namespace DalviVik
             stringWriter.WriteLine(strTemp);
             strTemp = "    <RaporFormati>" + Convert.ToString(cb_RaporFormati.SelectedItem) + "</RaporFormati>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <VendorInfo>" + VendorInfo + "</VendorInfo>";
+            strTemp = "    <VendorInfo>" + SecurityElement.Escape(VendorInfo) + "</VendorInfo>";
             stringWriter.WriteLine(strTemp);
             strTemp = "  </General>";
             stringWriter.WriteLine(strTemp);

@@ -111,6 +111,30 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ANeverFilledFtpUserOrPasswordIsSavedEmpty()
+    {
+        H.WorkDir();
+        var f = Lic();
+        G(f, "dgv_Uc").Rows[0].Cells["FtpUser"].Value = null;
+        G(f, "dgv_Uc").Rows[0].Cells["FTPPass"].Value = null;
+        Click(f, "bt_sakla_Click");
+        f.Dispose();
+        Assert.Equal(new[] { "", "" }, new[] { Tag(Xml(), "FTPUser"), Tag(Xml(), "FTPPass") });
+    }
+
+    [Fact]
+    public void TextWithAnAmpersandOrABracketIsSavedAsReadableXml()
+    {
+        H.WorkDir();
+        var f = Lic();
+        G(f, "dgv_Uc").Rows[0].Cells["UcAdi"].Value = "Unit A & <B>";
+        C<TextBox>(f, "tb_FrekansAdresi").Text = "http://127.0.0.1/f?a=1&b=2";
+        Click(f, "bt_sakla_Click");
+        f.Dispose();
+        Assert.Equal(new[] { "Unit A & <B>", "http://127.0.0.1/f?a=1&b=2" }, new[] { Tag(Xml(), "UcAdi"), Tag(Xml(), "FrekansAdresi") });
+    }
+
+    [Fact]
     public void TrialSaveWritesNothing()
     {
         H.WorkDir();
