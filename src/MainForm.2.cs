@@ -895,7 +895,7 @@ namespace DalviVik
 
                 for (int i = 0; i < _FK.Count; i++)
                 {
-                    if (_FK[i].InnerText == null || _FK[i].InnerText == "") { _FK[i].InnerText = "-"; }
+                    if (_FK[i].InnerText == null || _FK[i].InnerText == "") { _FK[i].InnerText = "-|"; }
                     string[] fksplit = strisl1.SplitByString(_FK[i].InnerText, "|");
                     string temp23 = "";
                     if (fksplit.Length >= 3) { temp23 = fksplit[2]; }
@@ -988,7 +988,7 @@ namespace DalviVik
                 // The branch is picked by matching the exception message text, so it depends on
                 // the wording of the framework's messages. Every branch ends with the process
                 // exiting.
-                if (ecept.Message.Contains("Could not find file"))
+                if (ecept.Message.Contains("Could not find file") && ecept.Message.Contains("DalviVik.xml"))
                 {
                     MessageBox.Show("Progam Girdi Dosyası DalviVik.xml Bulunamadı. Sizin İçin Otomatikman Oluşturulacak!... HATA MESAJI: " + ecept.Message.ToString() + " Program Şimdi Kapatılacak...", "MAESTRO fcmaster", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 

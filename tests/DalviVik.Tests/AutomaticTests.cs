@@ -378,13 +378,30 @@ public class AutomaticTests
         f.Dispose();
     }
 
+    [Fact]
+    public void AStartWithoutTheLoggersFileEndsWithTheSettingsErrorNotACrash()
+    {
+        string dir = H.WorkDir();
+        File.Delete("MAESTROlogger.xml");
+        string settings = File.ReadAllText("DalviVik.xml");
+        Child(dir, "answer");
+        // The settings read shows the missing file and exits; Mono's exit may log a crash of its own.
+        string log = Path.Combine(dir, "DalviVikHR.txt");
+        Assert.DoesNotContain("MAESTROlogger.xml", File.Exists(log) ? File.ReadAllText(log) : "");
+        Assert.Equal(settings, File.ReadAllText(Path.Combine(dir, "DalviVik.xml")));
+    }
+
     // The program's Main without SetBackgroundForRunning, then one way to end: a crash on the UI
     // thread (raised in a paint: on Mono a timer tick's exception reaches the AppDomain handler), a
-    // crash on a worker thread, or timer2's day change with a time limit that has run out.
+    // crash on a worker thread, or timer2's day change with a time limit that has run out; or, with
+    // "answer", its message boxes answered OK.
     const string HostCode = @"using System; using System.Reflection; using System.Threading; using System.Windows.Forms;
 static class Host {
     [STAThread] static void Main(string[] a) {
         Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException, true);
+        var k = new System.Windows.Forms.Timer { Interval = 200 };
+        k.Tick += (s, e) => { foreach (Form m in Application.OpenForms) if (a[0] == ""answer"" && m.Modal) { m.DialogResult = DialogResult.OK; break; } };
+        k.Start();
         var f = new DalviVik.MainForm();
         var t = new System.Windows.Forms.Timer { Interval = 300 };
         t.Tick += (s, e) => { t.Stop();

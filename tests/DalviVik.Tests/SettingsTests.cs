@@ -135,6 +135,16 @@ public class SettingsTests
     }
 
     [Fact]
+    public void AnEmptyFkEntryLoadsAsARowWithoutAType()
+    {
+        H.WorkDir();
+        Edit("DalviVik.xml", "<FK>GEN_MOD|rea|</FK>", "<FK>GEN_MOD|rea|</FK><FK></FK>");
+        var f = Lic();
+        Assert.Equal("-|30|False||", Row(G(f, "dgv_FK"), 29));
+        f.Dispose();
+    }
+
+    [Fact]
     public void TrialSaveWritesNothing()
     {
         H.WorkDir();
