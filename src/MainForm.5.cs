@@ -191,6 +191,7 @@ namespace DalviVik
                     // date after them leaves them already set.
                     StreamReader sr = new StreamReader(tb_HamVeri.Text + "\\datetoprocess.txt",IOEnc);
                     string line = sr.ReadLine();
+                    sr.Close();
                     strisl1 = new StrIsl();
                     string[] parsed = strisl1.SplitByString(line, ".");
                     int year = Convert.ToInt32(parsed[0]);
@@ -199,7 +200,6 @@ namespace DalviVik
                     otom = parsed[3];
                     atom = parsed[4];
                     DateTime dt = new DateTime(year, month, day);
-                    sr.Close();
                     dateTimePicker1.Value = dt;
                 }
                 catch
