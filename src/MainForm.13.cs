@@ -915,12 +915,11 @@ namespace DalviVik
 
             while (FREKANSREADACTIVE) ;
 
-            while (!ProcessStart(false)) ;
+            ProcessStart(false);
 
 
-            // Holidays are deleted only after every step reports success. ProcessStart is retried
-            // without pause until it returns true, so a step that always fails keeps the UI thread
-            // blocked.
+            // Holidays are deleted only after every step reports success. ProcessStart runs once;
+            // a failed run is left for the user to start again.
             if (AllSuccessCheck()) TATILGUNLERISIL(dtActive.ToShortDateString());
 
             CHANGESTATUSOFCONTROLS(true);
@@ -1000,9 +999,8 @@ namespace DalviVik
             {
                 timer1.Stop();
                 lb_NTP.ForeColor = Color.DimGray;
-                // Unticking the option throws a NullReferenceException if no NTP server is
-                // selected.
-                lb_NTP2.Text = cb_NPTServer.SelectedItem.ToString();
+                // With no NTP server selected the label is left empty.
+                lb_NTP2.Text = Convert.ToString(cb_NPTServer.SelectedItem);
                 lb_NTP2.ForeColor = Color.DimGray;
             }
         }
@@ -1041,12 +1039,11 @@ namespace DalviVik
 
             if (!proxyHatasi)
             {
-                // The timeout box holds seconds. For example, 30 becomes 30000 ms. A value that is
-                // not numeric throws here, outside the try.
-                freqwebRequest.Timeout = Convert.ToInt32(tb_FrekansOkumaZamanAsimi.Text) * 1000;
-
                 try
                 {
+                    // The timeout box holds seconds. For example, 30 becomes 30000 ms. A value
+                    // that is not numeric fails the download like any other error.
+                    freqwebRequest.Timeout = Convert.ToInt32(tb_FrekansOkumaZamanAsimi.Text) * 1000;
                     HttpWebResponse freqwebResponse = (HttpWebResponse)freqwebRequest.GetResponse();
                     Stream readStream = freqwebResponse.GetResponseStream();
                     string data = null;
@@ -1064,6 +1061,7 @@ namespace DalviVik
                             sb.Append(data);
                         }
                     } while (count > 0);
+                    freqwebResponse.Close();
                     //CREATE FILE
 
                     string datafrekans = sb.ToString();
@@ -1134,10 +1132,9 @@ namespace DalviVik
 
             if (!proxyHatasi)
             {
-                freqwebRequest.Timeout = Convert.ToInt32(tb_FrekansOkumaZamanAsimi.Text) * 1000;
-
                 try
                 {
+                    freqwebRequest.Timeout = Convert.ToInt32(tb_FrekansOkumaZamanAsimi.Text) * 1000;
                     HttpWebResponse freqwebResponse = (HttpWebResponse)freqwebRequest.GetResponse();
                     Stream readStream = freqwebResponse.GetResponseStream();
                     string data = null;
@@ -1152,6 +1149,7 @@ namespace DalviVik
                             sb.Append(data);
                         }
                     } while (count > 0);
+                    freqwebResponse.Close();
                     //CREATE FILE
 
                     string datafrekans = sb.ToString();

@@ -149,8 +149,8 @@ namespace DalviVik
                     if (!FREKANSBASARI || !FREKANSBASARI2) { FrekansForcedRead(dtActive); }
                     while (FREKANSREADACTIVE) { }
                 }
-                // ProcessStart is retried with no delay until it returns true.
-                while (!ProcessStart(true)) { }
+                // ProcessStart runs once a tick, whether or not it succeeds.
+                ProcessStart(true);
                 // Text boxes hold minutes. For example, 5 gives 5 * 60 * 1000 = 300000 ms.
                 // Non-numeric text throws FormatException here.
                 if (YOGUNTIMERINIT) { timer4.Interval = (Convert.ToInt32(tb_IKYogunIslemAraligi.Text) * 60 * 1000); } else { timer4.Interval = (Convert.ToInt32(tb_IKNormalIslemAraligi.Text) * 60 * 1000); }
@@ -186,7 +186,7 @@ namespace DalviVik
             timer3.Stop();
             if (cb_DogrudanIslem.Checked)
             {
-                while (!ProcessStart(false)) { }
+                ProcessStart(false);
             }
         }
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)

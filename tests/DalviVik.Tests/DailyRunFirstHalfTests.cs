@@ -231,6 +231,18 @@ public class DailyRunFirstHalfTests : IDisposable
     }
 
     [Fact]
+    public void NonNumericTimeoutFailsBothDownloadsAndTheRunGoesOn()
+    {
+        Edit("DalviVik.xml", "<UcAktif>true", "<UcAktif>false");
+        FrequencyFiles("freq", Enumerable.Range(1, 86400));
+        Press(x => { H.Get<TextBox>(x, "tb_FrekansAdresi").Text = Serve("freq"); H.Get<TextBox>(x, "tb_FrekansOkumaZamanAsimi").Text = "x"; });
+        Assert.False(H.Get<bool>(f, "FREKANSREADACTIVE"));
+        Assert.Equal(Color.Red, Panel("pl_Frekans"));
+        Assert.Equal(Color.Red, Panel("pl_Frekans2"));
+        Assert.False(File.Exists(DayDir + "20261212.txt"));
+    }
+
+    [Fact]
     public void FrequencyFileWithGapsIsPatchedForwardAndBackWithEksikVeri()
     {
         // Seconds 151..85999 without every 1000th: slots 0..149 take slot 150's value, slot 999
@@ -466,6 +478,14 @@ public class DailyRunFirstHalfTests : IDisposable
         var pri = File.ReadAllLines("at3/pri_20261212U01.csv");
         Assert.Equal(new[] { "SANTRAL A;SON GUC 86399;SON SET 100", "TARIH;SAAT;NO;F;SET;GUC", "12.12.2026;00:14:59;900;50,25;100;899" }, pri.Take(3));
         Assert.Equal(98, pri.Length);
+    }
+
+    [Fact]
+    public void AFailingRunEndsTheButtonWithoutARetry()
+    {
+        // A unit whose dilution is not a number breaks the run off inside its unit loop.
+        Press(x => H.Get<DataGridView>(x, "dgv_Uc").Rows[0].Cells["DataDilute"].Value = "x", 120);
+        Assert.True(H.Get<Button>(f, "bt_Manual").Enabled);
     }
 
     [Fact]

@@ -70,9 +70,9 @@ static class DayRun
     }
 
     /// Presses the manual-run button for the day and returns the unit's status codes as they
-    /// changed during the run ("3456"). button1_Click loops while ProcessStart fails, so a
-    /// watchdog aborts it after `seconds`; where Mono does not deliver the abort (it can stay
-    /// pending in ProcessStart's catch), it ends the test process rather than let CI hang.
+    /// changed during the run ("3456"). A watchdog aborts button1_Click after `seconds`; where
+    /// Mono does not deliver the abort (it can stay pending in ProcessStart's catch), it ends the
+    /// test process rather than let CI hang.
     public static string Press(MainForm f, int seconds = 900, Action before = null)
     {
         H.Get<DateTimePicker>(f, "dateTimePicker1").Value = Date.AddDays(1);

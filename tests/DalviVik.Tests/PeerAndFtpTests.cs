@@ -61,9 +61,8 @@ public class PeerAndFtpTests
                 .Replace("<DataMode>csv<", "<DataMode>" + mode + "<").Replace("<FTPPort1>21<", "<FTPPort1>" + port + "<"));
             var f = H.Licensed();
             H.Get<DateTimePicker>(f, "dateTimePicker1").Value = Day.AddDays(1);
-            // The button retries ProcessStart without end while it returns false, and Mono does
-            // not reliably deliver Thread.Abort here: a run still going after 4 minutes ends the
-            // test process with its servers, so a hang cannot stall CI.
+            // Mono does not reliably deliver Thread.Abort here: a run still going after 4 minutes
+            // ends the test process with its servers, so a hang cannot stall CI.
             using (new System.Threading.Timer(_ =>
             {
                 Console.Error.WriteLine("PeerAndFtpTests: " + mode + " run hung, stopping the tests");
