@@ -79,8 +79,8 @@ namespace DalviVik
         /// <summary>
         /// Type 0 sends the downloaded archive as it is. Type 1 makes one zip per extracted file.
         /// Types 2 and 3 make one zip per active data type, plus one "_dgr_" zip holding every file
-        /// that matched no type. It returns null when the archive is under 1 KB, and otherwise
-        /// returns a possibly empty array of paths.
+        /// that matched no type. It returns null when the archive is missing or under 1 KB, and
+        /// otherwise returns a possibly empty array of paths.
         /// </summary>
         public string[] AttachmentMachine(int SelectionType, int idx, string savepath, string BigZipFName, string Datestr, string AKTIFBLOK)
         {
@@ -113,9 +113,10 @@ namespace DalviVik
 
                     #region Buyuk dosya boyutu bakiliyor
                     System.IO.FileInfo dsize = new System.IO.FileInfo(savepath + BigZipFName);
-                    string filesize = GetFileSize(dsize.Length);
+                    string filesize = GetFileSize(dsize.Exists ? dsize.Length : 0);
                     // GetFileSize reports anything under 1024 bytes, including 0, as "Bytes". Such
-                    // an archive is treated as holding no data, and nothing is attached.
+                    // an archive, or a missing one, is treated as holding no data, and nothing is
+                    // attached.
                     if (filesize.Contains("Bytes"))
                     {
                         return null;
@@ -141,8 +142,10 @@ namespace DalviVik
                         foreach (System.IO.FileInfo fn in rgFiles)
                         {
                             // The extension is cut at the last '.', so "a.b.csv" becomes
-                            // "a.b.zip". A file name with no '.' makes Substring throw.
-                            string newfzipname = fn.Name.Substring(0, fn.Name.LastIndexOf('.')) + ".zip";
+                            // "a.b.zip". Where that zip already exists (another extension of the
+                            // same name), the whole name is kept: "a.b.txt.zip".
+                            string newfzipname = System.IO.Path.GetFileNameWithoutExtension(fn.Name) + ".zip";
+                            if (System.IO.File.Exists(attachmentpath + "\\" + newfzipname)) { newfzipname = fn.Name + ".zip"; }
                             bool adZ = false;
                             Ionic.Zip.ZipFile zipper;
                             using (zipper = new Ionic.Zip.ZipFile())
@@ -191,7 +194,7 @@ namespace DalviVik
 
                     #region Buyuk dosya boyutu bakiliyor
                     System.IO.FileInfo dsize = new System.IO.FileInfo(savepath + BigZipFName);
-                    string filesize = GetFileSize(dsize.Length);
+                    string filesize = GetFileSize(dsize.Exists ? dsize.Length : 0);
                     if (filesize.Contains("Bytes"))
                     {
                         return null;
@@ -270,10 +273,11 @@ namespace DalviVik
                                                 string BlokTuru = dgv_DosyaListesi.Rows[h].Cells["DLBlokTuru"].Value.ToString();
                                                 // File-list rows count only when they belong to the
                                                 // block now active. The file prefix and the type
-                                                // must both match the row.
+                                                // must both match the row. A file already added
+                                                // is not added again.
                                                 if (BlokTuru != AKTIFBLOK) continue;
 
-                                                if (rgFiles[k].Name.StartsWith(dgv_DosyaListesi.Rows[h].Cells["DosyaAdi"].Value.ToString() + "_") && datatypename == dgv_DosyaListesi.Rows[h].Cells["DLVeriTuru"].Value.ToString())
+                                                if (!isChecked[k] && rgFiles[k].Name.StartsWith(dgv_DosyaListesi.Rows[h].Cells["DosyaAdi"].Value.ToString() + "_") && datatypename == dgv_DosyaListesi.Rows[h].Cells["DLVeriTuru"].Value.ToString())
                                                 {
                                                     zipRar.AddFile(attachmentpath + "\\" + rgFiles[k].Name, "");
                                                     isChecked[k] = true;
@@ -282,7 +286,7 @@ namespace DalviVik
 
                                             // For type 2 only, "primer" data types also take files
                                             // named with the unit short name followed by '-'.
-                                            if (SelectionType == 2 && dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value.ToString() == "primer" && rgFiles[k].Name.StartsWith(dgv_Uc.Rows[idx].Cells["UcKisaAdi"].Value.ToString() + "-"))
+                                            if (!isChecked[k] && SelectionType == 2 && dgv_VeriTuru.Rows[i].Cells["TEIASTuru"].Value.ToString() == "primer" && rgFiles[k].Name.StartsWith(dgv_Uc.Rows[idx].Cells["UcKisaAdi"].Value.ToString() + "-"))
                                             {
                                                 zipRar.AddFile(attachmentpath + "\\" + rgFiles[k].Name, "");
                                                 isChecked[k] = true;
@@ -388,7 +392,7 @@ namespace DalviVik
                 System.IO.FileInfo[] rgFiles = di.GetFiles("*.*");
                 foreach (System.IO.FileInfo fn in rgFiles)
                 {
-                    string newfzipname = fn.Name.Substring(0, fn.Name.LastIndexOf('.')) + ".zip";
+                    string newfzipname = System.IO.Path.GetFileNameWithoutExtension(fn.Name) + ".zip";
                     try
                     {
                         System.IO.File.Delete(DirToDelete + "\\" + fn.Name);

@@ -314,4 +314,36 @@ public class DailyRunSecondHalfMailTests : IDisposable
         f.Dispose();
         Assert.Equal(new[] { "01.12.2026" }, File.ReadAllLines("APPDATA/tatilgunleri.txt"));
     }
+
+    /// The attachments that zip layout `type` makes for unit 1 from a day zip of the given files.
+    static string[] Attach(int type, params string[] files)
+    {
+        var f = H.Licensed();
+        Directory.CreateDirectory("day");
+        using (var z = new Ionic.Zip.ZipFile { CompressionLevel = Ionic.Zlib.CompressionLevel.None })
+        {
+            foreach (string n in files) z.AddEntry(n, new string('x', 1000));
+            z.Save("day/unita_2026_12_12.zip");
+        }
+        try { return (string[])H.Call(f, "AttachmentMachine", type, 0, "day/", "unita_2026_12_12.zip", "20261212", "unita"); }
+        finally { f.Dispose(); }
+    }
+
+    [Fact]
+    public void OneZipPerFileKeepsFilesThatDifferOnlyInExtension()
+    {
+        H.WorkDir();
+        string[] a = Attach(1, "pri_20261212U01.csv", "pri_20261212U01.txt");
+        Assert.Equal(new[] { "pri_20261212U01.csv", "pri_20261212U01.txt" }, a.SelectMany(DayRun.Entries).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void AFileOfTwoFileListRowsIsPackedOnceInItsTypesZip()
+    {
+        H.WorkDir();
+        File.WriteAllText("DalviVik.xml", Regex.Replace(File.ReadAllText("DalviVik.xml"), "<Butunlestirme>.*</Butunlestirme>",
+            "<Butunlestirme>GENEL|pri|unita|AAAA|1|true</Butunlestirme><Butunlestirme>GENEL_OZ|pri|unita|AAAA|1|true</Butunlestirme>"));
+        string[] a = Attach(2, "GENEL_OZ_20261212.csv");
+        Assert.Equal(new[] { "GENEL_OZ_20261212.csv" }, DayRun.Entries(a.Single(p => p.EndsWith("unita_pri_20261212.zip"))));
+    }
 }
