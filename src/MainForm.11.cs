@@ -103,7 +103,7 @@ namespace DalviVik
                     // are skipped before data rows begin.
                     string aline = null; int jline; for (jline = 0; jline < headercount + 1; jline++) { aline = sr1.ReadLine(); }
 
-                    double deger = 0;
+                    double deger = FFFSDEmulValue;
                     // The row index doubles as the second of the day: arrays and clamps assume at
                     // most 86400 rows, index 0..86399.
                     int iline = 0;
@@ -128,11 +128,10 @@ namespace DalviVik
 
                         // The speed droop value starts from the emulated setting and is raised
                         // only by larger logged values, so the final deger is the maximum seen. It
-                        // is read from the input column index, not the output one.
-                        deger = FFFSDEmulValue;
+                        // is read from the output column index, as the other columns of this file.
                         if (!(FFFSDEmul))
                         {
-                            double buffer = Convert.ToDouble(linedata[SpeedDroopColin]);
+                            double buffer = Convert.ToDouble(linedata[SpeedDroopColout]);
                             if (buffer > deger) { deger = buffer; }
                         }
 
@@ -206,8 +205,7 @@ namespace DalviVik
                         }
                         // The period ends when power falls to 5 MW or below, trimmed 90 s earlier;
                         // for example, a drop at 3600 gives an end of 3510. If the trimmed end
-                        // falls before the start, the period is inverted and its sums below cover
-                        // no rows while dtime goes negative.
+                        // falls before the start (a run under 180 s), the period is not counted.
                         if (CalismaStart && col4[iline] <= 5.0 && calismacount < 500)
                         {
                             CalismaEnd = true; CalismaStart = false;
@@ -219,9 +217,9 @@ namespace DalviVik
                                 if (calismaendbuffer < 0) { calismaendbuffer = 0; }
                             }
                             calismaend[calismacount] = calismaendbuffer;
-                            // A period that ends at index 0 on the first slot is not counted, so
-                            // the slot is reused.
-                            if (calismacount == 0 && calismaendbuffer == 0) { } else { calismacount++; }
+                            // A period that ends at index 0 on the first slot, or ends before
+                            // its start, is not counted, so the slot is reused.
+                            if ((calismacount == 0 && calismaendbuffer == 0) || calismaendbuffer < calismastart[calismacount]) { } else { calismacount++; }
                         }
 
                         // pfcocount counts rows where the primary frequency control on flag equals
@@ -819,7 +817,7 @@ namespace DalviVik
                                 // Each imported page keeps its source size. Rotated pages are
                                 // drawn with a 90° matrix shifted up by the page height, so they
                                 // land upright.
-                                doc.SetPageSize(reader.GetPageSizeWithRotation(1));
+                                doc.SetPageSize(reader.GetPageSizeWithRotation(pageNumber));
                                 doc.NewPage();
 
                                 if (pageNumber == 1)

@@ -248,6 +248,21 @@ public class DailyRunSecondHalfTests : IDisposable
     }
 
     [Fact]
+    public void SpeedDroopOfThe24HourPageIsTheLargestLoggedValue()
+    {
+        DayRun.Prepare("SDEmul", "False", "Rapor24Ekle", "true", "RaporFormati", "Word");
+        // The logged droop is 6 from 05:00 to 06:00 and 5 elsewhere, so the last row holds 5.
+        string csv = "logger/CSV/2026/12/12/UC1_12122026.csv";
+        File.WriteAllLines(csv, File.ReadAllLines(csv).Select((l, i) => l.Replace(";4;0", i / 3600 == 5 ? ";6;0" : ";5;0")));
+        var f = H.Licensed();
+        Assert.Contains("345", DayRun.Press(f));
+        f.Dispose();
+        string[] doc = File.ReadAllText(Report(".doc")).Split(new[] { "\r\n" }, StringSplitOptions.None);
+        int head = Array.FindIndex(doc, l => l.StartsWith("ToplamCalismaSuresi\tSetMedianY\tSetX\tSetUpperY\tSetLowerY\tSpeedDroop\t"));
+        Assert.Equal("6", doc[head + 1].Split('\t')[5]);
+    }
+
+    [Fact]
     public void ImageReportOf2genHasTwoPages()
     {
         DayRun.Prepare("RaporFormati", "Image");
