@@ -117,7 +117,7 @@ namespace DalviVik
 			else
 			{
 				cb_BaslikVeriTuru.Enabled = false;
-				cb_BaslikVeriTuru.Enabled = false;
+				bt_BaslikSakla.Enabled = false;
 				bt_BaslikSablonYukle.Enabled = false;
 			}
 			
