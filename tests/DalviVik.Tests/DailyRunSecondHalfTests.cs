@@ -70,9 +70,9 @@ static class DayRun
     }
 
     /// Presses the manual-run button for the day and returns the unit's status codes as they
-    /// changed during the run ("3456"). button1_Click loops while ProcessStart fails, so a
-    /// watchdog aborts it after `seconds`; where Mono does not deliver the abort (it can stay
-    /// pending in ProcessStart's catch), it ends the test process rather than let CI hang.
+    /// changed during the run ("3456"). A watchdog aborts button1_Click after `seconds`; where
+    /// Mono does not deliver the abort (it can stay pending in ProcessStart's catch), it ends the
+    /// test process rather than let CI hang.
     public static string Press(MainForm f, int seconds = 900, Action before = null)
     {
         H.Get<DateTimePicker>(f, "dateTimePicker1").Value = Date.AddDays(1);
@@ -245,6 +245,21 @@ public class DailyRunSecondHalfTests : IDisposable
         string doc = File.ReadAllText(Report(".doc"));
         Assert.Equal(2, doc.Split('\f').Length);
         Assert.All(doc.Split('\f'), part => Assert.StartsWith("BralevexDataTable0\r\nUcAdi\tUniteNo", part));
+    }
+
+    [Fact]
+    public void SpeedDroopOfThe24HourPageIsTheLargestLoggedValue()
+    {
+        DayRun.Prepare("SDEmul", "False", "Rapor24Ekle", "true", "RaporFormati", "Word");
+        // The logged droop is 6 from 05:00 to 06:00 and 5 elsewhere, so the last row holds 5.
+        string csv = "logger/CSV/2026/12/12/UC1_12122026.csv";
+        File.WriteAllLines(csv, File.ReadAllLines(csv).Select((l, i) => l.Replace(";4;0", i / 3600 == 5 ? ";6;0" : ";5;0")));
+        var f = H.Licensed();
+        Assert.Contains("345", DayRun.Press(f));
+        f.Dispose();
+        string[] doc = File.ReadAllText(Report(".doc")).Split(new[] { "\r\n" }, StringSplitOptions.None);
+        int head = Array.FindIndex(doc, l => l.StartsWith("ToplamCalismaSuresi\tSetMedianY\tSetX\tSetUpperY\tSetLowerY\tSpeedDroop\t"));
+        Assert.Equal("6", doc[head + 1].Split('\t')[5]);
     }
 
     [Fact]
