@@ -261,10 +261,10 @@ namespace DalviVik
                                 bii = 0;
                                 for (jj = ilkindis; jj < sonindis; jj++)
                                 {
-                                    // Non-finite fit values are detected by their string form.
+                                    // Non-finite fit values (NaN, infinities) are skipped.
                                     // When one is skipped, bii does not advance, so the next index
                                     // receives that same fit value if it is finite.
-                                    if (gnl2[bii].ToString() != "NaN" && gnl2[bii].ToString() != "NegativeInfinity" && gnl2[bii].ToString() != "PositiveInfinity")
+                                    if (!double.IsNaN(gnl2[bii]) && !double.IsInfinity(gnl2[bii]))
                                     {
                                         datain[jj] = RoundDownDigits(gnl2[bii], iDecimalDigits);
                                         bii++;
@@ -387,7 +387,7 @@ namespace DalviVik
                                 iiii = 0;
                                 for (iii = ilkindis; iii > sonindis; iii--)
                                 {
-                                    if (gnl2[iiii].ToString() != "NaN" && gnl2[iiii].ToString() != "NegativeInfinity" && gnl2[iiii].ToString() != "PositiveInfinity")
+                                    if (!double.IsNaN(gnl2[iiii]) && !double.IsInfinity(gnl2[iiii]))
                                     {
                                         datain[iii] = RoundDownDigits(gnl2[iiii], iDecimalDigits);
                                         iiii++;
@@ -527,7 +527,7 @@ namespace DalviVik
                                 bii = 0;
                                 for (jj = ilkindis; jj < sonindis; jj++)
                                 {
-                                    if (gnl2[bii].ToString() != "NaN" && gnl2[bii].ToString() != "NegativeInfinity" && gnl2[bii].ToString() != "PositiveInfinity")
+                                    if (!double.IsNaN(gnl2[bii]) && !double.IsInfinity(gnl2[bii]))
                                     {
                                         datain[jj] = RoundDownDigits(gnl2[bii], iDecimalDigits);
                                         bii++;
@@ -652,7 +652,7 @@ namespace DalviVik
 
                                 for (iii = ilkindis; iii > sonindis; iii--)
                                 {
-                                    if (gnl2[iiii].ToString() != "NaN" && gnl2[iiii].ToString() != "NegativeInfinity" && gnl2[iiii].ToString() != "PositiveInfinity")
+                                    if (!double.IsNaN(gnl2[iiii]) && !double.IsInfinity(gnl2[iiii]))
                                     {
                                         datain[iii] = RoundDownDigits(gnl2[iiii], iDecimalDigits);
                                         iiii++;
@@ -951,7 +951,7 @@ namespace DalviVik
                     double tmp = sondeger - eskideger;
                     double tmp2 = System.Math.Abs(ilkdeger - eskideger);
                     double tmp3 = System.Math.Abs(sondeger - ilkdeger);
-                    double tmp4 = (eskideger - eskideger) / (sonindis - ilkindis);
+                    double tmp4 = (sondeger - eskideger) / (sonindis - ilkindis);
                     // When the surrounding levels are equal, the whole span from ilkindis to
                     // sonindis is flattened to the earlier level.
                     if (tmp == 0 && tmp2 >= 0.015) // Onceki ile sonrakinin olcumleri birbirine esit ama aradaki fark buyuk

@@ -421,6 +421,17 @@ public class DailyRunFirstHalfTests : IDisposable
         Assert.Equal(new[] { "0", "201,5" }, new[] { At(500)[5], At(1015)[5] });
     }
 
+    [Fact]
+    public void BroadSpikeFilterDrawsALineFromTheLevelBeforeADipToTheLevelAfterIt()
+    {
+        // FRE_HZ (3 digits), broad filter only: 50,00 up to 99 s, 49,95 from 100 to 102 s, then 50,02.
+        Edit("DalviVik.xml", "FRE_HZ|false|false|none", "FRE_HZ|true|false|none");
+        Source(Rows(Enumerable.Range(0, 86400), i => (i < 100 ? "50,00" : i <= 102 ? "49,95" : "50,02") + ";100;100"));
+        Press();
+        var lines = AssertDownloaded();
+        Assert.Equal(new[] { "50,01", "50,02", "50,02" }, new[] { 50, 103, 104 }.Select(i => lines[i].Split(';')[3]));
+    }
+
     // ---- 5. split per data type ------------------------------------------------------------
 
     [Fact]
