@@ -690,8 +690,8 @@ namespace DalviVik
             }
         }
         /// <summary>
-        /// If a resume marker exists, reruns the recorded day. Returns true only if the whole
-        /// sequence ends without an exception.
+        /// If a resume marker exists, reruns the recorded day once. Returns true only if the whole
+        /// sequence ends without an exception and the run succeeds.
         /// </summary>
         public bool CheckCurrentProcess()
         {
@@ -723,8 +723,9 @@ namespace DalviVik
                     }
                     do { } while (FREKANSREADACTIVE);
                     this.Refresh();
-                    // ProcessStart is called again and again until it returns true.
-                    do { } while (!ProcessStart(false));
+                    // ProcessStart runs once. A failed run keeps the resume marker, so the next
+                    // start resumes the day again.
+                    if (!ProcessStart(false)) { return false; }
                     if (AllSuccessCheck()) { TATILGUNLERISIL(dtActive.ToShortDateString()); }
                     this.Refresh();
                     CONTROL = true;

@@ -196,6 +196,23 @@ public class AutomaticTests
         f.Dispose();
     }
 
+    [Fact]
+    public void ResumeOfADayThatKeepsFailingRunsItOnceAndKeepsTheMarker()
+    {
+        H.WorkDir();
+        var f = Lic();
+        H.Get<DateTimePicker>(f, "dateTimePicker1").Value = D.AddDays(1);
+        H.Get<DataGridView>(f, "dgv_Uc").Rows[0].Cells["DataDilute"].Value = "x"; // every run breaks off
+        Assert.False((bool)H.Call(f, "ProcessStart", false));
+        // A resume that loops on the failing run never returns: end the test process instead.
+        var done = new ManualResetEvent(false);
+        new Thread(() => { if (!done.WaitOne(120 * 1000)) Environment.FailFast("CheckCurrentProcess did not return"); }) { IsBackground = true }.Start();
+        try { Assert.False((bool)H.Call(f, "CheckCurrentProcess")); }
+        finally { done.Set(); }
+        Assert.True(File.Exists(Marker(f)));
+        f.Dispose();
+    }
+
     static MainForm WithPendingDays(params DateTime[] days)
     {
         var f = Lic();
