@@ -916,8 +916,9 @@ namespace DalviVik {
 
                                 }
                                 scr.Close();
-                                // This deletes the downloaded zip, not the csv read from it.
-                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablezipname); }
+                                // The downloaded zip and the csv unpacked from it are deleted,
+                                // so a rerun unpacks the zip it downloads afresh.
+                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablename); }
                             }
                             else if (DataMode == "ftp")
                             {
@@ -984,7 +985,7 @@ namespace DalviVik {
 
                                 }
                                 scr.Close();
-                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablezipname); }
+                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablename); }
 
                             }
 

@@ -93,6 +93,14 @@ public class PeerAndFtpTests
     }
 
     [Fact]
+    public void PeerZipAndTheCsvUnpackedFromItAreDeleted()
+    {
+        Assert.Equal("3", Run("p2p", true, Peer));
+        // A csv left behind would be read on the next run instead of the new download.
+        Assert.Empty(Directory.GetFiles(Out, "UC1_12122026.*"));
+    }
+
+    [Fact]
     public void FtpZipBecomesTheMergedDay()
     {
         Assert.Equal("3", Run("ftp", true, Ftp));
