@@ -2192,11 +2192,13 @@ namespace DalviVik {
 
                                 // The buffer is split into equal blocks, one per thread: 86400/432
                                 // and 864000/4320 give 200 threads, 1440/36 gives 40, and 24/24
-                                // gives 1.
+                                // gives 1. Any other period is split at the day's own slot count
+                                // (see vw), so its buffer holds maxsize rows, in one thread.
                                 if (perttp == "100ms") { BTNBUFFER = new String[864000]; intervalg = 4320; threadcnt = 864000 / intervalg; }
                                 else if (perttp == "saniye") { BTNBUFFER = new String[86400]; intervalg = 432; threadcnt = 86400 / intervalg; }
                                 else if (perttp == "dakika") { BTNBUFFER = new String[1440]; intervalg = 36; threadcnt = 1440 / intervalg; }
                                 else if (perttp == "saat") { BTNBUFFER = new String[24]; intervalg = 24; threadcnt = 24 / intervalg; }
+                                else { BTNBUFFER = new String[maxsize]; intervalg = maxsize; threadcnt = 1; }
 
 
 

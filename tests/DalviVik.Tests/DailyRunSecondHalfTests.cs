@@ -308,4 +308,18 @@ public class DailyRunSecondHalfTests : IDisposable
         Assert.Equal(new[] { "OZEL BASLIK", "TARIH;SAAT;SIRA_NO;ORAN", "12.12.2026;11:06:31;39992;10" }, o.Take(3));
         Assert.False(File.Exists(DayRun.UnitDir + "TEMP_GENEL_20261212.csv"));
     }
+
+    [Fact]
+    public void MergedFileOfATypeWithAnUnlistedPeriodIsBuilt()
+    {
+        // "sn" is none of 100ms, saniye, dakika and saat: the split takes the day's slots.
+        DayRun.Prepare(i => i > 39990 && i <= 40010, "ButunlestirmeAktif", "true", "DoldurChecked", "false", "FrekansEntegrasyon", "false");
+        string d = File.ReadAllText("DalviVik.xml").Replace("Primer|pri|saniye|", "Primer|pri|sn|");
+        File.WriteAllText("DalviVik.xml", Regex.Replace(d, "<Butunlestirme>.*</Butunlestirme>", "<Butunlestirme>OZEL|pri|unita|AAAC/AABC|1|true</Butunlestirme>"));
+        var f = H.Licensed();
+        Assert.EndsWith("345", DayRun.Press(f, 300));
+        f.Dispose();
+        Assert.Equal(new[] { "OZEL_20261212.csv", "pri_20261212U01.csv" }, DayRun.Entries(DayRun.UnitZip));
+        Assert.Equal("12.12.2026;11:06:31;39992;10", DayRun.Text(DayRun.UnitDir + "OZEL_20261212.zip", "OZEL_20261212.csv").Split('\n')[4]);
+    }
 }
