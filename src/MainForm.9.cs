@@ -2589,13 +2589,9 @@ namespace DalviVik {
 
 
 
-                                            // A failed save is ignored here, and the unit still
-                                            // moves to status 5.
-                                            try
-                                            {
-                                                fs.Save();
-                                            }
-                                            catch { };
+                                            // A failed save goes to the catch below, where the
+                                            // fallback packer is tried before status 5 is set.
+                                            fs.Save();
                                             fs.Dispose();
                                             packageconfirmed = true;
                                         }

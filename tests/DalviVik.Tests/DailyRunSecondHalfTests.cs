@@ -322,4 +322,14 @@ public class DailyRunSecondHalfTests : IDisposable
         Assert.Equal(new[] { "OZEL_20261212.csv", "pri_20261212U01.csv" }, DayRun.Entries(DayRun.UnitZip));
         Assert.Equal("12.12.2026;11:06:31;39992;10", DayRun.Text(DayRun.UnitDir + "OZEL_20261212.zip", "OZEL_20261212.csv").Split('\n')[4]);
     }
+
+    [Fact]
+    public void UnitZipThatCannotBeSavedLeavesTheUnitToBePacked()
+    {
+        DayRun.Prepare(i => i > 39990 && i <= 40010, "DoldurChecked", "false", "FrekansEntegrasyon", "false");
+        Directory.CreateDirectory(DayRun.UnitZip); // a folder in the zip's place: neither packer can write it
+        var f = H.Licensed();
+        Assert.EndsWith("34", DayRun.Press(f, 300));
+        f.Dispose();
+    }
 }
