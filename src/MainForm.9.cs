@@ -1818,6 +1818,8 @@ namespace DalviVik {
                             }
                             catch
                             {
+                                if (firstreader != null) { firstreader.Close(); }
+                                for (int i = 0; i < swc.Length; i++) { if (swc[i] != null) { swc[i].Close(); } }
 
                                 if (converted == true)
                                 {
@@ -2070,6 +2072,7 @@ namespace DalviVik {
                                     if (File.Exists(exporteddatapath + dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString() + "_" + destzipfilecsv) == false)
                                     {
                                         stwrt.Close();
+                                        if (gfde == true) { genelsreader.Close(); }
                                         File.Delete(myfilewholepath);
                                     }
                                     else
@@ -2141,6 +2144,8 @@ namespace DalviVik {
                                             tb_Message.Refresh();
 
                                             stwrt.Close();
+                                            bamyfilereader.Close();
+                                            if (gfde == true) { genelsreader.Close(); }
                                             File.Delete(myfilewholepath);
                                             continue;
                                         }
