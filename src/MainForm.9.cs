@@ -916,8 +916,9 @@ namespace DalviVik {
 
                                 }
                                 scr.Close();
-                                // This deletes the downloaded zip, not the csv read from it.
-                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablezipname); }
+                                // The downloaded zip and the csv unpacked from it are deleted,
+                                // so a rerun unpacks the zip it downloads afresh.
+                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablename); }
                             }
                             else if (DataMode == "ftp")
                             {
@@ -984,7 +985,7 @@ namespace DalviVik {
 
                                 }
                                 scr.Close();
-                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablezipname); }
+                                if (cont) { File.Delete(exporteddatapath + fulldbtablezipname); File.Delete(exporteddatapath + fulldbtablename); }
 
                             }
 
@@ -1817,6 +1818,8 @@ namespace DalviVik {
                             }
                             catch
                             {
+                                if (firstreader != null) { firstreader.Close(); }
+                                for (int i = 0; i < swc.Length; i++) { if (swc[i] != null) { swc[i].Close(); } }
 
                                 if (converted == true)
                                 {
@@ -2069,6 +2072,7 @@ namespace DalviVik {
                                     if (File.Exists(exporteddatapath + dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString() + "_" + destzipfilecsv) == false)
                                     {
                                         stwrt.Close();
+                                        if (gfde == true) { genelsreader.Close(); }
                                         File.Delete(myfilewholepath);
                                     }
                                     else
@@ -2140,6 +2144,8 @@ namespace DalviVik {
                                             tb_Message.Refresh();
 
                                             stwrt.Close();
+                                            bamyfilereader.Close();
+                                            if (gfde == true) { genelsreader.Close(); }
                                             File.Delete(myfilewholepath);
                                             continue;
                                         }
@@ -2191,11 +2197,13 @@ namespace DalviVik {
 
                                 // The buffer is split into equal blocks, one per thread: 86400/432
                                 // and 864000/4320 give 200 threads, 1440/36 gives 40, and 24/24
-                                // gives 1.
+                                // gives 1. Any other period is split at the day's own slot count
+                                // (see vw), so its buffer holds maxsize rows, in one thread.
                                 if (perttp == "100ms") { BTNBUFFER = new String[864000]; intervalg = 4320; threadcnt = 864000 / intervalg; }
                                 else if (perttp == "saniye") { BTNBUFFER = new String[86400]; intervalg = 432; threadcnt = 86400 / intervalg; }
                                 else if (perttp == "dakika") { BTNBUFFER = new String[1440]; intervalg = 36; threadcnt = 1440 / intervalg; }
                                 else if (perttp == "saat") { BTNBUFFER = new String[24]; intervalg = 24; threadcnt = 24 / intervalg; }
+                                else { BTNBUFFER = new String[maxsize]; intervalg = maxsize; threadcnt = 1; }
 
 
 
@@ -2586,13 +2594,9 @@ namespace DalviVik {
 
 
 
-                                            // A failed save is ignored here, and the unit still
-                                            // moves to status 5.
-                                            try
-                                            {
-                                                fs.Save();
-                                            }
-                                            catch { };
+                                            // A failed save goes to the catch below, where the
+                                            // fallback packer is tried before status 5 is set.
+                                            fs.Save();
                                             fs.Dispose();
                                             packageconfirmed = true;
                                         }
