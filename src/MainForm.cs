@@ -867,10 +867,8 @@ namespace DalviVik
                         {
                         } while (FREKANSREADACTIVE);
                         this.Refresh();
-                        // ProcessStart is called repeatedly until it returns true.
-                        do
-                        {
-                        } while (!ProcessStart(false));
+                        // ProcessStart runs once; a day whose run fails stays in the list.
+                        ProcessStart(false);
                         if (AllSuccessCheck())
                         {
                             TATILGUNLERISIL(dtActive.ToShortDateString());

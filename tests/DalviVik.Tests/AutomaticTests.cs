@@ -197,19 +197,25 @@ public class AutomaticTests
     }
 
     [Fact]
-    public void ResumeOfADayThatKeepsFailingRunsItOnceAndKeepsTheMarker()
+    public void ResumeOrPendingDayThatKeepsFailingRunsItOnceAndKeepsIt()
     {
         H.WorkDir();
-        var f = Lic();
+        var f = WithPendingDays(D);
         H.Get<DateTimePicker>(f, "dateTimePicker1").Value = D.AddDays(1);
         H.Get<DataGridView>(f, "dgv_Uc").Rows[0].Cells["DataDilute"].Value = "x"; // every run breaks off
         Assert.False((bool)H.Call(f, "ProcessStart", false));
-        // A resume that loops on the failing run never returns: end the test process instead.
+        // A resume or pending-day run that loops on the failing run never returns: end the test
+        // process instead.
         var done = new ManualResetEvent(false);
-        new Thread(() => { if (!done.WaitOne(120 * 1000)) Environment.FailFast("CheckCurrentProcess did not return"); }) { IsBackground = true }.Start();
-        try { Assert.False((bool)H.Call(f, "CheckCurrentProcess")); }
+        new Thread(() => { if (!done.WaitOne(180 * 1000)) Environment.FailFast("a failing run was retried without end"); }) { IsBackground = true }.Start();
+        try
+        {
+            Assert.False((bool)H.Call(f, "CheckCurrentProcess"));
+            H.Call(f, "TATILGUNLERIPROCEED");
+        }
         finally { done.Set(); }
         Assert.True(File.Exists(Marker(f)));
+        Assert.Equal(new[] { D.ToShortDateString() }, Pending(f));
         f.Dispose();
     }
 
