@@ -1007,7 +1007,6 @@ namespace DalviVik
         // ISP FREKANS FILE READ
         public void ReadFrekans(string dataDate, string originpath)
         {
-            FREKANSREADACTIVE = true;
             StringBuilder sb = new StringBuilder();
             strisl1 = new StrIsl();
             byte[] buf = new byte[8192];
@@ -1017,6 +1016,9 @@ namespace DalviVik
             HttpWebRequest freqwebRequest = (HttpWebRequest)WebRequest.Create(tb_FrekansAdresi.Text + dataDate + ".txt");
             freqwebRequest.Headers.Add("Cache-Control", "no-cache");
             freqwebRequest.UserAgent = "MSIE 6.0";
+            // The read counts as active once its request is made: an address that is no URL
+            // throws before this, and leaves no busy wait spinning.
+            FREKANSREADACTIVE = true;
             bool proxyHatasi = false;
             // PROXY KONTROLU
             if (cb_Proxy.Checked)
@@ -1104,7 +1106,6 @@ namespace DalviVik
         // ISP FREKANS FILE READ 2
         public void ReadFrekans2(string dataDate, string originpath)
         {
-            FREKANSREADACTIVE = true;
             StringBuilder sb = new StringBuilder();
             strisl1 = new StrIsl();
             byte[] buf = new byte[8192];
@@ -1112,6 +1113,9 @@ namespace DalviVik
             HttpWebRequest freqwebRequest = (HttpWebRequest)WebRequest.Create(tb_FrekansAdresi.Text + "S" + dataDate + ".txt");
             freqwebRequest.Headers.Add("Cache-Control", "no-cache");
             freqwebRequest.UserAgent = "MSIE 6.0";
+            // The read counts as active once its request is made: an address that is no URL
+            // throws before this, and leaves no busy wait spinning.
+            FREKANSREADACTIVE = true;
             bool proxyHatasi = false;
             // PROXY KONTROLU
             if (cb_Proxy.Checked)

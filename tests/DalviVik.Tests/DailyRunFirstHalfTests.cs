@@ -494,6 +494,14 @@ public class DailyRunFirstHalfTests : IDisposable
     }
 
     [Fact]
+    public void AnAddressThatIsNoUrlLeavesNoReadActive()
+    {
+        // The button's own read throws, as before; the next press must not wait on it for ever.
+        Assert.Throws<UriFormatException>(() => Press(x => H.Get<TextBox>(x, "tb_FrekansAdresi").Text = "freq/"));
+        Assert.False(H.Get<bool>(f, "FREKANSREADACTIVE"));
+    }
+
+    [Fact]
     public void AFailingRunEndsTheButtonWithoutARetry()
     {
         // A unit whose dilution is not a number breaks the run off inside its unit loop.
