@@ -453,13 +453,13 @@ namespace DalviVik
         /// </summary>
         private void bt_sil_Click(object sender, EventArgs e)
         {
-            DialogResult result;
-            result = MessageBox.Show("Seçili Satırdaki Santral Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Bilgiler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...", "MAESTRO fcmaster", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-            DialogResult result2;
-            if (result == DialogResult.Yes)
+            DialogResult answer;
+            answer = MessageBox.Show("Seçili Satırdaki Santral Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Bilgiler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...", "MAESTRO fcmaster", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            DialogResult confirmAnswer;
+            if (answer == DialogResult.Yes)
             {
-                result2 = MessageBox.Show("Lütfen Silme İşlemini Yeniden Onaylayınız...", "MAESTRO fcmaster", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-                if (result2 == DialogResult.Yes)
+                confirmAnswer = MessageBox.Show("Lütfen Silme İşlemini Yeniden Onaylayınız...", "MAESTRO fcmaster", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                if (confirmAnswer == DialogResult.Yes)
                 {
                     if (dgv_Uc.SelectedRows.Count > 0)
                     {
