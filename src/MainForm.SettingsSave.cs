@@ -105,7 +105,7 @@ namespace DalviVik
                 // The number of Veri lines per unit comes from GelenVeriSayisi[i], not from the
                 // grid, so it must match the first dimension of VeriDeposu for the same unit
                 // index.
-                for (int j = 0; j < Convert.ToInt32(GelenVeriSayisi[i]); j++)
+                for (int j = 0; j < GelenVeriSayisi[i]; j++)
                 {
                     // Each Veri line joins slots 16 to 22 of VeriDeposu, seven fields, with '|' in
                     // that order. A reader has to split on '|' and expect exactly seven parts. The
@@ -206,7 +206,7 @@ namespace DalviVik
             stringWriter.WriteLine(strTemp);
             strTemp = "    <NTPSureklilikModu>" + Convert.ToString(cb_NTPSureklilikModu.Checked) + "</NTPSureklilikModu>";
             stringWriter.WriteLine(strTemp);
-            strTemp = "    <NTPYenilemeZamani>" + Convert.ToString(tb_NTPYenilemeZamani.Text) + "</NTPYenilemeZamani>";
+            strTemp = "    <NTPYenilemeZamani>" + tb_NTPYenilemeZamani.Text + "</NTPYenilemeZamani>";
             stringWriter.WriteLine(strTemp);
             // Convert.ToString gives "" when nothing is selected, so an unselected server is saved
             // as an empty element.
