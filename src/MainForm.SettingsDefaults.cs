@@ -705,8 +705,7 @@ namespace DalviVik
             string AYFB;
             string GUNFB;
             string COSTYRNGFB;
-            int a1 = dt.Year;
-            YILFB = a1.ToString();
+            YILFB = dt.Year.ToString();
             AYFB = String.Format("{0:00}", dt.Month);
             GUNFB = String.Format("{0:00}", dt.Day);
             // The file-name stamp is day, month, year. For day 05, month 03 and year yyyy it is
@@ -725,8 +724,7 @@ namespace DalviVik
             string AYFB;
             string GUNFB;
             string COSTYRNGFB;
-            int a1 = dt.Year;
-            YILFB = a1.ToString();
+            YILFB = dt.Year.ToString();
             AYFB = String.Format("{0:00}", dt.Month);
             GUNFB = String.Format("{0:00}", dt.Day);
             // COSTYRNGFB is built here as well, but this path does not use it.
