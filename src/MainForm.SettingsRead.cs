@@ -897,12 +897,12 @@ namespace DalviVik
                 {
                     if (_FK[i].InnerText == null || _FK[i].InnerText == "") { _FK[i].InnerText = "-|"; }
                     string[] fksplit = strisl1.SplitByString(_FK[i].InnerText, "|");
-                    string temp23 = "";
-                    if (fksplit.Length >= 3) { temp23 = fksplit[2]; }
+                    string vTuru = "";
+                    if (fksplit.Length >= 3) { vTuru = fksplit[2]; }
                     // The grid row number is position + 1, the second column is always "false"
                     // here, and the optional third field defaults to "".
-                    string[] fksplit2 = new string[] { fksplit[0], (i + 1).ToString(), "false", fksplit[1], temp23 };
-                    dgv_FK.Rows.Add(fksplit2);
+                    string[] fkRow = new string[] { fksplit[0], (i + 1).ToString(), "false", fksplit[1], vTuru };
+                    dgv_FK.Rows.Add(fkRow);
                 }
 
 
