@@ -516,17 +516,13 @@ namespace DalviVik
 
                 // These times are parsed with the current culture. A value that cannot be parsed
                 // throws to the outer catch and ends the program.
-                DateTime d0 = Convert.ToDateTime(mtb_IKNormalIslemBaslangic.Text);
-                NormalIslemBaslangic = d0.TimeOfDay;
+                NormalIslemBaslangic = Convert.ToDateTime(mtb_IKNormalIslemBaslangic.Text).TimeOfDay;
 
-                DateTime d1 = Convert.ToDateTime(mtb_IKNormalIslemBitis.Text);
-                NormalIslemBitis = d1.TimeOfDay;
+                NormalIslemBitis = Convert.ToDateTime(mtb_IKNormalIslemBitis.Text).TimeOfDay;
 
-                DateTime d2 = Convert.ToDateTime(mtb_IKYogunIslemBaslangic.Text);
-                YogunIslemBaslangic = d2.TimeOfDay;
+                YogunIslemBaslangic = Convert.ToDateTime(mtb_IKYogunIslemBaslangic.Text).TimeOfDay;
 
-                DateTime d3 = Convert.ToDateTime(mtb_IKYogunIslemBitis.Text);
-                YogunIslemBitis = d3.TimeOfDay;
+                YogunIslemBitis = Convert.ToDateTime(mtb_IKYogunIslemBitis.Text).TimeOfDay;
 
                 //!!! LOG2 ayarlari !!!//
                 _LOG2On = xmldoc.GetElementsByTagName("LOG2On");
