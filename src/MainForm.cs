@@ -20,7 +20,7 @@ namespace DalviVik
         public MainForm()
         {
             InitializeComponent();
-            // The report tables that the primary analysis fills by name (MainForm.11-13.cs).
+            // The report tables that the primary analysis fills by name.
             TeiasData1.Tables.AddRange(new System.Data.DataTable[] { MakeTableWithAutoIncrement2("TeiasDataTable0"),
                 MakeTableWithAutoIncrement1("TeiasDataTable1"), MakeTableWithAutoIncrement1("TeiasDataTable2"),
                 MakeTableWithAutoIncrement3("TeiasDataTable3"), MakeTableWithAutoIncrement3("TeiasDataTable4"),
