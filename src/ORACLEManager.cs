@@ -160,9 +160,6 @@ namespace DalviVik
             int datetimeformat = -9;
             bool state = false;
             int tablestate = CheckTable("TEST_DATETIME");
-            OracleCommand myCmd = null;
-            myCmd = new OracleCommand();
-            myCmd.Connection = this.conn;
             if (tablestate == 1)
             {
                 state = true;
@@ -268,8 +265,8 @@ namespace DalviVik
             // Unquoted table names are stored upper case and the match is exact, so pass names
             // that way. Returns -1 when the count query fails; 1 means this user owns a table of
             // that name, the one its unqualified name reaches.
-            string sqlresult = "select count(*) from user_tables where table_name = '" + (tb_table ?? "").Replace("'", "''") + "'";
-            if (ExecuteScalarRun(sqlresult, ref findresult))
+            string sqlcommand = "select count(*) from user_tables where table_name = '" + (tb_table ?? "").Replace("'", "''") + "'";
+            if (ExecuteScalarRun(sqlcommand, ref findresult))
             {
                 if (findresult == 0)
                 {
@@ -318,17 +315,15 @@ namespace DalviVik
         /// </summary>
         private string RETURNTABLENAME(DateTime dtcur, string tb_timestamp, int TimeStampType, string UCVAL, string DATAVAL)
         {
-            string str_year_1000, str_month_10, str_day_1000, str_tablename;
+            string str_year, str_month, str_day, str_tablename;
             string[] ARR_tb_timestamp1, ARR_tb_timestamp2;
-            string str_tb_timestamp_year, str_tb_timestamp_hour, str_tb_timestamp_minute;
-            int i_year;
-            i_year = dtcur.Year;
-            str_year_1000 = i_year.ToString();
-            str_month_10 = string.Format("{0:00}", dtcur.Month);
-            str_day_1000 = string.Format("{0:00}", dtcur.Day);
+            string str_tb_timestamp_year, str_tb_timestamp_month, str_tb_timestamp_day;
+            str_year = dtcur.Year.ToString();
+            str_month = string.Format("{0:00}", dtcur.Month);
+            str_day = string.Format("{0:00}", dtcur.Day);
             // Default name is "UC" + UCVAL + "_VR" + DATAVAL + "_" + DDMMYYYY from dtcur, e.g.
             // UCVAL "1", DATAVAL "2" and 5 March 2007 give "UC1_VR2_05032007".
-            str_tablename = "UC" + UCVAL + "_VR" + DATAVAL + "_" + str_day_1000 + str_month_10 + str_year_1000;
+            str_tablename = "UC" + UCVAL + "_VR" + DATAVAL + "_" + str_day + str_month + str_year;
             switch (TimeStampType)
             {
                 // [,] 20.03.2007 11:22:22,100
@@ -342,9 +337,9 @@ namespace DalviVik
                     ARR_tb_timestamp1 = strisl1.SplitByString(tb_timestamp, " ");
                     ARR_tb_timestamp2 = strisl1.SplitByString(ARR_tb_timestamp1[0], ".");
                     str_tb_timestamp_year = ARR_tb_timestamp2[2];
-                    str_tb_timestamp_hour = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[1]));
-                    str_tb_timestamp_minute = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[0]));
-                    str_tablename = "UC" + UCVAL + "_VR" + DATAVAL + "_" + str_tb_timestamp_minute + str_tb_timestamp_hour + str_tb_timestamp_year;
+                    str_tb_timestamp_month = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[1]));
+                    str_tb_timestamp_day = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[0]));
+                    str_tablename = "UC" + UCVAL + "_VR" + DATAVAL + "_" + str_tb_timestamp_day + str_tb_timestamp_month + str_tb_timestamp_year;
 
                     break;
             }
@@ -354,17 +349,15 @@ namespace DalviVik
 
         private string RETURNSingleTABLENAME(DateTime dtcur, string tb_timestamp, int TimeStampType, string UCVAL)
         {
-            string str_year_1000, str_month_10, str_day_1000, str_tablename;
+            string str_year, str_month, str_day, str_tablename;
             string[] ARR_tb_timestamp1, ARR_tb_timestamp2;
-            string str_tb_timestamp_year, str_tb_timestamp_hour, str_tb_timestamp_minute;
-            int i_year;
-            i_year = dtcur.Year;
-            str_year_1000 = i_year.ToString();
-            str_month_10 = string.Format("{0:00}", dtcur.Month);
-            str_day_1000 = string.Format("{0:00}", dtcur.Day);
+            string str_tb_timestamp_year, str_tb_timestamp_month, str_tb_timestamp_day;
+            str_year = dtcur.Year.ToString();
+            str_month = string.Format("{0:00}", dtcur.Month);
+            str_day = string.Format("{0:00}", dtcur.Day);
             // Same pattern without the "_VR" part, e.g. "UC1_05032007"; types 1 to 3 again take
             // the date from tb_timestamp.
-            str_tablename = "UC" + UCVAL + "_" + str_day_1000 + str_month_10 + str_year_1000;
+            str_tablename = "UC" + UCVAL + "_" + str_day + str_month + str_year;
             switch (TimeStampType)
             {
                 // [,] 20.03.2007 11:22:22,100
@@ -374,9 +367,9 @@ namespace DalviVik
                     ARR_tb_timestamp1 = strisl1.SplitByString(tb_timestamp, " ");
                     ARR_tb_timestamp2 = strisl1.SplitByString(ARR_tb_timestamp1[0], ".");
                     str_tb_timestamp_year = ARR_tb_timestamp2[2];
-                    str_tb_timestamp_hour = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[1]));
-                    str_tb_timestamp_minute = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[0]));
-                    str_tablename = "UC" + UCVAL + "_" + str_tb_timestamp_minute + str_tb_timestamp_hour + str_tb_timestamp_year;
+                    str_tb_timestamp_month = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[1]));
+                    str_tb_timestamp_day = string.Format("{0:00}", Convert.ToInt32(ARR_tb_timestamp2[0]));
+                    str_tablename = "UC" + UCVAL + "_" + str_tb_timestamp_day + str_tb_timestamp_month + str_tb_timestamp_year;
 
                     break;
             }
