@@ -217,19 +217,14 @@ namespace DalviVik
             int ret = -9;
             bool control = false;
             // -1 from the check falls through with control false and gives -7.
-            int tb_checksup = CheckTable("TEST_DATETIME");
+            int tablestate = CheckTable("TEST_DATETIME");
 
 
-            MySqlCommand myCommand = null;
-            myCommand = new MySqlCommand();
-            myCommand.Connection = conn;
-
-
-            if (tb_checksup == 1)
+            if (tablestate == 1)
             {
                 control = true;
             }
-            else if (tb_checksup == 0)
+            else if (tablestate == 0)
             {
                 // MySQL has no dotted or slashed layouts among the ones it needs; which probe wins
                 // depends on the server's settings.
@@ -455,26 +450,20 @@ namespace DalviVik
 
 
             string[] elma, armut;
-            string toret;
             elma = strisl1.SplitByString(tarih, " ");
             armut = strisl1.SplitByString(elma[0], ".");
             switch (datetimeformat)
             {
                 case 2:
-                    toret = armut[2] + "." + armut[1] + "." + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "." + armut[1] + "." + armut[0] + " " + elma[1];
                 case 3:
-                    toret = armut[0] + "-" + armut[1] + "-" + armut[2] + " " + elma[1];
-                    return toret;
+                    return armut[0] + "-" + armut[1] + "-" + armut[2] + " " + elma[1];
                 case 4:
-                    toret = armut[2] + "-" + armut[1] + "-" + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "-" + armut[1] + "-" + armut[0] + " " + elma[1];
                 case 5:
-                    toret = armut[0] + "/" + armut[1] + "/" + armut[2] + " " + elma[1];
-                    return toret;
+                    return armut[0] + "/" + armut[1] + "/" + armut[2] + " " + elma[1];
                 case 6:
-                    toret = armut[2] + "/" + armut[1] + "/" + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "/" + armut[1] + "/" + armut[0] + " " + elma[1];
             }
 
             //hatali geldi

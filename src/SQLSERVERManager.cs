@@ -194,21 +194,16 @@ namespace DalviVik
             strisl1 = new StrIsl();
             int ret = -9;
             bool control = false;
-            int tb_checksup = CheckTable("TEST_DATETIME");
-
-
-            SqlCommand myCommand = null;
-            myCommand = new SqlCommand();
-            myCommand.Connection = conn;
+            int tablestate = CheckTable("TEST_DATETIME");
 
 
             // An existing TEST_DATETIME table is reused as is; it is dropped at the end like one
             // this method created.
-            if (tb_checksup == 1)
+            if (tablestate == 1)
             {
                 control = true;
             }
-            else if (tb_checksup == 0)
+            else if (tablestate == 0)
             {
                 if (ExecuteNonQueryRun("CREATE TABLE TEST_DATETIME (TIMEVAL datetime)"))
                 {
@@ -440,7 +435,6 @@ namespace DalviVik
 
 
             string[] elma, armut;
-            string toret;
             elma = strisl1.SplitByString(tarih, " ");
             // The input must be day.month.year with a time part after one space; a missing time
             // part makes elma[1] throw. For example "23.01.2010 11:00" with code 4 becomes
@@ -449,20 +443,15 @@ namespace DalviVik
             switch (datetimeformat)
             {
                 case 2:
-                    toret = armut[2] + "." + armut[1] + "." + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "." + armut[1] + "." + armut[0] + " " + elma[1];
                 case 3:
-                    toret = armut[0] + "-" + armut[1] + "-" + armut[2] + " " + elma[1];
-                    return toret;
+                    return armut[0] + "-" + armut[1] + "-" + armut[2] + " " + elma[1];
                 case 4:
-                    toret = armut[2] + "-" + armut[1] + "-" + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "-" + armut[1] + "-" + armut[0] + " " + elma[1];
                 case 5:
-                    toret = armut[0] + "/" + armut[1] + "/" + armut[2] + " " + elma[1];
-                    return toret;
+                    return armut[0] + "/" + armut[1] + "/" + armut[2] + " " + elma[1];
                 case 6:
-                    toret = armut[2] + "/" + armut[1] + "/" + armut[0] + " " + elma[1];
-                    return toret;
+                    return armut[2] + "/" + armut[1] + "/" + armut[0] + " " + elma[1];
             }
 
             //hatali geldi
