@@ -238,7 +238,7 @@ namespace DalviVik
             string YIL, AY, GUN, CIKTI;
 
             string[] TMPTP, TMPTP2;
-            string TMPTP21, TMPTP22, TMPTP23;
+            string TSYIL, TSAY, TSGUN;
 
             YIL = dtcur.Year.ToString();
             AY = string.Format("{0:00}", dtcur.Month);
@@ -257,12 +257,12 @@ namespace DalviVik
                     TMPTP = strisl1.SplitByString(tb_timestamp, " ");
                     TMPTP2 = strisl1.SplitByString(TMPTP[0], ".");
 
-                    TMPTP21 = TMPTP2[2];
-                    TMPTP22 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
-                    TMPTP23 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
+                    TSYIL = TMPTP2[2];
+                    TSAY = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
+                    TSGUN = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
 
 
-                    CIKTI = "UC" + UCVAL + "_VR" + DATAVAL + "_" + TMPTP23 + TMPTP22 + TMPTP21;
+                    CIKTI = "UC" + UCVAL + "_VR" + DATAVAL + "_" + TSGUN + TSAY + TSYIL;
 
                     break;
 
@@ -282,7 +282,7 @@ namespace DalviVik
             string YIL, AY, GUN, CIKTI;
 
             string[] TMPTP, TMPTP2;
-            string TMPTP21, TMPTP22, TMPTP23;
+            string TSYIL, TSAY, TSGUN;
 
             YIL = dtcur.Year.ToString();
             AY = string.Format("{0:00}", dtcur.Month);
@@ -301,12 +301,12 @@ namespace DalviVik
                     TMPTP = strisl1.SplitByString(tb_timestamp, " ");
                     TMPTP2 = strisl1.SplitByString(TMPTP[0], ".");
 
-                    TMPTP21 = TMPTP2[2];
-                    TMPTP22 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
-                    TMPTP23 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
+                    TSYIL = TMPTP2[2];
+                    TSAY = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
+                    TSGUN = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
 
 
-                    CIKTI = "UC" + UCVAL + "_" + TMPTP23 + TMPTP22 + TMPTP21;
+                    CIKTI = "UC" + UCVAL + "_" + TSGUN + TSAY + TSYIL;
 
                     break;
 
@@ -563,23 +563,16 @@ namespace DalviVik
                 strisl1 = new StrIsl();
                 int DBO = -9;
                 bool IS = false;
-                int csq = this.CheckTable("TEST_DATETIME");
-
-                FirebirdSql.Data.FirebirdClient.FbCommand cmdd = null;
-
-                
-                    cmdd = new FirebirdSql.Data.FirebirdClient.FbCommand();
-                    cmdd.Connection = conn;
+                int tablestate = this.CheckTable("TEST_DATETIME");
 
 
-
-               if (csq == 1)
+               if (tablestate == 1)
                 {
                     IS = true;
                 }
 
                 
-                if (csq == 0)
+                if (tablestate == 0)
                 {
                     if (this.ExecuteNonQueryRun("CREATE TABLE TEST_DATETIME (TIMEVAL TIMESTAMP)"))
                     { IS = true; }
@@ -713,7 +706,7 @@ namespace DalviVik
             string YIL, AY, GUN, CIKTI;
 
             string[] TMPTP, TMPTP2;
-            string TMPTP21, TMPTP22, TMPTP23;
+            string TSYIL, TSAY, TSGUN;
 
             YIL = dtcur.Year.ToString();
             AY = string.Format("{0:00}", dtcur.Month);
@@ -732,12 +725,12 @@ namespace DalviVik
                     TMPTP = strisl1.SplitByString(tb_timestamp, " ");
                     TMPTP2 = strisl1.SplitByString(TMPTP[0], ".");
 
-                    TMPTP21 = TMPTP2[2];
-                    TMPTP22 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
-                    TMPTP23 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
+                    TSYIL = TMPTP2[2];
+                    TSAY = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
+                    TSGUN = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
 
 
-                    CIKTI = "UC" + UCVAL + "_VR" + DATAVAL + "_" + TMPTP23 + TMPTP22 + TMPTP21;
+                    CIKTI = "UC" + UCVAL + "_VR" + DATAVAL + "_" + TSGUN + TSAY + TSYIL;
 
                     break;
 
@@ -757,7 +750,7 @@ namespace DalviVik
             string YIL, AY, GUN, CIKTI;
 
             string[] TMPTP, TMPTP2;
-            string TMPTP21, TMPTP22, TMPTP23;
+            string TSYIL, TSAY, TSGUN;
 
             YIL = dtcur.Year.ToString();
             AY = string.Format("{0:00}", dtcur.Month);
@@ -776,12 +769,12 @@ namespace DalviVik
                     TMPTP = strisl1.SplitByString(tb_timestamp, " ");
                     TMPTP2 = strisl1.SplitByString(TMPTP[0], ".");
 
-                    TMPTP21 = TMPTP2[2];
-                    TMPTP22 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
-                    TMPTP23 = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
+                    TSYIL = TMPTP2[2];
+                    TSAY = string.Format("{0:00}", Convert.ToInt32(TMPTP2[1]));
+                    TSGUN = string.Format("{0:00}", Convert.ToInt32(TMPTP2[0]));
 
 
-                    CIKTI = "UC" + UCVAL + "_" + TMPTP23 + TMPTP22 + TMPTP21;
+                    CIKTI = "UC" + UCVAL + "_" + TSGUN + TSAY + TSYIL;
 
                     break;
 
