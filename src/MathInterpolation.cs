@@ -49,7 +49,7 @@ namespace DalviVik
                             // Two points with equal X divide by zero here, giving infinity or NaN
                             // rather than an exception.
                             if (p != q)
-                                Operators[p] *= ((float)(i - pointList[q].X) / (pointList[p].X - pointList[q].X));
+                                Operators[p] *= ((i - pointList[q].X) / (pointList[p].X - pointList[q].X));
                         }
                     }
                     MathFactorized.Operatos = Operators;
