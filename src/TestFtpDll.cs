@@ -202,9 +202,9 @@ namespace DalviVik
             /// <summary>
             /// The value given here is stored as the port number, not as a host.
             /// </summary>
-            public void setRemoteHost(uint remoteHost)
+            public void setRemoteHost(uint port)
             {
-                remotePort = remoteHost;
+                remotePort = port;
             }
 
             /// <summary>
