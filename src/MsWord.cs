@@ -18,8 +18,8 @@ namespace DalviVik
 
         /// <summary>
         /// Inserts the files in the given order into one new document and saves it. A page break
-        /// goes between files but never after the last one. documentTemplate is not used by the
-        /// shown code. An empty array saves an empty document.
+        /// goes between files but never after the last one. documentTemplate is not used. An empty
+        /// array saves an empty document.
         /// </summary>
         public static void Merge(string[] filesToMerge, string outputFilename, bool insertPageBreaks, string documentTemplate)
         {
