@@ -327,7 +327,7 @@ namespace DalviVik {
                             catch (Exception e1)
                             {
                                 if (myreader != null) { myreader.Close(); }
-                                tb_Message.Text = e1.Message.ToString();
+                                tb_Message.Text = e1.Message;
                                 tb_Message.BackColor = Color.Red;
                                 tb_Message.ForeColor = Color.White;
                                 tb_Message.Refresh();
@@ -440,7 +440,7 @@ namespace DalviVik {
                             catch (Exception e2)
                             {
                                 if (mytestreader != null) { mytestreader.Close(); }
-                                tb_Message.Text = e2.Message.ToString();
+                                tb_Message.Text = e2.Message;
                                 tb_Message.BackColor = Color.Red;
                                 tb_Message.ForeColor = Color.White;
                                 tb_Message.Refresh();
@@ -524,11 +524,11 @@ namespace DalviVik {
                     Units = "";
                     FFFSDEmul = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["SDEmul"].Value.ToString());
                     FFFSDEmulValue = Convert.ToDouble(dgv_Uc.Rows[j].Cells["SDEmulValue"].Value.ToString());
-                    FFFRMEmul = Convert.ToString(dgv_Uc.Rows[j].Cells["RMEmul"].Value.ToString());
+                    FFFRMEmul = dgv_Uc.Rows[j].Cells["RMEmul"].Value.ToString();
                     FFFRMEmulValue = Convert.ToDouble(dgv_Uc.Rows[j].Cells["RMEmulValue"].Value.ToString());
-                    FFFFTPUser = Convert.ToString(dgv_Uc.Rows[j].Cells["FtpUser"].Value.ToString());
-                    FFFFTPPass = Convert.ToString(dgv_Uc.Rows[j].Cells["FTPPass"].Value.ToString());
-                    FFFFTPPort = Convert.ToString(dgv_Uc.Rows[j].Cells["FTPPort1"].Value.ToString());
+                    FFFFTPUser = dgv_Uc.Rows[j].Cells["FtpUser"].Value.ToString();
+                    FFFFTPPass = dgv_Uc.Rows[j].Cells["FTPPass"].Value.ToString();
+                    FFFFTPPort = dgv_Uc.Rows[j].Cells["FTPPort1"].Value.ToString();
                     DataMode = dgv_Uc.Rows[j].Cells["DataMode"].Value.ToString().ToLower();
                     UcAdi = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
                     FFFFTPMethod = "WinInet";
@@ -680,7 +680,7 @@ namespace DalviVik {
                     pathsplitted9[1] = tm;
                     pathsplitted9[2] = ts;
                     pathsplitted9[3] = "U";
-                    pathsplitted9[4] = infotr.ToString();
+                    pathsplitted9[4] = infotr;
                     pathsplitted9[5] = ".csv";
                     String destzipfilecsv = String.Concat(pathsplitted9);
 
@@ -689,7 +689,7 @@ namespace DalviVik {
                     pathsplitted10[1] = tm;
                     pathsplitted10[2] = ts;
                     pathsplitted10[3] = "U";
-                    pathsplitted10[4] = infotr.ToString();
+                    pathsplitted10[4] = infotr;
                     pathsplitted10[5] = ".zip";
                     String destzipfilezip = String.Concat(pathsplitted10);
 
@@ -1222,7 +1222,7 @@ namespace DalviVik {
                                         StatusMessage = StatusMessage + toAddress;
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     MailAddress to = new MailAddress("admin@mail.example");
                                     if (IsValidEmail(toAddress))
                                     {
@@ -1233,7 +1233,7 @@ namespace DalviVik {
 
                                     MailMessage mail = new MailMessage(from, to);
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         mail.CC.Add(toAddress);
@@ -1290,7 +1290,7 @@ namespace DalviVik {
                                     Microsoft.Office.Interop.Outlook.Application oApp;
                                     oApp = new Microsoft.Office.Interop.Outlook.Application();
                                     Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                    oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                    oNS = oApp.GetNamespace("mapi");
                                     oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                     Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -1298,21 +1298,21 @@ namespace DalviVik {
                                     oMsg.Subject = "ÖNEMLİ: Veri İndirme Hatası...Lütfen Okuyunuz...";
                                     oMsg.HTMLBody = DateTime.Now.ToString() + " İtibariyle " + IPAdr + " Adresinden Veri İndirme Problemi Yaşanmaktadır. Bu Sunucudan Peş Peşe Gerçekleştirilen 10 Denemede Veri İndirilememiştir. Lütfen bu IP adresinde Çalışan Veri Toplama ve Sunucu Programlarını veya Veri Kayıt Cihazını Kontrol Ediniz. Problem Çözümlenmediği Takdirde Bu Mesaj Her 10 Denemede Bir Kez Yeniden Gönderilecektir. Bu Mesaj MAESTRO fcmaster Yazılımı Tarafından Otomatik Olarak Hazırlanmış ve Gönderilmiştir. Lütfen Bu Mesaja Yanıt Göndermeyiniz. Herhangi Bir Sorunu Aktarmak İçin MAESTRO Teknik Destek Hattı İle İrtibat Kurunuz.";
 
-                                    Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                    Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     if (IsValidEmail(toAddress))
                                     {
-                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                         oRecip.Resolve();
 
                                         MailSendTo2 = MailSendTo2 + toAddress + ",";
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
-                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                         oRecip.Resolve();
 
                                         MailSendTo2 = MailSendTo2 + toAddress + ",";
@@ -1359,7 +1359,7 @@ namespace DalviVik {
 
                                     NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
                                     SmtpClient smtpClient1 = new SmtpClient();
-                                    smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                    smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                     smtpClient1.Host = tb_SMTPSunucu.Text;
                                     smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                     smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -1374,13 +1374,13 @@ namespace DalviVik {
                                         smtpClient1.Credentials = mySmtpAuth;
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         MailSendTo = MailSendTo + toAddress + ",";
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         MailSendTo = MailSendTo + toAddress + ",";
@@ -2332,7 +2332,7 @@ namespace DalviVik {
                                         wrtp.WriteLine("TESIS ETIKETI: " + dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString());
                                         wrtp.WriteLine("=====================================================================================");
 
-                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + password11[0].ToString();
+                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + password11[0];
 
                                         for (int bcm = 0; bcm < dgv_Butunlestirme.RowCount; bcm++)
                                         {
@@ -2972,8 +2972,8 @@ namespace DalviVik {
                                                     // tries again.
                                                     StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                                     mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                                    mydebug.WriteLine(e.StackTrace.ToString());
+                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                                    mydebug.WriteLine(e.StackTrace);
                                                     mydebug.Close();
 
                                                     STATUSINFO[j] = "5";
@@ -3042,7 +3042,7 @@ namespace DalviVik {
                                         Microsoft.Office.Interop.Outlook.Application oApp = null;
                                         oApp = new Microsoft.Office.Interop.Outlook.Application();
                                         Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                        oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                        oNS = oApp.GetNamespace("mapi");
                                         oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                         Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -3057,7 +3057,7 @@ namespace DalviVik {
                                         {
                                             oMsg.HTMLBody = "Yan Hizmetler Kapsamında TEİAŞ Adına Toplanan " + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + " " + ts + "." + tm + "." + th + " Günü " + Units + " Verileri Ektedir. " + ts + "." + tm + "." + th + " Tarihinde Gerçekleşen Toplam Bant-Dışı Sayısı " + bantdisicount.ToString() + " Olmuştur. Bu Mesaj MAESTRO fcmaster Yazılımı Tarafından Otomatik Olarak Hazırlanmış ve Gönderilmiştir. Lütfen Bu Mesaja Yanıt Göndermeyiniz. Herhangi Bir Sorunu Aktarmak İçin MAESTRO Teknik Destek Hattı İle İrtibat Kurunuz.";
                                         }
-                                        Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                        Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
                                         for (int x = 0; x < dgv_EPosta.RowCount; x++)
                                         {
@@ -3080,7 +3080,7 @@ namespace DalviVik {
                                                 toAddress = dgv_EPosta.Rows[x].Cells["EPostaAdresi"].Value.ToString();
                                                 if (IsValidEmail(toAddress))
                                                 {
-                                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                                     oRecip.Resolve();
                                                     addresscorrect = true;
                                                 }
@@ -3106,7 +3106,7 @@ namespace DalviVik {
                                                 // here just after the text.
                                                 int xpos = (oMsg.Body.Length + 1);
                                                 int wypos = 1;
-                                                oMsg.Attachments.Add(fullpathfile, (object)wypos, (object)xpos, displayfilename);
+                                                oMsg.Attachments.Add(fullpathfile, wypos, xpos, displayfilename);
                                             }
                                         }
 
@@ -3199,7 +3199,7 @@ namespace DalviVik {
                                         NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                         SmtpClient smtpClient1 = new SmtpClient();
-                                        smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                        smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                         smtpClient1.Host = tb_SMTPSunucu.Text;
                                         smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                         smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -3290,8 +3290,8 @@ namespace DalviVik {
                                                     mail.Dispose();
                                                     StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                                     mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                                    mydebug.WriteLine(e.StackTrace.ToString());
+                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                                    mydebug.WriteLine(e.StackTrace);
                                                     mydebug.Close();
 
                                                     STATUSINFO[j] = "5";
@@ -3356,8 +3356,8 @@ namespace DalviVik {
                             {
                                 StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                 mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                mydebug.WriteLine(e.StackTrace.ToString());
+                                mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                mydebug.WriteLine(e.StackTrace);
                                 mydebug.Close();
 
                                 if (smtperrorfounded == true)
@@ -3415,7 +3415,7 @@ namespace DalviVik {
                     myUcKisaAdi = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                     FFFEMailActive = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["EMailActive"].Value.ToString());
 
-                    SON_ARSIVLEME(j, file4, infotr.ToString(), path1123, file1, file2, file3, ts, tm, th);
+                    SON_ARSIVLEME(j, file4, infotr, path1123, file1, file2, file3, ts, tm, th);
 
                     #region CODE FOR PRIMER CSV FILE COMPRESSING START
 
@@ -3715,8 +3715,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3743,7 +3743,7 @@ namespace DalviVik {
                                 Microsoft.Office.Interop.Outlook.Application oApp = null;
                                 oApp = new Microsoft.Office.Interop.Outlook.Application();
                                 Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                oNS = oApp.GetNamespace("mapi");
                                 oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                 Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -3751,14 +3751,14 @@ namespace DalviVik {
                                 oMsg.Subject = "MAESTRO Kullanım Periyodik Denetim Raporu";
                                 oMsg.HTMLBody = TOTALCLIENT;
 
-                                Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
                                 String toAddress = "admin@mail.example";
-                                Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                 oRecip.Resolve();
 
                                 toAddress = "backup@mail.example";
-                                Microsoft.Office.Interop.Outlook.Recipient oRecip2 = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                Microsoft.Office.Interop.Outlook.Recipient oRecip2 = oRecips.Add(toAddress);
                                 oRecip2.Resolve();
                                 addresscorrect = true;
 
@@ -3771,7 +3771,7 @@ namespace DalviVik {
                                     String displayfilename = loggerpath4;
                                     int xposx = (oMsg.Body.Length + 1);
                                     int wyposx = 1;
-                                    oMsg.Attachments.Add(fullpathfile, (object)wyposx, (object)xposx, displayfilename);
+                                    oMsg.Attachments.Add(fullpathfile, wyposx, xposx, displayfilename);
                                 }
 
                                 if (addresscorrect == true)
@@ -3786,8 +3786,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3821,7 +3821,7 @@ namespace DalviVik {
                                 NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                 SmtpClient smtpClient1 = new SmtpClient();
-                                smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                 smtpClient1.Host = tb_SMTPSunucu.Text;
                                 smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                 smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -3868,8 +3868,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3887,8 +3887,8 @@ namespace DalviVik {
                         {
                             StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                             mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                            mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                            mydebug.WriteLine(e.StackTrace.ToString());
+                            mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                            mydebug.WriteLine(e.StackTrace);
                             mydebug.Close();
                         }
 
@@ -3965,7 +3965,7 @@ namespace DalviVik {
                                     StatusMessage2 = StatusMessage2 + toAddress1;
                                 }
 
-                                toAddress1 = tb_IKYoneticiAdresi1.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi1.Text;
                                 MailAddress to = new MailAddress("admin@mail.example");
                                 if (IsValidEmail(toAddress1))
                                 {
@@ -3976,7 +3976,7 @@ namespace DalviVik {
 
                                 MailMessage mail1 = new MailMessage(from, to);
 
-                                toAddress1 = tb_IKYoneticiAdresi2.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi2.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
                                     mail1.CC.Add(toAddress1);
@@ -4044,7 +4044,7 @@ namespace DalviVik {
                                 Microsoft.Office.Interop.Outlook.Application oApp;
                                 oApp = new Microsoft.Office.Interop.Outlook.Application();
                                 Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                oNS = oApp.GetNamespace("mapi");
                                 oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                 Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -4052,20 +4052,20 @@ namespace DalviVik {
                                 oMsg.Subject = "MAESTRO Günlük Durum Raporu...Lütfen İnceleyiniz...";
                                 oMsg.HTMLBody = currentperiodmessage;
 
-                                Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
-                                toAddress1 = tb_IKYoneticiAdresi1.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi1.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
-                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress1);
+                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress1);
                                     oRecip.Resolve();
                                     MailSendTo2 = MailSendTo2 + toAddress1 + ",";
                                 }
 
-                                toAddress1 = tb_IKYoneticiAdresi2.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi2.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
-                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress1);
+                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress1);
                                     oRecip.Resolve();
                                     MailSendTo2 = MailSendTo2 + toAddress1 + ",";
                                 }
@@ -4123,7 +4123,7 @@ namespace DalviVik {
                                 NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                 SmtpClient smtpClient1 = new SmtpClient();
-                                smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                 smtpClient1.Host = tb_SMTPSunucu.Text;
                                 smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                 smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
