@@ -713,7 +713,6 @@ namespace DalviVik {
 
 
                         String[] DataTimeline = new String[maxsize];
-                        DataTimeline = new String[maxsize];
 
                         String DownloadTimeStamp = "";
                         int Linecounter = 0;
@@ -760,8 +759,7 @@ namespace DalviVik {
                                     // 750 ms gives "70". In 100 ms mode the slot is the day time
                                     // in tenths of a second: 01:00:00.750 gives (3600000+750)/100
                                     // = 36007.
-                                    int sampleNo3 = Convert.ToInt32(Math.Floor(Convert.ToDouble(dataaa.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo3);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(dataaa.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (dataaa.Hour * 60 * 60 * 1000 + dataaa.Minute * 60 * 1000 + dataaa.Second * 1000 + dataaa.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = dataaa.Hour * 60 * 60 + dataaa.Minute * 60 + dataaa.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = dataaa.Hour * 60 + dataaa.Minute; }
@@ -836,8 +834,7 @@ namespace DalviVik {
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -897,8 +894,7 @@ namespace DalviVik {
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -966,8 +962,7 @@ namespace DalviVik {
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -2064,8 +2059,7 @@ namespace DalviVik {
 
 
 
-                                    String myfilepartialname = fulld91x;
-                                    myfilewholepath = fulld9 + myfilepartialname;
+                                    myfilewholepath = fulld9 + fulld91x;
 
                                     StreamWriter stwrt = new StreamWriter(myfilewholepath, false, IOEnc);
 
@@ -2470,7 +2464,6 @@ namespace DalviVik {
                                             tb_Message.Refresh();
                                             zipfile.Encryption = EncryptionAlgorithm.None;
 
-                                            var count = zipfile.Count;
 
                                             for (int i = 0; i < dgv_VeriTuru.RowCount; i++)  //For Every PARAMETER
                                             {
