@@ -473,8 +473,8 @@ namespace DalviVik {
                 for (int j = 0; j < dgv_Uc.RowCount; j++)  //For Every UNIT
                 {
 
-                    int GelenVeriSayisi2 = GelenVeriSayisi[j];
-                    String[] headercounterdetectedX = new String[GelenVeriSayisi2];
+                    int ucGelenVeriSayisi = GelenVeriSayisi[j];
+                    String[] headercounterdetectedX = new String[ucGelenVeriSayisi];
                     int headercounterXX = 0;
                     FFFDetayliAnaliz = dgv_Uc.Rows[j].Cells["DetayliAnaliz"].Value.ToString().ToLower();
                     UcAktif = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["UcAktif"].Value.ToString());
@@ -581,7 +581,7 @@ namespace DalviVik {
                     dgv_Uc.Refresh();
 
                     #region TEMP DEFINITIONS
-                    bool smtperrorfounded = false;
+                    bool mailsent = false;
 
                     bool Rapor24Ekle = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["Rapor24Ekle"].Value.ToString());
                     int DataDiluteValue = Convert.ToInt32(dgv_Uc.Rows[j].Cells["DataDilute"].Value.ToString());
@@ -743,10 +743,10 @@ namespace DalviVik {
 
                                 // The last column of the table is the timestamp, and the columns
                                 // before it are values. When the table has fewer value columns
-                                // than GelenVeriSayisi2, each row is padded with that many "-999"
+                                // than ucGelenVeriSayisi, each row is padded with that many "-999"
                                 // entries.
                                 EmptyDataCount = ds.Tables[0].Columns.Count - 1;
-                                if (EmptyDataCount < GelenVeriSayisi2) { headercounterXX = GelenVeriSayisi2 - EmptyDataCount; }
+                                if (EmptyDataCount < ucGelenVeriSayisi) { headercounterXX = ucGelenVeriSayisi - EmptyDataCount; }
 
                                 for (int mydt = 0; mydt < ds.Tables[0].Rows.Count; mydt++)
                                 {
@@ -822,10 +822,10 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    // GelenVeriSayisi2 shrinks to the smallest column count seen,
+                                    // ucGelenVeriSayisi shrinks to the smallest column count seen,
                                     // minus the timestamp column, so later steps never index past
                                     // a short row.
-                                    if (EmptyDataCount - 1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount - 1); }
+                                    if (EmptyDataCount - 1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount - 1); }
 
                                     DateTime trs;
                                     // Lines whose first field is not a date, such as headers, are
@@ -887,7 +887,7 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    if (EmptyDataCount-1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount-1); }
+                                    if (EmptyDataCount-1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount-1); }
 
                                     DateTime trs;
                                     try { trs = Convert.ToDateTime(sck[0]); } catch { continue; }
@@ -955,7 +955,7 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    if (EmptyDataCount - 1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount - 1); }
+                                    if (EmptyDataCount - 1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount - 1); }
 
                                     DateTime trs;
                                     try { trs = Convert.ToDateTime(sck[0]); } catch { continue; }
@@ -1013,7 +1013,7 @@ namespace DalviVik {
 
 
                             #region DATA CORRECTION
-                            double[,] AllEquations = new double[GelenVeriSayisi2, maxsize];
+                            double[,] AllEquations = new double[ucGelenVeriSayisi, maxsize];
                             bool DVTCheck = CHECKVERIDUZELTME(j);
 
 
@@ -1615,7 +1615,7 @@ namespace DalviVik {
                                                     // generated header below is not written for that
                                                     // variable.
                                                     if (iwlt.StartsWith("TARIH;")) { frekanslistTEIAS[i] = true; }
-                                                    if (iwlt.Contains("&")) { iwlt = CHECKSTATICHEADERDATA(j, GelenVeriSayisi2, iwlt, headercounterdetectedX); }
+                                                    if (iwlt.Contains("&")) { iwlt = CHECKSTATICHEADERDATA(j, ucGelenVeriSayisi, iwlt, headercounterdetectedX); }
                                                     swc[i].WriteLine(iwlt);
                                                     iwlt = myheadertestreader.ReadLine();
                                                 }
@@ -1997,7 +1997,7 @@ namespace DalviVik {
 
                         for (int k = 0; k < dgv_DosyaListesi.RowCount; k++)
                         {
-                            String[] password11 = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
+                            String[] veriListesiParts = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
                             String uphvariab = dgv_DosyaListesi.Rows[k].Cells["DLBlokTuru"].Value.ToString();
                             if (uphvariab == UcKisaAdi)
                             {
@@ -2026,7 +2026,7 @@ namespace DalviVik {
                                     pathsplitted93[9] = "\\";
                                     pathsplitted93[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                     pathsplitted93[11] = "\\";
-                                    String fulld9 = String.Concat(pathsplitted93);
+                                    String sourcePath = String.Concat(pathsplitted93);
 
                                     String[] pathsplitted94 = new string[6];
                                     pathsplitted94[0] = dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString();
@@ -2035,7 +2035,7 @@ namespace DalviVik {
                                     pathsplitted94[3] = tm;
                                     pathsplitted94[4] = ts;
                                     pathsplitted94[5] = ".csv";
-                                    String fulld91 = String.Concat(pathsplitted94);
+                                    String subPath = String.Concat(pathsplitted94);
 
                                     String[] pathsplitted95 = new string[7];
                                     pathsplitted95[0] = "TEMP_";
@@ -2045,12 +2045,12 @@ namespace DalviVik {
                                     pathsplitted95[4] = tm;
                                     pathsplitted95[5] = ts;
                                     pathsplitted95[6] = ".csv";
-                                    String fulld91x = String.Concat(pathsplitted95);
+                                    String tempSubPath = String.Concat(pathsplitted95);
 
-                                    if (File.Exists(fulld9 + fulld91) == true)
+                                    if (File.Exists(sourcePath + subPath) == true)
                                     {
                                         gfde = true;
-                                        genelsreader = new StreamReader(fulld9 + fulld91, IOEnc);
+                                        genelsreader = new StreamReader(sourcePath + subPath, IOEnc);
                                     }
                                     else
                                     {
@@ -2059,7 +2059,7 @@ namespace DalviVik {
 
 
 
-                                    myfilewholepath = fulld9 + fulld91x;
+                                    myfilewholepath = sourcePath + tempSubPath;
 
                                     StreamWriter stwrt = new StreamWriter(myfilewholepath, false, IOEnc);
 
@@ -2088,26 +2088,26 @@ namespace DalviVik {
                                                 // Otherwise the row starts from the key columns and
                                                 // the template taken from the first "|" part of
                                                 // VeriListesi.
-                                                if (gfde == true) { kadir = genelsreader.ReadLine(); } else { kadir = vcdf[0] + ";" + vcdf[1] + ";" + vcdf[2] + ";" + password11[0]; }
+                                                if (gfde == true) { kadir = genelsreader.ReadLine(); } else { kadir = vcdf[0] + ";" + vcdf[1] + ";" + vcdf[2] + ";" + veriListesiParts[0]; }
                                                 String genelstr = kadir;
 
-                                                int tindex3 = -999;
-                                                int dindex4 = -999;
+                                                int startindex = -999;
+                                                int endindex = -999;
                                                 int CountitLen = (vcdf.Length - 3);
 
                                                 String tcbase = "_UC";
-                                                tindex3 = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 0, dgv_FK.RowCount);
-                                                dindex4 = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 1, dgv_FK.RowCount);
+                                                startindex = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 0, dgv_FK.RowCount);
+                                                endindex = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 1, dgv_FK.RowCount);
 
 
 
 
-                                                for (int z = tindex3; z < dindex4; z++)
+                                                for (int z = startindex; z < endindex; z++)
                                                 {
                                                     if (dgv_Butunlestirme.Rows[z].Cells["BTTur"].Value.ToString().Contains(dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString()))
                                                     {
 
-                                                        int myindex = FindButunlestirmeIndex(tindex3, dindex4, dgv_Butunlestirme.Rows[z].Cells["BTVeriAdi"].Value.ToString(), dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString());
+                                                        int myindex = FindButunlestirmeIndex(startindex, endindex, dgv_Butunlestirme.Rows[z].Cells["BTVeriAdi"].Value.ToString(), dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString());
                                                         // Only value columns may be used: an index from 3 up
                                                         // to the last field.
                                                         if (myindex < CountitLen + 3 && myindex > 2)
@@ -2148,8 +2148,8 @@ namespace DalviVik {
                                         // The temporary file replaces the original only after a
                                         // full pass. A failure leaves the original untouched and
                                         // deletes the temporary file.
-                                        File.Delete(fulld9 + fulld91);
-                                        File.Move(fulld9 + fulld91x, fulld9 + fulld91);
+                                        File.Delete(sourcePath + subPath);
+                                        File.Move(sourcePath + tempSubPath, sourcePath + subPath);
 
                                     }
                                 }
@@ -2175,7 +2175,7 @@ namespace DalviVik {
 
                         for (int k = 0; k < dgv_DosyaListesi.RowCount; k++)
                         {
-                            String[] password11 = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
+                            String[] veriListesiParts = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
                             String uphvariab = dgv_DosyaListesi.Rows[k].Cells["DLBlokTuru"].Value.ToString();
                             if (uphvariab == UcKisaAdi)
                             {
@@ -2274,7 +2274,7 @@ namespace DalviVik {
                                     for (int hsh = 0; hsh < threadcnt; hsh++)
                                     {
                                         int strtthread = hsh * intervalg;
-                                        tigmval = strtthread + "|" + intervalg + "|" + password11[1];
+                                        tigmval = strtthread + "|" + intervalg + "|" + veriListesiParts[1];
                                         T_SONBUTUNLESTIRME[hsh] = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(GoSONBUTUNLESTIRME));
                                         T_SONBUTUNLESTIRME[hsh].Start(tigmval);
                                     }
@@ -2308,7 +2308,7 @@ namespace DalviVik {
 
                                         for (int k1 = 0; k1 < n; k1++)
                                         {
-                                            if (traillines[k1].Contains("&")) { traillines[k1] = CHECKSTATICHEADERDATA(j, GelenVeriSayisi2, traillines[k1], headercounterdetectedX); }
+                                            if (traillines[k1].Contains("&")) { traillines[k1] = CHECKSTATICHEADERDATA(j, ucGelenVeriSayisi, traillines[k1], headercounterdetectedX); }
                                         }
 
                                         for (int k1 = 0; k1 < n; k1++)
@@ -2326,7 +2326,7 @@ namespace DalviVik {
                                         wrtp.WriteLine("TESIS ETIKETI: " + dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString());
                                         wrtp.WriteLine("=====================================================================================");
 
-                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + password11[0];
+                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + veriListesiParts[0];
 
                                         for (int bcm = 0; bcm < dgv_Butunlestirme.RowCount; bcm++)
                                         {
@@ -2543,7 +2543,7 @@ namespace DalviVik {
                                                             pathsplitted99[9] = "\\";
                                                             pathsplitted99[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                                             pathsplitted99[11] = "\\";
-                                                            String sourcePath5 = String.Concat(pathsplitted99);
+                                                            String sourcePath = String.Concat(pathsplitted99);
 
                                                             String[] pathsplitted100 = new string[6];
                                                             pathsplitted100[0] = dgv_DosyaListesi.Rows[k1].Cells["DosyaAdi"].Value.ToString();
@@ -2552,7 +2552,7 @@ namespace DalviVik {
                                                             pathsplitted100[3] = tm;
                                                             pathsplitted100[4] = ts;
                                                             pathsplitted100[5] = ".csv";
-                                                            String subPath5 = String.Concat(pathsplitted100);
+                                                            String subPath = String.Concat(pathsplitted100);
 
                                                             String[] pathsplitted101 = new string[6];
                                                             pathsplitted101[0] = dgv_DosyaListesi.Rows[k1].Cells["DosyaAdi"].Value.ToString();
@@ -2561,21 +2561,21 @@ namespace DalviVik {
                                                             pathsplitted101[3] = tm;
                                                             pathsplitted101[4] = ts;
                                                             pathsplitted101[5] = ".zip";
-                                                            String subPath6 = String.Concat(pathsplitted101);
+                                                            String subPath1 = String.Concat(pathsplitted101);
 
-                                                            if (File.Exists(sourcePath5 + subPath6) == true && File.Exists(sourcePath5 + subPath5) == false)//CASE USE OLD EXISTING ZIP FILES
+                                                            if (File.Exists(sourcePath + subPath1) == true && File.Exists(sourcePath + subPath) == false)//CASE USE OLD EXISTING ZIP FILES
                                                             {
-                                                                using (ZipFile fmt = new ZipFile(sourcePath5 + subPath6))
+                                                                using (ZipFile fmt = new ZipFile(sourcePath + subPath1))
                                                                 {
                                                                     fmt.Encryption = EncryptionAlgorithm.None;
-                                                                    ExtractZipEntriesInto(fmt, sourcePath5);
+                                                                    ExtractZipEntriesInto(fmt, sourcePath);
                                                                 }
-                                                                File.Delete(sourcePath5 + subPath6);
+                                                                File.Delete(sourcePath + subPath1);
                                                             }
 
-                                                            if (File.Exists(sourcePath5 + subPath5) == true)
+                                                            if (File.Exists(sourcePath + subPath) == true)
                                                             {
-                                                                fs.AddFile(sourcePath5 + subPath5, "");
+                                                                fs.AddFile(sourcePath + subPath, "");
                                                             }
 
                                                         }
@@ -2633,15 +2633,15 @@ namespace DalviVik {
                                                             fsMASTER.PutNextEntry(entry);
                                                             using (FileStream bmct = File.OpenRead(exporteddatapath + MyFinalFileName2[i]))
                                                             {
-                                                                int short1;
+                                                                int readcount;
                                                                 do
                                                                 {
                                                                     // A read returns 0 at end of file, and writing 0
                                                                     // bytes is harmless, so this loop ends cleanly.
-                                                                    short1 = bmct.Read(buffer, 0, buffer.Length);
-                                                                    fsMASTER.Write(buffer, 0, short1);
+                                                                    readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                    fsMASTER.Write(buffer, 0, readcount);
                                                                 }
-                                                                while (short1 > 0);
+                                                                while (readcount > 0);
                                                             }
                                                         }
                                                     }
@@ -2671,7 +2671,7 @@ namespace DalviVik {
                                                                 pathsplitted102[9] = "\\";
                                                                 pathsplitted102[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                                                 pathsplitted102[11] = "\\";
-                                                                String sourcePath5 = String.Concat(pathsplitted102);
+                                                                String sourcePath = String.Concat(pathsplitted102);
 
                                                                 String[] pathsplitted103 = new string[6];
                                                                 pathsplitted103[0] = dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString();
@@ -2680,23 +2680,23 @@ namespace DalviVik {
                                                                 pathsplitted103[3] = tm;
                                                                 pathsplitted103[4] = ts;
                                                                 pathsplitted103[5] = ".csv";
-                                                                String subPath5 = String.Concat(pathsplitted103);
+                                                                String subPath = String.Concat(pathsplitted103);
 
-                                                                if (File.Exists(sourcePath5 + subPath5) == true)
+                                                                if (File.Exists(sourcePath + subPath) == true)
                                                                 {
-                                                                    ICSharpCode.SharpZipLib.Zip.ZipEntry entry2 = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(subPath5));
+                                                                    ICSharpCode.SharpZipLib.Zip.ZipEntry entry2 = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(subPath));
                                                                     entry2.DateTime = DateTime.Now;
                                                                     fsMASTER.PutNextEntry(entry2);
 
-                                                                    using (FileStream bmct = File.OpenRead(sourcePath5 + subPath5))
+                                                                    using (FileStream bmct = File.OpenRead(sourcePath + subPath))
                                                                     {
-                                                                        int short2;
+                                                                        int readcount;
                                                                         do
                                                                         {
-                                                                            short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                            fsMASTER.Write(buffer, 0, short2);
+                                                                            readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                            fsMASTER.Write(buffer, 0, readcount);
                                                                         }
-                                                                        while (short2 > 0);
+                                                                        while (readcount > 0);
                                                                     }
                                                                 }
 
@@ -2722,13 +2722,13 @@ namespace DalviVik {
 
                                                             using (FileStream bmct = File.OpenRead(exporteddatapath + destfilename))
                                                             {
-                                                                int short2;
+                                                                int readcount;
                                                                 do
                                                                 {
-                                                                    short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                    fsMASTER.Write(buffer, 0, short2);
+                                                                    readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                    fsMASTER.Write(buffer, 0, readcount);
                                                                 }
-                                                                while (short2 > 0);
+                                                                while (readcount > 0);
                                                             }
                                                         }
                                                     }
@@ -2742,13 +2742,13 @@ namespace DalviVik {
 
                                                         using (FileStream bmct = File.OpenRead(exporteddatapath + destfilename))
                                                         {
-                                                            int short2;
+                                                            int readcount;
                                                             do
                                                             {
-                                                                short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                fsMASTER.Write(buffer, 0, short2);
+                                                                readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                fsMASTER.Write(buffer, 0, readcount);
                                                             }
-                                                            while (short2 > 0);
+                                                            while (readcount > 0);
                                                         }
                                                     }
                                                 }
@@ -2828,7 +2828,7 @@ namespace DalviVik {
 
                                         #region SEND WITH SYSTEM.NET
                                         bool addresscorrect = false;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
 
                                         MailMessage mail = null;
                                         String toAddress = tb_SMTPEPostaAdresi.Text;
@@ -2836,7 +2836,7 @@ namespace DalviVik {
                                         if (IsValidEmail(toAddress))
                                         {
                                             from = new MailAddress(toAddress);
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
                                         // The first recipient whose target list holds this unit's
@@ -2937,7 +2937,7 @@ namespace DalviVik {
 
                                         // A valid sender is required. With a valid sender but no
                                         // matching recipient, the unit is still marked as mailed.
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -2948,7 +2948,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                     mail.Dispose();
@@ -2973,7 +2973,7 @@ namespace DalviVik {
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
 
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
                                             }
@@ -2986,7 +2986,7 @@ namespace DalviVik {
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
 
-                                                smtperrorfounded = true;
+                                                mailsent = true;
                                                 WriteStatusInfo(th, tm, ts);
                                             }
                                         }
@@ -3007,7 +3007,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3022,13 +3022,13 @@ namespace DalviVik {
                                         #region SEND WITH MSOUTLOOK
 
                                         bool addresscorrect = false;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
 
                                         String toAddress;
                                         toAddress = tb_SMTPEPostaAdresi.Text;
                                         if (IsValidEmail(toAddress))
                                         {
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
 
@@ -3103,7 +3103,7 @@ namespace DalviVik {
                                             }
                                         }
 
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -3115,7 +3115,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
@@ -3124,7 +3124,7 @@ namespace DalviVik {
                                                     STATUSINFO[j] = "5";
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
 
@@ -3135,7 +3135,7 @@ namespace DalviVik {
                                                 STATUSINFO[j] = "6";
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
-                                                smtperrorfounded = true;
+                                                mailsent = true;
 
                                                 WriteStatusInfo(th, tm, ts);
                                             }
@@ -3154,7 +3154,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3179,14 +3179,14 @@ namespace DalviVik {
                                         #region SEND WITH NET SMTP
 
                                         bool addresscorrect = true;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
                                         mail = new MailMessage();
                                         MailSendTo = "";
 
                                         String toAddress = tb_SMTPEPostaAdresi.Text;
                                         if (IsValidEmail(toAddress))
                                         {
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
                                         NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
@@ -3262,7 +3262,7 @@ namespace DalviVik {
                                         mail.IsBodyHtml = true;
                                         mail.DeliveryNotificationOptions = DeliveryNotificationOptions.OnFailure;
                                         if (IsValidEmail(tb_SMTPEPostaAdresi.Text)) { mail.ReplyToList.Add(tb_SMTPEPostaAdresi.Text); }
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -3273,7 +3273,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                     mail.Dispose();
@@ -3290,7 +3290,7 @@ namespace DalviVik {
                                                     STATUSINFO[j] = "5";
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
                                             }
@@ -3300,7 +3300,7 @@ namespace DalviVik {
                                                 STATUSINFO[j] = "6";
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
-                                                smtperrorfounded = true;
+                                                mailsent = true;
 
                                                 WriteStatusInfo(th, tm, ts);
                                             }
@@ -3320,7 +3320,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3338,7 +3338,7 @@ namespace DalviVik {
                                     STATUSINFO[j] = "6";
                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                     REFRESHPAGE();
-                                    smtperrorfounded = true;
+                                    mailsent = true;
 
                                     WriteStatusInfo(th, tm, ts);
                                 }
@@ -3353,7 +3353,7 @@ namespace DalviVik {
                                 mydebug.WriteLine(e.StackTrace);
                                 mydebug.Close();
 
-                                if (smtperrorfounded == true)
+                                if (mailsent == true)
                                 {
                                     STATUSINFO[j] = "6";
                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
@@ -3398,17 +3398,17 @@ namespace DalviVik {
 
                     Labels = FillLabels(Labels, j);
                     string infotr = Labels;
-                    string path1123 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + _UcKisaAdi[j].InnerText + "\\";
-                    string file1 = _UcKisaAdi[j].InnerText + "_" + th + "_" + tm + "_" + ts + ".zip";
-                    string file2 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\uc_" + infotr + "\\";
-                    string file3 = th + tm + ts + "U" + infotr + ".csv";
-                    string file4 = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
-                    string file5 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\";
+                    string ttm = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + _UcKisaAdi[j].InnerText + "\\";
+                    string ttmzip = _UcKisaAdi[j].InnerText + "_" + th + "_" + tm + "_" + ts + ".zip";
+                    string exporteddatapath = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\uc_" + infotr + "\\";
+                    string destzipfilecsv = th + tm + ts + "U" + infotr + ".csv";
+                    string ucUzunAdi = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
+                    string sourcePath = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\";
 
                     myUcKisaAdi = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                     FFFEMailActive = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["EMailActive"].Value.ToString());
 
-                    SON_ARSIVLEME(j, file4, infotr, path1123, file1, file2, file3, ts, tm, th);
+                    SON_ARSIVLEME(j, ucUzunAdi, infotr, ttm, ttmzip, exporteddatapath, destzipfilecsv, ts, tm, th);
 
                     #region CODE FOR PRIMER CSV FILE COMPRESSING START
 
@@ -3420,15 +3420,15 @@ namespace DalviVik {
 
                         // The report is zipped only once. The original is deleted only after the
                         // zip is saved and both files exist.
-                        if (File.Exists(file2 + cmppath) == true && File.Exists(file2 + zpath + ".zip") == false)
+                        if (File.Exists(exporteddatapath + cmppath) == true && File.Exists(exporteddatapath + zpath + ".zip") == false)
                         {
                             using (ZipFile zip = new ZipFile())
                             {
                                 try
                                 {
                                     zip.Encryption = EncryptionAlgorithm.None;
-                                    zip.AddFile(file2 + cmppath, "");
-                                    zip.Save(file2 + zpath + ".zip");
+                                    zip.AddFile(exporteddatapath + cmppath, "");
+                                    zip.Save(exporteddatapath + zpath + ".zip");
                                     ressrpz = true;
                                 }
                                 catch
@@ -3440,9 +3440,9 @@ namespace DalviVik {
                             }
                             if (ressrpz == true)
                             {
-                                if (File.Exists(file2 + cmppath) == true && File.Exists(file2 + zpath + ".zip") == true)
+                                if (File.Exists(exporteddatapath + cmppath) == true && File.Exists(exporteddatapath + zpath + ".zip") == true)
                                 {
-                                    File.Delete(file2 + cmppath);
+                                    File.Delete(exporteddatapath + cmppath);
                                 }
                             }
 
@@ -3478,15 +3478,15 @@ namespace DalviVik {
 
                                     bool ressrpz = false;
 
-                                    if (File.Exists(file5 + btnclonepointcsv) == true && File.Exists(file5 + btnclonepath + ".zip") == false)
+                                    if (File.Exists(sourcePath + btnclonepointcsv) == true && File.Exists(sourcePath + btnclonepath + ".zip") == false)
                                     {
                                         using (ZipFile zip = new ZipFile())
                                         {
                                             try
                                             {
                                                 zip.Encryption = EncryptionAlgorithm.None;
-                                                zip.AddFile(file5 + btnclonepointcsv, "");
-                                                zip.Save(file5 + btnclonepath + ".zip");
+                                                zip.AddFile(sourcePath + btnclonepointcsv, "");
+                                                zip.Save(sourcePath + btnclonepath + ".zip");
                                                 ressrpz = true;
                                             }
                                             catch
@@ -3498,9 +3498,9 @@ namespace DalviVik {
                                         }
                                         if (ressrpz == true)
                                         {
-                                            if (File.Exists(file5 + btnclonepointcsv) == true && File.Exists(file5 + btnclonepath + ".zip") == true)
+                                            if (File.Exists(sourcePath + btnclonepointcsv) == true && File.Exists(sourcePath + btnclonepath + ".zip") == true)
                                             {
-                                                File.Delete(file5 + btnclonepointcsv);
+                                                File.Delete(sourcePath + btnclonepointcsv);
                                             }
                                         }
 
@@ -3536,28 +3536,28 @@ namespace DalviVik {
 
                     DateTime currentdatetimeup = DateTime.Now;
                     DateTime currentdatetimedown = ReadKullanimUyariInfo();
-                    System.TimeSpan diffResult1 = currentdatetimeup - currentdatetimedown;
+                    System.TimeSpan diffResult = currentdatetimeup - currentdatetimedown;
                     // The usage report is sent at most once every 30 days. A successful send
                     // records the time, and a failure resets it.
-                    if (diffResult1.Days >= 30)
+                    if (diffResult.Days >= 30)
                     {
 
                         try
                         {
 
                             InternetCl icl = new InternetCl();
-                            String ipGet2 = "";
+                            String ipGet = "";
 
                             try
                             {
-                                ipGet2 = icl.GetRealIPAddress(cb_Proxy.Checked, tb_proxy.Text, tb_uname.Text, tb_sifre.Text) + " (Dış IP)";
+                                ipGet = icl.GetRealIPAddress(cb_Proxy.Checked, tb_proxy.Text, tb_uname.Text, tb_sifre.Text) + " (Dış IP)";
                             }
                             catch
                             {
-                                ipGet2 = tb_IP.Text + " (İç IP)";
+                                ipGet = tb_IP.Text + " (İç IP)";
                             }
 
-                            String ipGetReport = "<b>IP ADRESİ:</b> " + ipGet2 + "<br>";
+                            String ipGetReport = "<b>IP ADRESİ:</b> " + ipGet + "<br>";
 
                             String ucClient = "<b>UÇ BİLGİLERİ:</b> ";
                             String varClient = "<b>VERİ TÜRÜ BİLGİLERİ:</b> ";
@@ -3591,21 +3591,21 @@ namespace DalviVik {
                             // This builds the path of the logger settings in the sibling folder of
                             // CurrentDir: "C:\a\b" becomes "C:\a\MAESTROlogger\MAESTROlogger.xml".
                             string[] myPurePath = strisl1.SplitByString(CurrentDir, "\\");
-                            string myFinalPath22 = "";
+                            string myFinalPath = "";
                             for (int i = 0; i < myPurePath.Length - 1; i++)
                             {
-                                myFinalPath22 = myFinalPath22 + myPurePath[i] + "\\";
+                                myFinalPath = myFinalPath + myPurePath[i] + "\\";
                             }
-                            myFinalPath22 = myFinalPath22 + "MAESTROlogger\\MAESTROlogger.xml";
+                            myFinalPath = myFinalPath + "MAESTROlogger\\MAESTROlogger.xml";
 
                             String loggerpath = CurrentDir + "\\DalviVik.xml";
                             String loggerpath2 = CurrentDir + "\\MAESTROlogger.xml";
-                            String loggerpath4 = CurrentDir + "\\MAESTROpack.zip";
+                            String packpath = CurrentDir + "\\MAESTROpack.zip";
                             try
                             {
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    File.Delete(loggerpath4);
+                                    File.Delete(packpath);
                                 }
                                 Thread.Sleep(500);
 
@@ -3615,9 +3615,9 @@ namespace DalviVik {
                                     {
                                         zip.Encryption = EncryptionAlgorithm.None;
 
-                                        if (File.Exists(myFinalPath22) == true)
+                                        if (File.Exists(myFinalPath) == true)
                                         {
-                                            zip.AddFile(myFinalPath22, "");
+                                            zip.AddFile(myFinalPath, "");
                                         }
                                         else if (File.Exists(loggerpath2) == true)
                                         {
@@ -3628,10 +3628,10 @@ namespace DalviVik {
                                         {
                                             zip.AddFile(loggerpath, "");
                                         }
-                                        zip.Save(loggerpath4);
+                                        zip.Save(packpath);
                                         zip.Dispose();
                                     }
-                                    catch { zip.Save(loggerpath4); zip.Dispose(); }
+                                    catch { zip.Save(packpath); zip.Dispose(); }
                                     Thread.Sleep(500);
                                 }
                             }
@@ -3671,10 +3671,10 @@ namespace DalviVik {
                                 mail.BodyEncoding = UTF8Encoding.UTF8;
                                 mail.IsBodyHtml = true;
 
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
 
-                                    System.Net.Mail.Attachment fmttoolsattachment = new System.Net.Mail.Attachment(loggerpath4);
+                                    System.Net.Mail.Attachment fmttoolsattachment = new System.Net.Mail.Attachment(packpath);
                                     if (fmttoolsattachment != null)
                                     {
                                         mail.Attachments.Add(fmttoolsattachment);
@@ -3758,10 +3758,10 @@ namespace DalviVik {
 
                                 oMsg.BodyFormat = Microsoft.Office.Interop.Outlook.OlBodyFormat.olFormatHTML;
 
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    String fullpathfile = loggerpath4;
-                                    String displayfilename = loggerpath4;
+                                    String fullpathfile = packpath;
+                                    String displayfilename = packpath;
                                     int xposx = (oMsg.Body.Length + 1);
                                     int wyposx = 1;
                                     oMsg.Attachments.Add(fullpathfile, wyposx, xposx, displayfilename);
@@ -3842,9 +3842,9 @@ namespace DalviVik {
                                 mail.To.Add(toAddress2);
                                 mail.Subject = subject1;
                                 mail.Body = body1;
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    mail.Attachments.Add(new System.Net.Mail.Attachment(loggerpath4));
+                                    mail.Attachments.Add(new System.Net.Mail.Attachment(packpath));
 
                                 }
                                 mail.IsBodyHtml = true;
