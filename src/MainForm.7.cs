@@ -210,7 +210,7 @@ namespace DalviVik
                         hatakontrol = true;
                         pi = new MathInterpolation();
                         List<PointF> gnl = new List<PointF>();
-                        List<float> gnl2 = new List<float>();
+                        List<float> fitted = new List<float>();
                         for (ii = 0; ii < byk; ii++)
                         {
                             gnl.Add(yani[ii]);
@@ -220,7 +220,7 @@ namespace DalviVik
                             case 2:
                                 try
                                 {
-                                    gnl2 = pi.fitLagrange(gnl);
+                                    fitted = pi.fitLagrange(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -231,7 +231,7 @@ namespace DalviVik
                             case 3:
                                 try
                                 {
-                                    gnl2 = pi.fitNewton(gnl);
+                                    fitted = pi.fitNewton(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -242,7 +242,7 @@ namespace DalviVik
                             case 4:
                                 try
                                 {
-                                    gnl2 = pi.fitCubicSpline(gnl);
+                                    fitted = pi.fitCubicSpline(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -264,9 +264,9 @@ namespace DalviVik
                                     // Non-finite fit values (NaN, infinities) are skipped.
                                     // When one is skipped, bii does not advance, so the next index
                                     // receives that same fit value if it is finite.
-                                    if (!double.IsNaN(gnl2[bii]) && !double.IsInfinity(gnl2[bii]))
+                                    if (!double.IsNaN(fitted[bii]) && !double.IsInfinity(fitted[bii]))
                                     {
-                                        datain[jj] = RoundDownDigits(gnl2[bii], iDecimalDigits);
+                                        datain[jj] = RoundDownDigits(fitted[bii], iDecimalDigits);
                                         bii++;
                                     }
                                     // Interpolated values are clamped at zero; the fit can
@@ -336,7 +336,7 @@ namespace DalviVik
                         hatakontrol = true;
                         pi = new MathInterpolation();
                         List<PointF> gnl = new List<PointF>();
-                        List<float> gnl2 = new List<float>();
+                        List<float> fitted = new List<float>();
                         for (ii = 0; ii < byk; ii++)
                         {
                             gnl.Add(yani[ii]);
@@ -347,7 +347,7 @@ namespace DalviVik
                             case 2:
                                 try
                                 {
-                                    gnl2 = pi.fitLagrange(gnl);
+                                    fitted = pi.fitLagrange(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -358,7 +358,7 @@ namespace DalviVik
                             case 3:
                                 try
                                 {
-                                    gnl2 = pi.fitNewton(gnl);
+                                    fitted = pi.fitNewton(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -369,7 +369,7 @@ namespace DalviVik
                             case 4:
                                 try
                                 {
-                                    gnl2 = pi.fitCubicSpline(gnl);
+                                    fitted = pi.fitCubicSpline(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -387,9 +387,9 @@ namespace DalviVik
                                 iiii = 0;
                                 for (iii = ilkindis; iii > sonindis; iii--)
                                 {
-                                    if (!double.IsNaN(gnl2[iiii]) && !double.IsInfinity(gnl2[iiii]))
+                                    if (!double.IsNaN(fitted[iiii]) && !double.IsInfinity(fitted[iiii]))
                                     {
-                                        datain[iii] = RoundDownDigits(gnl2[iiii], iDecimalDigits);
+                                        datain[iii] = RoundDownDigits(fitted[iiii], iDecimalDigits);
                                         iiii++;
                                     }
                                     if (datain[iii] < 0)
@@ -476,7 +476,7 @@ namespace DalviVik
                         hatakontrol = true;
                         pi = new MathInterpolation();
                         List<PointF> gnl = new List<PointF>();
-                        List<float> gnl2 = new List<float>();
+                        List<float> fitted = new List<float>();
                         for (ii = 0; ii < byk; ii++)
                         {
                             gnl.Add(yani[ii]);
@@ -487,7 +487,7 @@ namespace DalviVik
                             case 2:
                                 try
                                 {
-                                    gnl2 = pi.fitLagrange(gnl);
+                                    fitted = pi.fitLagrange(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -498,7 +498,7 @@ namespace DalviVik
                             case 3:
                                 try
                                 {
-                                    gnl2 = pi.fitNewton(gnl);
+                                    fitted = pi.fitNewton(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -509,7 +509,7 @@ namespace DalviVik
                             case 4:
                                 try
                                 {
-                                    gnl2 = pi.fitCubicSpline(gnl);
+                                    fitted = pi.fitCubicSpline(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -527,9 +527,9 @@ namespace DalviVik
                                 bii = 0;
                                 for (jj = ilkindis; jj < sonindis; jj++)
                                 {
-                                    if (!double.IsNaN(gnl2[bii]) && !double.IsInfinity(gnl2[bii]))
+                                    if (!double.IsNaN(fitted[bii]) && !double.IsInfinity(fitted[bii]))
                                     {
-                                        datain[jj] = RoundDownDigits(gnl2[bii], iDecimalDigits);
+                                        datain[jj] = RoundDownDigits(fitted[bii], iDecimalDigits);
                                         bii++;
                                     }
                                     if (datain[jj] < 0)
@@ -602,7 +602,7 @@ namespace DalviVik
                         hatakontrol = true;
                         pi = new MathInterpolation();
                         List<PointF> gnl = new List<PointF>();
-                        List<float> gnl2 = new List<float>();
+                        List<float> fitted = new List<float>();
                         for (ii = 0; ii < byk; ii++)
                         {
                             gnl.Add(yani[ii]);
@@ -612,7 +612,7 @@ namespace DalviVik
                             case 2:
                                 try
                                 {
-                                    gnl2 = pi.fitLagrange(gnl);
+                                    fitted = pi.fitLagrange(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -623,7 +623,7 @@ namespace DalviVik
                             case 3:
                                 try
                                 {
-                                    gnl2 = pi.fitNewton(gnl);
+                                    fitted = pi.fitNewton(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -634,7 +634,7 @@ namespace DalviVik
                             case 4:
                                 try
                                 {
-                                    gnl2 = pi.fitCubicSpline(gnl);
+                                    fitted = pi.fitCubicSpline(gnl);
                                     hatakontrol = true;
                                 }
                                 catch
@@ -652,9 +652,9 @@ namespace DalviVik
 
                                 for (iii = ilkindis; iii > sonindis; iii--)
                                 {
-                                    if (!double.IsNaN(gnl2[iiii]) && !double.IsInfinity(gnl2[iiii]))
+                                    if (!double.IsNaN(fitted[iiii]) && !double.IsInfinity(fitted[iiii]))
                                     {
-                                        datain[iii] = RoundDownDigits(gnl2[iiii], iDecimalDigits);
+                                        datain[iii] = RoundDownDigits(fitted[iiii], iDecimalDigits);
                                         iiii++;
                                     }
                                     if (datain[iii] < 0)
@@ -879,22 +879,22 @@ namespace DalviVik
             #region FILTER
             for (int i = 0; i < maxsize - 2; i++)
             {
-                double tmp = datain[i + 2] - datain[i];
-                double tmp2 = System.Math.Abs(datain[i + 1] - datain[i]);
-                double tmp3 = System.Math.Abs(datain[i + 2] - datain[i + 1]);
+                double outerDiff = datain[i + 2] - datain[i];
+                double stepIn = System.Math.Abs(datain[i + 1] - datain[i]);
+                double stepOut = System.Math.Abs(datain[i + 2] - datain[i + 1]);
                 // If both neighbours are equal, the middle sample is set to the neighbour value.
                 // For example, 50.000, 49.990, 50.000 becomes 50.000 three times.
-                if (tmp == 0 && tmp2 >= 0.005)
+                if (outerDiff == 0 && stepIn >= 0.005)
                 {
                     datain[i + 1] = datain[i];
                 }
-                else if (datain[i] > datain[i + 1] && datain[i + 2] > datain[i + 1] && tmp2 >= 0.005 && tmp3 >= 0.005)
+                else if (datain[i] > datain[i + 1] && datain[i + 2] > datain[i + 1] && stepIn >= 0.005 && stepOut >= 0.005)
                 {
-                    datain[i + 1] = RoundDownDigits(datain[i] + (tmp / 2), iDecimalDigits);
+                    datain[i + 1] = RoundDownDigits(datain[i] + (outerDiff / 2), iDecimalDigits);
                 }
-                else if (datain[i] < datain[i + 1] && datain[i + 2] < datain[i + 1] && tmp2 >= 0.005 && tmp3 >= 0.005)
+                else if (datain[i] < datain[i + 1] && datain[i + 2] < datain[i + 1] && stepIn >= 0.005 && stepOut >= 0.005)
                 {
-                    datain[i + 1] = RoundDownDigits(datain[i] + (tmp / 2), iDecimalDigits);
+                    datain[i + 1] = RoundDownDigits(datain[i] + (outerDiff / 2), iDecimalDigits);
                 }
             }
             #endregion
@@ -948,32 +948,32 @@ namespace DalviVik
 
                 if (eklendi3)
                 {
-                    double tmp = sondeger - eskideger;
-                    double tmp2 = System.Math.Abs(ilkdeger - eskideger);
-                    double tmp3 = System.Math.Abs(sondeger - ilkdeger);
-                    double tmp4 = (sondeger - eskideger) / (sonindis - ilkindis);
+                    double outerDiff = sondeger - eskideger;
+                    double stepIn = System.Math.Abs(ilkdeger - eskideger);
+                    double stepOut = System.Math.Abs(sondeger - ilkdeger);
+                    double slope = (sondeger - eskideger) / (sonindis - ilkindis);
                     // When the surrounding levels are equal, the whole span from ilkindis to
                     // sonindis is flattened to the earlier level.
-                    if (tmp == 0 && tmp2 >= 0.015) // Onceki ile sonrakinin olcumleri birbirine esit ama aradaki fark buyuk
+                    if (outerDiff == 0 && stepIn >= 0.015) // Onceki ile sonrakinin olcumleri birbirine esit ama aradaki fark buyuk
                     {
                         for (int ij = ilkindis; ij <= sonindis; ij++)
                         {
                             datain[ij] = eskideger;
                         }
                     }
-                    else if (eskideger > ilkdeger && sondeger > ilkdeger && tmp2 >= 0.015 && tmp3 >= 0.015)// Cizgi alt noktaya indi
+                    else if (eskideger > ilkdeger && sondeger > ilkdeger && stepIn >= 0.015 && stepOut >= 0.015)// Cizgi alt noktaya indi
                     {
                         for (int k = ilkindis; k <= sonindis; k++)
                         {
-                            double devam = (k - ilkindis) * tmp4;
+                            double devam = (k - ilkindis) * slope;
                             datain[k] = RoundDownDigits(datain[ilkindis] + devam, iDecimalDigits);
                         }
                     }
-                    else if (eskideger < ilkdeger && sondeger < ilkdeger && tmp2 >= 0.015 && tmp3 >= 0.015)// Cizgi ust noktaya cikti
+                    else if (eskideger < ilkdeger && sondeger < ilkdeger && stepIn >= 0.015 && stepOut >= 0.015)// Cizgi ust noktaya cikti
                     {
                         for (int k = ilkindis; k <= sonindis; k++)
                         {
-                            double devam = (k - ilkindis) * tmp4;
+                            double devam = (k - ilkindis) * slope;
                             datain[k] = RoundDownDigits(datain[ilkindis] + devam, iDecimalDigits);
                         }
                     }
@@ -1033,11 +1033,11 @@ namespace DalviVik
                 {
                     // sonurettmin stays 0 throughout this pass, so every comparison here is made
                     // against zero.
-                    double tmp = baslarettmin - sonurettmin;
-                    double tmp2 = System.Math.Abs(basorta - sonurettmin);
-                    double tmp3 = System.Math.Abs(baslarettmin - basorta);
-                    double tmp4 = (sonurettmin - sonurettmin) / (sonindis - ilkindis);
-                    if (tmp == 0 && tmp2 >= 0.015) // Baslangic ve biton ayni degere sahip; arasi spike
+                    double outerDiff = baslarettmin - sonurettmin;
+                    double stepIn = System.Math.Abs(basorta - sonurettmin);
+                    double stepOut = System.Math.Abs(baslarettmin - basorta);
+                    double slope = (sonurettmin - sonurettmin) / (sonindis - ilkindis);
+                    if (outerDiff == 0 && stepIn >= 0.015) // Baslangic ve biton ayni degere sahip; arasi spike
                     {
                         for (int k = ilkindis; k <= sonindis; k++)
                         {
@@ -1045,20 +1045,20 @@ namespace DalviVik
                         }
                         break;
                     }
-                    if (sonurettmin > basorta && baslarettmin > basorta && tmp2 >= 0.015 && tmp3 >= 0.015) // Alt spike
+                    if (sonurettmin > basorta && baslarettmin > basorta && stepIn >= 0.015 && stepOut >= 0.015) // Alt spike
                     {
                         for (int k = ilkindis; k <= sonindis; k++)
                         {
-                            double devam = (k - ilkindis) * tmp4;
+                            double devam = (k - ilkindis) * slope;
                             datain[k] = RoundDownDigits(datain[ilkindis] + devam, iDecimalDigits);
                         }
                         break;
                     }
-                    if (sonurettmin < basorta && baslarettmin < basorta && tmp2 >= 0.015 && tmp3 >= 0.015)// Ust spike
+                    if (sonurettmin < basorta && baslarettmin < basorta && stepIn >= 0.015 && stepOut >= 0.015)// Ust spike
                     {
                         for (int k = ilkindis; k <= sonindis; k++)
                         {
-                            double devam = (k - ilkindis) * tmp4;
+                            double devam = (k - ilkindis) * slope;
                             datain[k] = RoundDownDigits(datain[ilkindis] + devam, iDecimalDigits);
                         }
                         break;
