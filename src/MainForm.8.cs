@@ -702,10 +702,10 @@ namespace DalviVik
                 string tarih = System.DateTime.Now.ToString();
                 try
                 {
-                    System.IO.TextReader tw;
-                    tw = new System.IO.StreamReader(FILENAME);
-                    tarih = tw.ReadLine();
-                    tw.Close();
+                    System.IO.TextReader tr;
+                    tr = new System.IO.StreamReader(FILENAME);
+                    tarih = tr.ReadLine();
+                    tr.Close();
                     tb_Message.Text = "Yarım Kalmış İşlem Belirlendi!...";
                     tb_Message.Refresh();
 
