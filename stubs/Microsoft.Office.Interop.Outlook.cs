@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Office.Interop.Outlook (the Outlook program driven through COM), which
-// cannot be had here. Only what src/MainForm.9.cs calls. Send writes each message into its own
+// cannot be had here. Only what src/MainForm.DailyRun.cs calls. Send writes each message into its own
 // subfolder of the outbox folder: message.txt (To, Subject, Attachments, a blank line, then the
 // HTML body, or the plain body when no HTML body was set) and a copy of every attached file.
 // The outbox folder is the environment variable OUTLOOK_OUTBOX when set, otherwise the relative
