@@ -327,7 +327,7 @@ namespace DalviVik {
                             catch (Exception e1)
                             {
                                 if (myreader != null) { myreader.Close(); }
-                                tb_Message.Text = e1.Message.ToString();
+                                tb_Message.Text = e1.Message;
                                 tb_Message.BackColor = Color.Red;
                                 tb_Message.ForeColor = Color.White;
                                 tb_Message.Refresh();
@@ -440,7 +440,7 @@ namespace DalviVik {
                             catch (Exception e2)
                             {
                                 if (mytestreader != null) { mytestreader.Close(); }
-                                tb_Message.Text = e2.Message.ToString();
+                                tb_Message.Text = e2.Message;
                                 tb_Message.BackColor = Color.Red;
                                 tb_Message.ForeColor = Color.White;
                                 tb_Message.Refresh();
@@ -473,8 +473,8 @@ namespace DalviVik {
                 for (int j = 0; j < dgv_Uc.RowCount; j++)  //For Every UNIT
                 {
 
-                    int GelenVeriSayisi2 = GelenVeriSayisi[j];
-                    String[] headercounterdetectedX = new String[GelenVeriSayisi2];
+                    int ucGelenVeriSayisi = GelenVeriSayisi[j];
+                    String[] headercounterdetectedX = new String[ucGelenVeriSayisi];
                     int headercounterXX = 0;
                     FFFDetayliAnaliz = dgv_Uc.Rows[j].Cells["DetayliAnaliz"].Value.ToString().ToLower();
                     UcAktif = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["UcAktif"].Value.ToString());
@@ -524,11 +524,11 @@ namespace DalviVik {
                     Units = "";
                     FFFSDEmul = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["SDEmul"].Value.ToString());
                     FFFSDEmulValue = Convert.ToDouble(dgv_Uc.Rows[j].Cells["SDEmulValue"].Value.ToString());
-                    FFFRMEmul = Convert.ToString(dgv_Uc.Rows[j].Cells["RMEmul"].Value.ToString());
+                    FFFRMEmul = dgv_Uc.Rows[j].Cells["RMEmul"].Value.ToString();
                     FFFRMEmulValue = Convert.ToDouble(dgv_Uc.Rows[j].Cells["RMEmulValue"].Value.ToString());
-                    FFFFTPUser = Convert.ToString(dgv_Uc.Rows[j].Cells["FtpUser"].Value.ToString());
-                    FFFFTPPass = Convert.ToString(dgv_Uc.Rows[j].Cells["FTPPass"].Value.ToString());
-                    FFFFTPPort = Convert.ToString(dgv_Uc.Rows[j].Cells["FTPPort1"].Value.ToString());
+                    FFFFTPUser = dgv_Uc.Rows[j].Cells["FtpUser"].Value.ToString();
+                    FFFFTPPass = dgv_Uc.Rows[j].Cells["FTPPass"].Value.ToString();
+                    FFFFTPPort = dgv_Uc.Rows[j].Cells["FTPPort1"].Value.ToString();
                     DataMode = dgv_Uc.Rows[j].Cells["DataMode"].Value.ToString().ToLower();
                     UcAdi = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
                     FFFFTPMethod = "WinInet";
@@ -581,7 +581,7 @@ namespace DalviVik {
                     dgv_Uc.Refresh();
 
                     #region TEMP DEFINITIONS
-                    bool smtperrorfounded = false;
+                    bool mailsent = false;
 
                     bool Rapor24Ekle = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["Rapor24Ekle"].Value.ToString());
                     int DataDiluteValue = Convert.ToInt32(dgv_Uc.Rows[j].Cells["DataDilute"].Value.ToString());
@@ -680,7 +680,7 @@ namespace DalviVik {
                     pathsplitted9[1] = tm;
                     pathsplitted9[2] = ts;
                     pathsplitted9[3] = "U";
-                    pathsplitted9[4] = infotr.ToString();
+                    pathsplitted9[4] = infotr;
                     pathsplitted9[5] = ".csv";
                     String destzipfilecsv = String.Concat(pathsplitted9);
 
@@ -689,7 +689,7 @@ namespace DalviVik {
                     pathsplitted10[1] = tm;
                     pathsplitted10[2] = ts;
                     pathsplitted10[3] = "U";
-                    pathsplitted10[4] = infotr.ToString();
+                    pathsplitted10[4] = infotr;
                     pathsplitted10[5] = ".zip";
                     String destzipfilezip = String.Concat(pathsplitted10);
 
@@ -713,7 +713,6 @@ namespace DalviVik {
 
 
                         String[] DataTimeline = new String[maxsize];
-                        DataTimeline = new String[maxsize];
 
                         String DownloadTimeStamp = "";
                         int Linecounter = 0;
@@ -744,10 +743,10 @@ namespace DalviVik {
 
                                 // The last column of the table is the timestamp, and the columns
                                 // before it are values. When the table has fewer value columns
-                                // than GelenVeriSayisi2, each row is padded with that many "-999"
+                                // than ucGelenVeriSayisi, each row is padded with that many "-999"
                                 // entries.
                                 EmptyDataCount = ds.Tables[0].Columns.Count - 1;
-                                if (EmptyDataCount < GelenVeriSayisi2) { headercounterXX = GelenVeriSayisi2 - EmptyDataCount; }
+                                if (EmptyDataCount < ucGelenVeriSayisi) { headercounterXX = ucGelenVeriSayisi - EmptyDataCount; }
 
                                 for (int mydt = 0; mydt < ds.Tables[0].Rows.Count; mydt++)
                                 {
@@ -760,8 +759,7 @@ namespace DalviVik {
                                     // 750 ms gives "70". In 100 ms mode the slot is the day time
                                     // in tenths of a second: 01:00:00.750 gives (3600000+750)/100
                                     // = 36007.
-                                    int sampleNo3 = Convert.ToInt32(Math.Floor(Convert.ToDouble(dataaa.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo3);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(dataaa.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (dataaa.Hour * 60 * 60 * 1000 + dataaa.Minute * 60 * 1000 + dataaa.Second * 1000 + dataaa.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = dataaa.Hour * 60 * 60 + dataaa.Minute * 60 + dataaa.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = dataaa.Hour * 60 + dataaa.Minute; }
@@ -824,10 +822,10 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    // GelenVeriSayisi2 shrinks to the smallest column count seen,
+                                    // ucGelenVeriSayisi shrinks to the smallest column count seen,
                                     // minus the timestamp column, so later steps never index past
                                     // a short row.
-                                    if (EmptyDataCount - 1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount - 1); }
+                                    if (EmptyDataCount - 1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount - 1); }
 
                                     DateTime trs;
                                     // Lines whose first field is not a date, such as headers, are
@@ -836,8 +834,7 @@ namespace DalviVik {
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -890,15 +887,14 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    if (EmptyDataCount-1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount-1); }
+                                    if (EmptyDataCount-1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount-1); }
 
                                     DateTime trs;
                                     try { trs = Convert.ToDateTime(sck[0]); } catch { continue; }
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -959,15 +955,14 @@ namespace DalviVik {
                                     String[] sck = strisl1.SplitByString(ts4, ";");
 
                                     EmptyDataCount = sck.Length;
-                                    if (EmptyDataCount - 1 < GelenVeriSayisi2) { GelenVeriSayisi2 = (EmptyDataCount - 1); }
+                                    if (EmptyDataCount - 1 < ucGelenVeriSayisi) { ucGelenVeriSayisi = (EmptyDataCount - 1); }
 
                                     DateTime trs;
                                     try { trs = Convert.ToDateTime(sck[0]); } catch { continue; }
                                     String lhour = String.Format("{0:00}", trs.Hour);
                                     String lminute = String.Format("{0:00}", trs.Minute);
                                     String lsecond = String.Format("{0:00}", trs.Second);
-                                    int sampleNo4 = Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10);
-                                    String lsnoms = String.Format("{0:00}", sampleNo4);
+                                    String lsnoms = String.Format("{0:00}", Convert.ToInt32(Math.Floor(Convert.ToDouble(trs.Millisecond) / 100) * 10));
                                     if (maxsize == 864000) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond + "." + lsnoms; Linecounter = (trs.Hour * 60 * 60 * 1000 + trs.Minute * 60 * 1000 + trs.Second * 1000 + trs.Millisecond) / 100; }
                                     else if (maxsize == 86400) { DownloadTimeStamp = lhour + ":" + lminute + ":" + lsecond; Linecounter = trs.Hour * 60 * 60 + trs.Minute * 60 + trs.Second; }
                                     else if (maxsize == 1440) { DownloadTimeStamp = lhour + ":" + lminute; if (cb_TamZamanFormati.Checked) { DownloadTimeStamp = DownloadTimeStamp + ":00"; } Linecounter = trs.Hour * 60 + trs.Minute; }
@@ -1018,7 +1013,7 @@ namespace DalviVik {
 
 
                             #region DATA CORRECTION
-                            double[,] AllEquations = new double[GelenVeriSayisi2, maxsize];
+                            double[,] AllEquations = new double[ucGelenVeriSayisi, maxsize];
                             bool DVTCheck = CHECKVERIDUZELTME(j);
 
 
@@ -1222,7 +1217,7 @@ namespace DalviVik {
                                         StatusMessage = StatusMessage + toAddress;
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     MailAddress to = new MailAddress("admin@mail.example");
                                     if (IsValidEmail(toAddress))
                                     {
@@ -1233,7 +1228,7 @@ namespace DalviVik {
 
                                     MailMessage mail = new MailMessage(from, to);
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         mail.CC.Add(toAddress);
@@ -1290,7 +1285,7 @@ namespace DalviVik {
                                     Microsoft.Office.Interop.Outlook.Application oApp;
                                     oApp = new Microsoft.Office.Interop.Outlook.Application();
                                     Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                    oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                    oNS = oApp.GetNamespace("mapi");
                                     oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                     Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -1298,21 +1293,21 @@ namespace DalviVik {
                                     oMsg.Subject = "ÖNEMLİ: Veri İndirme Hatası...Lütfen Okuyunuz...";
                                     oMsg.HTMLBody = DateTime.Now.ToString() + " İtibariyle " + IPAdr + " Adresinden Veri İndirme Problemi Yaşanmaktadır. Bu Sunucudan Peş Peşe Gerçekleştirilen 10 Denemede Veri İndirilememiştir. Lütfen bu IP adresinde Çalışan Veri Toplama ve Sunucu Programlarını veya Veri Kayıt Cihazını Kontrol Ediniz. Problem Çözümlenmediği Takdirde Bu Mesaj Her 10 Denemede Bir Kez Yeniden Gönderilecektir. Bu Mesaj MAESTRO fcmaster Yazılımı Tarafından Otomatik Olarak Hazırlanmış ve Gönderilmiştir. Lütfen Bu Mesaja Yanıt Göndermeyiniz. Herhangi Bir Sorunu Aktarmak İçin MAESTRO Teknik Destek Hattı İle İrtibat Kurunuz.";
 
-                                    Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                    Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     if (IsValidEmail(toAddress))
                                     {
-                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                         oRecip.Resolve();
 
                                         MailSendTo2 = MailSendTo2 + toAddress + ",";
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
-                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                        Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                         oRecip.Resolve();
 
                                         MailSendTo2 = MailSendTo2 + toAddress + ",";
@@ -1359,7 +1354,7 @@ namespace DalviVik {
 
                                     NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
                                     SmtpClient smtpClient1 = new SmtpClient();
-                                    smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                    smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                     smtpClient1.Host = tb_SMTPSunucu.Text;
                                     smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                     smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -1374,13 +1369,13 @@ namespace DalviVik {
                                         smtpClient1.Credentials = mySmtpAuth;
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi1.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi1.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         MailSendTo = MailSendTo + toAddress + ",";
                                     }
 
-                                    toAddress = tb_IKYoneticiAdresi2.Text.ToString();
+                                    toAddress = tb_IKYoneticiAdresi2.Text;
                                     if (IsValidEmail(toAddress))
                                     {
                                         MailSendTo = MailSendTo + toAddress + ",";
@@ -1620,7 +1615,7 @@ namespace DalviVik {
                                                     // generated header below is not written for that
                                                     // variable.
                                                     if (iwlt.StartsWith("TARIH;")) { frekanslistTEIAS[i] = true; }
-                                                    if (iwlt.Contains("&")) { iwlt = CHECKSTATICHEADERDATA(j, GelenVeriSayisi2, iwlt, headercounterdetectedX); }
+                                                    if (iwlt.Contains("&")) { iwlt = CHECKSTATICHEADERDATA(j, ucGelenVeriSayisi, iwlt, headercounterdetectedX); }
                                                     swc[i].WriteLine(iwlt);
                                                     iwlt = myheadertestreader.ReadLine();
                                                 }
@@ -2002,7 +1997,7 @@ namespace DalviVik {
 
                         for (int k = 0; k < dgv_DosyaListesi.RowCount; k++)
                         {
-                            String[] password11 = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
+                            String[] veriListesiParts = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
                             String uphvariab = dgv_DosyaListesi.Rows[k].Cells["DLBlokTuru"].Value.ToString();
                             if (uphvariab == UcKisaAdi)
                             {
@@ -2031,7 +2026,7 @@ namespace DalviVik {
                                     pathsplitted93[9] = "\\";
                                     pathsplitted93[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                     pathsplitted93[11] = "\\";
-                                    String fulld9 = String.Concat(pathsplitted93);
+                                    String sourcePath = String.Concat(pathsplitted93);
 
                                     String[] pathsplitted94 = new string[6];
                                     pathsplitted94[0] = dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString();
@@ -2040,7 +2035,7 @@ namespace DalviVik {
                                     pathsplitted94[3] = tm;
                                     pathsplitted94[4] = ts;
                                     pathsplitted94[5] = ".csv";
-                                    String fulld91 = String.Concat(pathsplitted94);
+                                    String subPath = String.Concat(pathsplitted94);
 
                                     String[] pathsplitted95 = new string[7];
                                     pathsplitted95[0] = "TEMP_";
@@ -2050,12 +2045,12 @@ namespace DalviVik {
                                     pathsplitted95[4] = tm;
                                     pathsplitted95[5] = ts;
                                     pathsplitted95[6] = ".csv";
-                                    String fulld91x = String.Concat(pathsplitted95);
+                                    String tempSubPath = String.Concat(pathsplitted95);
 
-                                    if (File.Exists(fulld9 + fulld91) == true)
+                                    if (File.Exists(sourcePath + subPath) == true)
                                     {
                                         gfde = true;
-                                        genelsreader = new StreamReader(fulld9 + fulld91, IOEnc);
+                                        genelsreader = new StreamReader(sourcePath + subPath, IOEnc);
                                     }
                                     else
                                     {
@@ -2064,8 +2059,7 @@ namespace DalviVik {
 
 
 
-                                    String myfilepartialname = fulld91x;
-                                    myfilewholepath = fulld9 + myfilepartialname;
+                                    myfilewholepath = sourcePath + tempSubPath;
 
                                     StreamWriter stwrt = new StreamWriter(myfilewholepath, false, IOEnc);
 
@@ -2094,26 +2088,26 @@ namespace DalviVik {
                                                 // Otherwise the row starts from the key columns and
                                                 // the template taken from the first "|" part of
                                                 // VeriListesi.
-                                                if (gfde == true) { kadir = genelsreader.ReadLine(); } else { kadir = vcdf[0] + ";" + vcdf[1] + ";" + vcdf[2] + ";" + password11[0]; }
+                                                if (gfde == true) { kadir = genelsreader.ReadLine(); } else { kadir = vcdf[0] + ";" + vcdf[1] + ";" + vcdf[2] + ";" + veriListesiParts[0]; }
                                                 String genelstr = kadir;
 
-                                                int tindex3 = -999;
-                                                int dindex4 = -999;
+                                                int startindex = -999;
+                                                int endindex = -999;
                                                 int CountitLen = (vcdf.Length - 3);
 
                                                 String tcbase = "_UC";
-                                                tindex3 = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 0, dgv_FK.RowCount);
-                                                dindex4 = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 1, dgv_FK.RowCount);
+                                                startindex = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 0, dgv_FK.RowCount);
+                                                endindex = FINDDATASTARTEND(tcbase + Convert.ToString(j + 1), 1, dgv_FK.RowCount);
 
 
 
 
-                                                for (int z = tindex3; z < dindex4; z++)
+                                                for (int z = startindex; z < endindex; z++)
                                                 {
                                                     if (dgv_Butunlestirme.Rows[z].Cells["BTTur"].Value.ToString().Contains(dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString()))
                                                     {
 
-                                                        int myindex = FindButunlestirmeIndex(tindex3, dindex4, dgv_Butunlestirme.Rows[z].Cells["BTVeriAdi"].Value.ToString(), dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString());
+                                                        int myindex = FindButunlestirmeIndex(startindex, endindex, dgv_Butunlestirme.Rows[z].Cells["BTVeriAdi"].Value.ToString(), dgv_DosyaListesi.Rows[k].Cells["DLVeriTuru"].Value.ToString());
                                                         // Only value columns may be used: an index from 3 up
                                                         // to the last field.
                                                         if (myindex < CountitLen + 3 && myindex > 2)
@@ -2154,8 +2148,8 @@ namespace DalviVik {
                                         // The temporary file replaces the original only after a
                                         // full pass. A failure leaves the original untouched and
                                         // deletes the temporary file.
-                                        File.Delete(fulld9 + fulld91);
-                                        File.Move(fulld9 + fulld91x, fulld9 + fulld91);
+                                        File.Delete(sourcePath + subPath);
+                                        File.Move(sourcePath + tempSubPath, sourcePath + subPath);
 
                                     }
                                 }
@@ -2181,7 +2175,7 @@ namespace DalviVik {
 
                         for (int k = 0; k < dgv_DosyaListesi.RowCount; k++)
                         {
-                            String[] password11 = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
+                            String[] veriListesiParts = dgv_DosyaListesi.Rows[k].Cells["VeriListesi"].Value.ToString().Split('|');
                             String uphvariab = dgv_DosyaListesi.Rows[k].Cells["DLBlokTuru"].Value.ToString();
                             if (uphvariab == UcKisaAdi)
                             {
@@ -2280,7 +2274,7 @@ namespace DalviVik {
                                     for (int hsh = 0; hsh < threadcnt; hsh++)
                                     {
                                         int strtthread = hsh * intervalg;
-                                        tigmval = strtthread + "|" + intervalg + "|" + password11[1];
+                                        tigmval = strtthread + "|" + intervalg + "|" + veriListesiParts[1];
                                         T_SONBUTUNLESTIRME[hsh] = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(GoSONBUTUNLESTIRME));
                                         T_SONBUTUNLESTIRME[hsh].Start(tigmval);
                                     }
@@ -2314,7 +2308,7 @@ namespace DalviVik {
 
                                         for (int k1 = 0; k1 < n; k1++)
                                         {
-                                            if (traillines[k1].Contains("&")) { traillines[k1] = CHECKSTATICHEADERDATA(j, GelenVeriSayisi2, traillines[k1], headercounterdetectedX); }
+                                            if (traillines[k1].Contains("&")) { traillines[k1] = CHECKSTATICHEADERDATA(j, ucGelenVeriSayisi, traillines[k1], headercounterdetectedX); }
                                         }
 
                                         for (int k1 = 0; k1 < n; k1++)
@@ -2332,7 +2326,7 @@ namespace DalviVik {
                                         wrtp.WriteLine("TESIS ETIKETI: " + dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString());
                                         wrtp.WriteLine("=====================================================================================");
 
-                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + password11[0].ToString();
+                                        String lastheadr = "TARIH;SAAT;SIRA_NO;" + veriListesiParts[0];
 
                                         for (int bcm = 0; bcm < dgv_Butunlestirme.RowCount; bcm++)
                                         {
@@ -2470,7 +2464,6 @@ namespace DalviVik {
                                             tb_Message.Refresh();
                                             zipfile.Encryption = EncryptionAlgorithm.None;
 
-                                            var count = zipfile.Count;
 
                                             for (int i = 0; i < dgv_VeriTuru.RowCount; i++)  //For Every PARAMETER
                                             {
@@ -2550,7 +2543,7 @@ namespace DalviVik {
                                                             pathsplitted99[9] = "\\";
                                                             pathsplitted99[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                                             pathsplitted99[11] = "\\";
-                                                            String sourcePath5 = String.Concat(pathsplitted99);
+                                                            String sourcePath = String.Concat(pathsplitted99);
 
                                                             String[] pathsplitted100 = new string[6];
                                                             pathsplitted100[0] = dgv_DosyaListesi.Rows[k1].Cells["DosyaAdi"].Value.ToString();
@@ -2559,7 +2552,7 @@ namespace DalviVik {
                                                             pathsplitted100[3] = tm;
                                                             pathsplitted100[4] = ts;
                                                             pathsplitted100[5] = ".csv";
-                                                            String subPath5 = String.Concat(pathsplitted100);
+                                                            String subPath = String.Concat(pathsplitted100);
 
                                                             String[] pathsplitted101 = new string[6];
                                                             pathsplitted101[0] = dgv_DosyaListesi.Rows[k1].Cells["DosyaAdi"].Value.ToString();
@@ -2568,21 +2561,21 @@ namespace DalviVik {
                                                             pathsplitted101[3] = tm;
                                                             pathsplitted101[4] = ts;
                                                             pathsplitted101[5] = ".zip";
-                                                            String subPath6 = String.Concat(pathsplitted101);
+                                                            String subPath1 = String.Concat(pathsplitted101);
 
-                                                            if (File.Exists(sourcePath5 + subPath6) == true && File.Exists(sourcePath5 + subPath5) == false)//CASE USE OLD EXISTING ZIP FILES
+                                                            if (File.Exists(sourcePath + subPath1) == true && File.Exists(sourcePath + subPath) == false)//CASE USE OLD EXISTING ZIP FILES
                                                             {
-                                                                using (ZipFile fmt = new ZipFile(sourcePath5 + subPath6))
+                                                                using (ZipFile fmt = new ZipFile(sourcePath + subPath1))
                                                                 {
                                                                     fmt.Encryption = EncryptionAlgorithm.None;
-                                                                    ExtractZipEntriesInto(fmt, sourcePath5);
+                                                                    ExtractZipEntriesInto(fmt, sourcePath);
                                                                 }
-                                                                File.Delete(sourcePath5 + subPath6);
+                                                                File.Delete(sourcePath + subPath1);
                                                             }
 
-                                                            if (File.Exists(sourcePath5 + subPath5) == true)
+                                                            if (File.Exists(sourcePath + subPath) == true)
                                                             {
-                                                                fs.AddFile(sourcePath5 + subPath5, "");
+                                                                fs.AddFile(sourcePath + subPath, "");
                                                             }
 
                                                         }
@@ -2640,15 +2633,15 @@ namespace DalviVik {
                                                             fsMASTER.PutNextEntry(entry);
                                                             using (FileStream bmct = File.OpenRead(exporteddatapath + MyFinalFileName2[i]))
                                                             {
-                                                                int short1;
+                                                                int readcount;
                                                                 do
                                                                 {
                                                                     // A read returns 0 at end of file, and writing 0
                                                                     // bytes is harmless, so this loop ends cleanly.
-                                                                    short1 = bmct.Read(buffer, 0, buffer.Length);
-                                                                    fsMASTER.Write(buffer, 0, short1);
+                                                                    readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                    fsMASTER.Write(buffer, 0, readcount);
                                                                 }
-                                                                while (short1 > 0);
+                                                                while (readcount > 0);
                                                             }
                                                         }
                                                     }
@@ -2678,7 +2671,7 @@ namespace DalviVik {
                                                                 pathsplitted102[9] = "\\";
                                                                 pathsplitted102[10] = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                                                                 pathsplitted102[11] = "\\";
-                                                                String sourcePath5 = String.Concat(pathsplitted102);
+                                                                String sourcePath = String.Concat(pathsplitted102);
 
                                                                 String[] pathsplitted103 = new string[6];
                                                                 pathsplitted103[0] = dgv_DosyaListesi.Rows[k].Cells["DosyaAdi"].Value.ToString();
@@ -2687,23 +2680,23 @@ namespace DalviVik {
                                                                 pathsplitted103[3] = tm;
                                                                 pathsplitted103[4] = ts;
                                                                 pathsplitted103[5] = ".csv";
-                                                                String subPath5 = String.Concat(pathsplitted103);
+                                                                String subPath = String.Concat(pathsplitted103);
 
-                                                                if (File.Exists(sourcePath5 + subPath5) == true)
+                                                                if (File.Exists(sourcePath + subPath) == true)
                                                                 {
-                                                                    ICSharpCode.SharpZipLib.Zip.ZipEntry entry2 = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(subPath5));
+                                                                    ICSharpCode.SharpZipLib.Zip.ZipEntry entry2 = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(subPath));
                                                                     entry2.DateTime = DateTime.Now;
                                                                     fsMASTER.PutNextEntry(entry2);
 
-                                                                    using (FileStream bmct = File.OpenRead(sourcePath5 + subPath5))
+                                                                    using (FileStream bmct = File.OpenRead(sourcePath + subPath))
                                                                     {
-                                                                        int short2;
+                                                                        int readcount;
                                                                         do
                                                                         {
-                                                                            short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                            fsMASTER.Write(buffer, 0, short2);
+                                                                            readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                            fsMASTER.Write(buffer, 0, readcount);
                                                                         }
-                                                                        while (short2 > 0);
+                                                                        while (readcount > 0);
                                                                     }
                                                                 }
 
@@ -2729,13 +2722,13 @@ namespace DalviVik {
 
                                                             using (FileStream bmct = File.OpenRead(exporteddatapath + destfilename))
                                                             {
-                                                                int short2;
+                                                                int readcount;
                                                                 do
                                                                 {
-                                                                    short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                    fsMASTER.Write(buffer, 0, short2);
+                                                                    readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                    fsMASTER.Write(buffer, 0, readcount);
                                                                 }
-                                                                while (short2 > 0);
+                                                                while (readcount > 0);
                                                             }
                                                         }
                                                     }
@@ -2749,13 +2742,13 @@ namespace DalviVik {
 
                                                         using (FileStream bmct = File.OpenRead(exporteddatapath + destfilename))
                                                         {
-                                                            int short2;
+                                                            int readcount;
                                                             do
                                                             {
-                                                                short2 = bmct.Read(buffer, 0, buffer.Length);
-                                                                fsMASTER.Write(buffer, 0, short2);
+                                                                readcount = bmct.Read(buffer, 0, buffer.Length);
+                                                                fsMASTER.Write(buffer, 0, readcount);
                                                             }
-                                                            while (short2 > 0);
+                                                            while (readcount > 0);
                                                         }
                                                     }
                                                 }
@@ -2835,7 +2828,7 @@ namespace DalviVik {
 
                                         #region SEND WITH SYSTEM.NET
                                         bool addresscorrect = false;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
 
                                         MailMessage mail = null;
                                         String toAddress = tb_SMTPEPostaAdresi.Text;
@@ -2843,7 +2836,7 @@ namespace DalviVik {
                                         if (IsValidEmail(toAddress))
                                         {
                                             from = new MailAddress(toAddress);
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
                                         // The first recipient whose target list holds this unit's
@@ -2944,7 +2937,7 @@ namespace DalviVik {
 
                                         // A valid sender is required. With a valid sender but no
                                         // matching recipient, the unit is still marked as mailed.
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -2955,7 +2948,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                     mail.Dispose();
@@ -2972,15 +2965,15 @@ namespace DalviVik {
                                                     // tries again.
                                                     StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                                     mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                                    mydebug.WriteLine(e.StackTrace.ToString());
+                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                                    mydebug.WriteLine(e.StackTrace);
                                                     mydebug.Close();
 
                                                     STATUSINFO[j] = "5";
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
 
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
                                             }
@@ -2993,7 +2986,7 @@ namespace DalviVik {
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
 
-                                                smtperrorfounded = true;
+                                                mailsent = true;
                                                 WriteStatusInfo(th, tm, ts);
                                             }
                                         }
@@ -3014,7 +3007,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3029,20 +3022,20 @@ namespace DalviVik {
                                         #region SEND WITH MSOUTLOOK
 
                                         bool addresscorrect = false;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
 
                                         String toAddress;
                                         toAddress = tb_SMTPEPostaAdresi.Text;
                                         if (IsValidEmail(toAddress))
                                         {
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
 
                                         Microsoft.Office.Interop.Outlook.Application oApp = null;
                                         oApp = new Microsoft.Office.Interop.Outlook.Application();
                                         Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                        oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                        oNS = oApp.GetNamespace("mapi");
                                         oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                         Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -3057,7 +3050,7 @@ namespace DalviVik {
                                         {
                                             oMsg.HTMLBody = "Yan Hizmetler Kapsamında TEİAŞ Adına Toplanan " + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + " " + ts + "." + tm + "." + th + " Günü " + Units + " Verileri Ektedir. " + ts + "." + tm + "." + th + " Tarihinde Gerçekleşen Toplam Bant-Dışı Sayısı " + bantdisicount.ToString() + " Olmuştur. Bu Mesaj MAESTRO fcmaster Yazılımı Tarafından Otomatik Olarak Hazırlanmış ve Gönderilmiştir. Lütfen Bu Mesaja Yanıt Göndermeyiniz. Herhangi Bir Sorunu Aktarmak İçin MAESTRO Teknik Destek Hattı İle İrtibat Kurunuz.";
                                         }
-                                        Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                        Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
                                         for (int x = 0; x < dgv_EPosta.RowCount; x++)
                                         {
@@ -3080,7 +3073,7 @@ namespace DalviVik {
                                                 toAddress = dgv_EPosta.Rows[x].Cells["EPostaAdresi"].Value.ToString();
                                                 if (IsValidEmail(toAddress))
                                                 {
-                                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                                     oRecip.Resolve();
                                                     addresscorrect = true;
                                                 }
@@ -3106,11 +3099,11 @@ namespace DalviVik {
                                                 // here just after the text.
                                                 int xpos = (oMsg.Body.Length + 1);
                                                 int wypos = 1;
-                                                oMsg.Attachments.Add(fullpathfile, (object)wypos, (object)xpos, displayfilename);
+                                                oMsg.Attachments.Add(fullpathfile, wypos, xpos, displayfilename);
                                             }
                                         }
 
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -3122,7 +3115,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
@@ -3131,7 +3124,7 @@ namespace DalviVik {
                                                     STATUSINFO[j] = "5";
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
 
@@ -3142,7 +3135,7 @@ namespace DalviVik {
                                                 STATUSINFO[j] = "6";
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
-                                                smtperrorfounded = true;
+                                                mailsent = true;
 
                                                 WriteStatusInfo(th, tm, ts);
                                             }
@@ -3161,7 +3154,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3186,20 +3179,20 @@ namespace DalviVik {
                                         #region SEND WITH NET SMTP
 
                                         bool addresscorrect = true;
-                                        bool ipaddrgiven = false;
+                                        bool senderaddrgiven = false;
                                         mail = new MailMessage();
                                         MailSendTo = "";
 
                                         String toAddress = tb_SMTPEPostaAdresi.Text;
                                         if (IsValidEmail(toAddress))
                                         {
-                                            ipaddrgiven = true;
+                                            senderaddrgiven = true;
                                         }
 
                                         NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                         SmtpClient smtpClient1 = new SmtpClient();
-                                        smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                        smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                         smtpClient1.Host = tb_SMTPSunucu.Text;
                                         smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                         smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -3269,7 +3262,7 @@ namespace DalviVik {
                                         mail.IsBodyHtml = true;
                                         mail.DeliveryNotificationOptions = DeliveryNotificationOptions.OnFailure;
                                         if (IsValidEmail(tb_SMTPEPostaAdresi.Text)) { mail.ReplyToList.Add(tb_SMTPEPostaAdresi.Text); }
-                                        if (ipaddrgiven == true)
+                                        if (senderaddrgiven == true)
                                         {
                                             if (addresscorrect == true)
                                             {
@@ -3280,7 +3273,7 @@ namespace DalviVik {
 
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = true;
+                                                    mailsent = true;
 
                                                     WriteStatusInfo(th, tm, ts);
                                                     mail.Dispose();
@@ -3290,14 +3283,14 @@ namespace DalviVik {
                                                     mail.Dispose();
                                                     StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                                     mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                                    mydebug.WriteLine(e.StackTrace.ToString());
+                                                    mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                                    mydebug.WriteLine(e.StackTrace);
                                                     mydebug.Close();
 
                                                     STATUSINFO[j] = "5";
                                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                                     REFRESHPAGE();
-                                                    smtperrorfounded = false;
+                                                    mailsent = false;
                                                     WriteStatusInfo(th, tm, ts);
                                                 }
                                             }
@@ -3307,7 +3300,7 @@ namespace DalviVik {
                                                 STATUSINFO[j] = "6";
                                                 dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                                 REFRESHPAGE();
-                                                smtperrorfounded = true;
+                                                mailsent = true;
 
                                                 WriteStatusInfo(th, tm, ts);
                                             }
@@ -3327,7 +3320,7 @@ namespace DalviVik {
                                             STATUSINFO[j] = "5";
                                             dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Magenta;
                                             REFRESHPAGE();
-                                            smtperrorfounded = false;
+                                            mailsent = false;
                                             WriteStatusInfo(th, tm, ts);
                                         }
 
@@ -3345,7 +3338,7 @@ namespace DalviVik {
                                     STATUSINFO[j] = "6";
                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
                                     REFRESHPAGE();
-                                    smtperrorfounded = true;
+                                    mailsent = true;
 
                                     WriteStatusInfo(th, tm, ts);
                                 }
@@ -3356,11 +3349,11 @@ namespace DalviVik {
                             {
                                 StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                 mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                mydebug.WriteLine(e.StackTrace.ToString());
+                                mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                mydebug.WriteLine(e.StackTrace);
                                 mydebug.Close();
 
-                                if (smtperrorfounded == true)
+                                if (mailsent == true)
                                 {
                                     STATUSINFO[j] = "6";
                                     dgv_Uc.Rows[j].Cells["DownloadStatus1"].Style.BackColor = Color.Lime;
@@ -3405,17 +3398,17 @@ namespace DalviVik {
 
                     Labels = FillLabels(Labels, j);
                     string infotr = Labels;
-                    string path1123 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + _UcKisaAdi[j].InnerText + "\\";
-                    string file1 = _UcKisaAdi[j].InnerText + "_" + th + "_" + tm + "_" + ts + ".zip";
-                    string file2 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\uc_" + infotr + "\\";
-                    string file3 = th + tm + ts + "U" + infotr + ".csv";
-                    string file4 = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
-                    string file5 = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\";
+                    string ttm = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + _UcKisaAdi[j].InnerText + "\\";
+                    string ttmzip = _UcKisaAdi[j].InnerText + "_" + th + "_" + tm + "_" + ts + ".zip";
+                    string exporteddatapath = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\uc_" + infotr + "\\";
+                    string destzipfilecsv = th + tm + ts + "U" + infotr + ".csv";
+                    string ucUzunAdi = dgv_Uc.Rows[j].Cells["UcAdi"].Value.ToString();
+                    string sourcePath = tb_HamVeri.Text + "\\" + th + "\\" + tm + "_" + aylar[Convert.ToInt16(tm) - 1] + "\\" + ts + "\\" + dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString() + "\\";
 
                     myUcKisaAdi = dgv_Uc.Rows[j].Cells["UcKisaAdi"].Value.ToString();
                     FFFEMailActive = Convert.ToBoolean(dgv_Uc.Rows[j].Cells["EMailActive"].Value.ToString());
 
-                    SON_ARSIVLEME(j, file4, infotr.ToString(), path1123, file1, file2, file3, ts, tm, th);
+                    SON_ARSIVLEME(j, ucUzunAdi, infotr, ttm, ttmzip, exporteddatapath, destzipfilecsv, ts, tm, th);
 
                     #region CODE FOR PRIMER CSV FILE COMPRESSING START
 
@@ -3427,15 +3420,15 @@ namespace DalviVik {
 
                         // The report is zipped only once. The original is deleted only after the
                         // zip is saved and both files exist.
-                        if (File.Exists(file2 + cmppath) == true && File.Exists(file2 + zpath + ".zip") == false)
+                        if (File.Exists(exporteddatapath + cmppath) == true && File.Exists(exporteddatapath + zpath + ".zip") == false)
                         {
                             using (ZipFile zip = new ZipFile())
                             {
                                 try
                                 {
                                     zip.Encryption = EncryptionAlgorithm.None;
-                                    zip.AddFile(file2 + cmppath, "");
-                                    zip.Save(file2 + zpath + ".zip");
+                                    zip.AddFile(exporteddatapath + cmppath, "");
+                                    zip.Save(exporteddatapath + zpath + ".zip");
                                     ressrpz = true;
                                 }
                                 catch
@@ -3447,9 +3440,9 @@ namespace DalviVik {
                             }
                             if (ressrpz == true)
                             {
-                                if (File.Exists(file2 + cmppath) == true && File.Exists(file2 + zpath + ".zip") == true)
+                                if (File.Exists(exporteddatapath + cmppath) == true && File.Exists(exporteddatapath + zpath + ".zip") == true)
                                 {
-                                    File.Delete(file2 + cmppath);
+                                    File.Delete(exporteddatapath + cmppath);
                                 }
                             }
 
@@ -3485,15 +3478,15 @@ namespace DalviVik {
 
                                     bool ressrpz = false;
 
-                                    if (File.Exists(file5 + btnclonepointcsv) == true && File.Exists(file5 + btnclonepath + ".zip") == false)
+                                    if (File.Exists(sourcePath + btnclonepointcsv) == true && File.Exists(sourcePath + btnclonepath + ".zip") == false)
                                     {
                                         using (ZipFile zip = new ZipFile())
                                         {
                                             try
                                             {
                                                 zip.Encryption = EncryptionAlgorithm.None;
-                                                zip.AddFile(file5 + btnclonepointcsv, "");
-                                                zip.Save(file5 + btnclonepath + ".zip");
+                                                zip.AddFile(sourcePath + btnclonepointcsv, "");
+                                                zip.Save(sourcePath + btnclonepath + ".zip");
                                                 ressrpz = true;
                                             }
                                             catch
@@ -3505,9 +3498,9 @@ namespace DalviVik {
                                         }
                                         if (ressrpz == true)
                                         {
-                                            if (File.Exists(file5 + btnclonepointcsv) == true && File.Exists(file5 + btnclonepath + ".zip") == true)
+                                            if (File.Exists(sourcePath + btnclonepointcsv) == true && File.Exists(sourcePath + btnclonepath + ".zip") == true)
                                             {
-                                                File.Delete(file5 + btnclonepointcsv);
+                                                File.Delete(sourcePath + btnclonepointcsv);
                                             }
                                         }
 
@@ -3543,28 +3536,28 @@ namespace DalviVik {
 
                     DateTime currentdatetimeup = DateTime.Now;
                     DateTime currentdatetimedown = ReadKullanimUyariInfo();
-                    System.TimeSpan diffResult1 = currentdatetimeup - currentdatetimedown;
+                    System.TimeSpan diffResult = currentdatetimeup - currentdatetimedown;
                     // The usage report is sent at most once every 30 days. A successful send
                     // records the time, and a failure resets it.
-                    if (diffResult1.Days >= 30)
+                    if (diffResult.Days >= 30)
                     {
 
                         try
                         {
 
                             InternetCl icl = new InternetCl();
-                            String ipGet2 = "";
+                            String ipGet = "";
 
                             try
                             {
-                                ipGet2 = icl.GetRealIPAddress(cb_Proxy.Checked, tb_proxy.Text, tb_uname.Text, tb_sifre.Text) + " (Dış IP)";
+                                ipGet = icl.GetRealIPAddress(cb_Proxy.Checked, tb_proxy.Text, tb_uname.Text, tb_sifre.Text) + " (Dış IP)";
                             }
                             catch
                             {
-                                ipGet2 = tb_IP.Text + " (İç IP)";
+                                ipGet = tb_IP.Text + " (İç IP)";
                             }
 
-                            String ipGetReport = "<b>IP ADRESİ:</b> " + ipGet2 + "<br>";
+                            String ipGetReport = "<b>IP ADRESİ:</b> " + ipGet + "<br>";
 
                             String ucClient = "<b>UÇ BİLGİLERİ:</b> ";
                             String varClient = "<b>VERİ TÜRÜ BİLGİLERİ:</b> ";
@@ -3598,21 +3591,21 @@ namespace DalviVik {
                             // This builds the path of the logger settings in the sibling folder of
                             // CurrentDir: "C:\a\b" becomes "C:\a\MAESTROlogger\MAESTROlogger.xml".
                             string[] myPurePath = strisl1.SplitByString(CurrentDir, "\\");
-                            string myFinalPath22 = "";
+                            string myFinalPath = "";
                             for (int i = 0; i < myPurePath.Length - 1; i++)
                             {
-                                myFinalPath22 = myFinalPath22 + myPurePath[i] + "\\";
+                                myFinalPath = myFinalPath + myPurePath[i] + "\\";
                             }
-                            myFinalPath22 = myFinalPath22 + "MAESTROlogger\\MAESTROlogger.xml";
+                            myFinalPath = myFinalPath + "MAESTROlogger\\MAESTROlogger.xml";
 
                             String loggerpath = CurrentDir + "\\DalviVik.xml";
                             String loggerpath2 = CurrentDir + "\\MAESTROlogger.xml";
-                            String loggerpath4 = CurrentDir + "\\MAESTROpack.zip";
+                            String packpath = CurrentDir + "\\MAESTROpack.zip";
                             try
                             {
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    File.Delete(loggerpath4);
+                                    File.Delete(packpath);
                                 }
                                 Thread.Sleep(500);
 
@@ -3622,9 +3615,9 @@ namespace DalviVik {
                                     {
                                         zip.Encryption = EncryptionAlgorithm.None;
 
-                                        if (File.Exists(myFinalPath22) == true)
+                                        if (File.Exists(myFinalPath) == true)
                                         {
-                                            zip.AddFile(myFinalPath22, "");
+                                            zip.AddFile(myFinalPath, "");
                                         }
                                         else if (File.Exists(loggerpath2) == true)
                                         {
@@ -3635,10 +3628,10 @@ namespace DalviVik {
                                         {
                                             zip.AddFile(loggerpath, "");
                                         }
-                                        zip.Save(loggerpath4);
+                                        zip.Save(packpath);
                                         zip.Dispose();
                                     }
-                                    catch { zip.Save(loggerpath4); zip.Dispose(); }
+                                    catch { zip.Save(packpath); zip.Dispose(); }
                                     Thread.Sleep(500);
                                 }
                             }
@@ -3678,10 +3671,10 @@ namespace DalviVik {
                                 mail.BodyEncoding = UTF8Encoding.UTF8;
                                 mail.IsBodyHtml = true;
 
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
 
-                                    System.Net.Mail.Attachment fmttoolsattachment = new System.Net.Mail.Attachment(loggerpath4);
+                                    System.Net.Mail.Attachment fmttoolsattachment = new System.Net.Mail.Attachment(packpath);
                                     if (fmttoolsattachment != null)
                                     {
                                         mail.Attachments.Add(fmttoolsattachment);
@@ -3715,8 +3708,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3743,7 +3736,7 @@ namespace DalviVik {
                                 Microsoft.Office.Interop.Outlook.Application oApp = null;
                                 oApp = new Microsoft.Office.Interop.Outlook.Application();
                                 Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                oNS = oApp.GetNamespace("mapi");
                                 oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                 Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -3751,27 +3744,27 @@ namespace DalviVik {
                                 oMsg.Subject = "MAESTRO Kullanım Periyodik Denetim Raporu";
                                 oMsg.HTMLBody = TOTALCLIENT;
 
-                                Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
                                 String toAddress = "admin@mail.example";
-                                Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress);
                                 oRecip.Resolve();
 
                                 toAddress = "backup@mail.example";
-                                Microsoft.Office.Interop.Outlook.Recipient oRecip2 = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress);
+                                Microsoft.Office.Interop.Outlook.Recipient oRecip2 = oRecips.Add(toAddress);
                                 oRecip2.Resolve();
                                 addresscorrect = true;
 
 
                                 oMsg.BodyFormat = Microsoft.Office.Interop.Outlook.OlBodyFormat.olFormatHTML;
 
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    String fullpathfile = loggerpath4;
-                                    String displayfilename = loggerpath4;
+                                    String fullpathfile = packpath;
+                                    String displayfilename = packpath;
                                     int xposx = (oMsg.Body.Length + 1);
                                     int wyposx = 1;
-                                    oMsg.Attachments.Add(fullpathfile, (object)wyposx, (object)xposx, displayfilename);
+                                    oMsg.Attachments.Add(fullpathfile, wyposx, xposx, displayfilename);
                                 }
 
                                 if (addresscorrect == true)
@@ -3786,8 +3779,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3821,7 +3814,7 @@ namespace DalviVik {
                                 NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                 SmtpClient smtpClient1 = new SmtpClient();
-                                smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                 smtpClient1.Host = tb_SMTPSunucu.Text;
                                 smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                 smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
@@ -3849,9 +3842,9 @@ namespace DalviVik {
                                 mail.To.Add(toAddress2);
                                 mail.Subject = subject1;
                                 mail.Body = body1;
-                                if (File.Exists(loggerpath4) == true)
+                                if (File.Exists(packpath) == true)
                                 {
-                                    mail.Attachments.Add(new System.Net.Mail.Attachment(loggerpath4));
+                                    mail.Attachments.Add(new System.Net.Mail.Attachment(packpath));
 
                                 }
                                 mail.IsBodyHtml = true;
@@ -3868,8 +3861,8 @@ namespace DalviVik {
                                     {
                                         StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                                         mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                                        mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                                        mydebug.WriteLine(e.StackTrace.ToString());
+                                        mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                                        mydebug.WriteLine(e.StackTrace);
                                         mydebug.Close();
 
                                         ResetKullanimUyariInfo();
@@ -3887,8 +3880,8 @@ namespace DalviVik {
                         {
                             StreamWriter mydebug = new StreamWriter("DalviVikHR.txt", true, IOEnc);
                             mydebug.WriteLine("E-Mail Exception Yakalandı!...");
-                            mydebug.WriteLine(DateTime.Now + " " + e.Message.ToString());
-                            mydebug.WriteLine(e.StackTrace.ToString());
+                            mydebug.WriteLine(DateTime.Now + " " + e.Message);
+                            mydebug.WriteLine(e.StackTrace);
                             mydebug.Close();
                         }
 
@@ -3965,7 +3958,7 @@ namespace DalviVik {
                                     StatusMessage2 = StatusMessage2 + toAddress1;
                                 }
 
-                                toAddress1 = tb_IKYoneticiAdresi1.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi1.Text;
                                 MailAddress to = new MailAddress("admin@mail.example");
                                 if (IsValidEmail(toAddress1))
                                 {
@@ -3976,7 +3969,7 @@ namespace DalviVik {
 
                                 MailMessage mail1 = new MailMessage(from, to);
 
-                                toAddress1 = tb_IKYoneticiAdresi2.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi2.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
                                     mail1.CC.Add(toAddress1);
@@ -4044,7 +4037,7 @@ namespace DalviVik {
                                 Microsoft.Office.Interop.Outlook.Application oApp;
                                 oApp = new Microsoft.Office.Interop.Outlook.Application();
                                 Microsoft.Office.Interop.Outlook.NameSpace oNS;
-                                oNS = (Microsoft.Office.Interop.Outlook.NameSpace)oApp.GetNamespace("mapi");
+                                oNS = oApp.GetNamespace("mapi");
                                 oNS.Logon(Missing.Value, Missing.Value, true, true);
 
                                 Microsoft.Office.Interop.Outlook.MailItem oMsg = (Microsoft.Office.Interop.Outlook.MailItem)oApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
@@ -4052,20 +4045,20 @@ namespace DalviVik {
                                 oMsg.Subject = "MAESTRO Günlük Durum Raporu...Lütfen İnceleyiniz...";
                                 oMsg.HTMLBody = currentperiodmessage;
 
-                                Microsoft.Office.Interop.Outlook.Recipients oRecips = (Microsoft.Office.Interop.Outlook.Recipients)oMsg.Recipients;
+                                Microsoft.Office.Interop.Outlook.Recipients oRecips = oMsg.Recipients;
 
-                                toAddress1 = tb_IKYoneticiAdresi1.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi1.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
-                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress1);
+                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress1);
                                     oRecip.Resolve();
                                     MailSendTo2 = MailSendTo2 + toAddress1 + ",";
                                 }
 
-                                toAddress1 = tb_IKYoneticiAdresi2.Text.ToString();
+                                toAddress1 = tb_IKYoneticiAdresi2.Text;
                                 if (IsValidEmail(toAddress1))
                                 {
-                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = (Microsoft.Office.Interop.Outlook.Recipient)oRecips.Add(toAddress1);
+                                    Microsoft.Office.Interop.Outlook.Recipient oRecip = oRecips.Add(toAddress1);
                                     oRecip.Resolve();
                                     MailSendTo2 = MailSendTo2 + toAddress1 + ",";
                                 }
@@ -4123,7 +4116,7 @@ namespace DalviVik {
                                 NetworkCredential mySmtpAuth = new NetworkCredential(tb_SMTPKullanici.Text, tb_SMTPSifre.Text);
 
                                 SmtpClient smtpClient1 = new SmtpClient();
-                                smtpClient1.Port = (int)Convert.ToInt16(tb_SMTPPort.Text);
+                                smtpClient1.Port = Convert.ToInt16(tb_SMTPPort.Text);
                                 smtpClient1.Host = tb_SMTPSunucu.Text;
                                 smtpClient1.EnableSsl = cb_SMTPSSLKullan.Checked;
                                 smtpClient1.DeliveryMethod = SmtpDeliveryMethod.Network;
