@@ -511,7 +511,6 @@ namespace DalviVik
                             double vfwq = 0.0;
                             vfwq = FillDataTableCloud(calismacount, activedate, filterFET, Rapor24Ekle, DataDilute, CorrAktif, CorrValue, FFFRMEmul, FFFRMEmulValue, calismaAVG, deger, FFFKG);
                             TeiasData1.AcceptChanges();
-                            // --------------------------------[STEP 5]
 
                             string teiasisthedata = "";
                             // The grade bands are ≥98, ≥95, ≥90, ≥70, ≥50, then failure. A score
@@ -532,7 +531,6 @@ namespace DalviVik
                             progressBar1.Value = 20;
                             progressBar1.Refresh();
 
-                            // --------------------------------[STEP 6]
                             tableRef = "TeiasDataTable5";
                             DataTable dt5 = MakeTableWithAutoIncrement4(tableRef);
                             object[] T5Items = new object[15];
@@ -585,17 +583,14 @@ namespace DalviVik
                             progressBar1.Value = 30;
                             progressBar1.Refresh();
 
-                            // --------------------------------[STEP 7]
                             reportViewer5.ProcessingMode = ProcessingMode.Local;
                             for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer5.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                             reportViewer5.RefreshReport();
 
-                            // --------------------------------[STEP 8]
                             reportViewer6.ProcessingMode = ProcessingMode.Local;
                             for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer6.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                             reportViewer6.RefreshReport();
 
-                            // --------------------------------[BONUS STEP]
                             reportViewer7.ProcessingMode = ProcessingMode.Local;
                             for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer7.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                             reportViewer7.RefreshReport();
@@ -624,7 +619,6 @@ namespace DalviVik
 
                             TeiasData1.AcceptChanges();
 
-                            // --------------------------------[STEP 6]
                             tableRef = "TeiasDataTable5";
                             DataTable dt5 = MakeTableWithAutoIncrement4(tableRef);
                             object[] T5Items = new object[15];
@@ -650,7 +644,6 @@ namespace DalviVik
 
                             TeiasData1.AcceptChanges();
 
-                            // --------------------------------[BONUS STEP]
                             reportViewer7.ProcessingMode = ProcessingMode.Local;
                             for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer7.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                             reportViewer7.RefreshReport();
@@ -666,7 +659,6 @@ namespace DalviVik
                     }
                     else
                     {
-                        // --------------------------------[STEP 7]
                         if (analizcount >= 2) { k = 2; }
                         if (analizcount == 1) { k = 1; }
                         FillDataTable(0, k, activedate);
@@ -675,7 +667,6 @@ namespace DalviVik
                         for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer1.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                         reportViewer1.RefreshReport();
 
-                        // --------------------------------[STEP 8]
                         reportViewer2.ProcessingMode = ProcessingMode.Local;
                         for (int i = 0; i < TeiasData1.Tables.Count; i++) { reportViewer2.LocalReport.DataSources.Add(GetMyDataTable(i)); }
                         reportViewer2.RefreshReport();
