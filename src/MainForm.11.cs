@@ -49,7 +49,7 @@ namespace DalviVik
 
 
         ///---------- DoPrimerAnaliz
-        private bool DoPrimerAnaliz(bool UcAktifCheck, int ucid, string originpath, string AnalizInputFile, string AnalizOutputFile, string splitdata2, string splitdata1, string splitdata0, string UcUzunAdi, string unitestrlabel, bool CorrAuto, double CorrValue, string[] BUFFERB1, string[] BUFFERB2, string FFFKG, bool CorrAktif, bool Rapor24Ekle, string activedate, int DataDilute, string RaporTuru, string dfw, int MWsetColin, int MWrealColin, int SpeedDroopColin, int ReserveMarginColin, int PFCOColin, int MCBColin, int ISLMODColin, int OLUBANTColin, int FREKANSColin, int MWsetColout, int MWrealColout, int SpeedDroopColout, int ReserveMarginColout, int PFCOColout, int MCBColout, int ISLMODColout, int OLUBANTColout, int FREKANSColout, int headercount)
+        private bool DoPrimerAnaliz(bool UcAktifCheck, int ucid, string originpath, string AnalizInputFile, string AnalizOutputFile, string splitdata2, string splitdata1, string splitdata0, string UcUzunAdi, string unitestrlabel, bool CorrAuto, double CorrValue, string[] BUFFERB1, string[] BUFFERB2, string FFFKG, bool CorrAktif, bool Rapor24Ekle, string activedate, int DataDilute, string RaporTuru, string dayofweek, int MWsetColin, int MWrealColin, int SpeedDroopColin, int ReserveMarginColin, int PFCOColin, int MCBColin, int ISLMODColin, int OLUBANTColin, int FREKANSColin, int MWsetColout, int MWrealColout, int SpeedDroopColout, int ReserveMarginColout, int PFCOColout, int MCBColout, int ISLMODColout, int OLUBANTColout, int FREKANSColout, int headercount)
         {
             // Returns true only when the unit is active, its status is 3 and the input file exists
             // and was processed to the end. Status is set to 4 on success; a missing file sets
@@ -92,11 +92,11 @@ namespace DalviVik
                     }
 
                     calismacount = 0;
-                    double bantdisiAVG = 0;
+                    double calismaMWrealAVG = 0;
                     double calismaAVG = 0;
-                    int calismacount2 = 0;
+                    int corrcount = 0;
                     int pfcocount = 0;
-                    double calismaAVG1 = 0;
+                    double corrsum = 0;
                     double calismaaRM = 0;
                     StreamReader sr1 = new StreamReader(originpath + AnalizInputFile, IOEnc);
                     // The loop runs headercount + 1 times, so the header lines and one more line
@@ -124,7 +124,7 @@ namespace DalviVik
                         // The auto correction offset is the mean of actual minus set power over
                         // rows with output above 5 MW. For example, rows 102-100 and 104-100 give
                         // a CorrValue of 3.
-                        if (CorrAuto && col4[iline] > 5.0) { calismaAVG1 += col4[iline] - col3[iline]; calismacount2++; }
+                        if (CorrAuto && col4[iline] > 5.0) { corrsum += col4[iline] - col3[iline]; corrcount++; }
 
                         // The speed droop value starts from the emulated setting and is raised
                         // only by larger logged values, so the final deger is the maximum seen. It
@@ -235,11 +235,11 @@ namespace DalviVik
                         // at least three entries.
                         for (int jual = 0; jual < 3; jual++)
                         {
-                            string[] strisl2 = strisl1.SplitByString(BUFFERB1[jual], ":");
-                            string[] strisl3 = strisl1.SplitByString(BUFFERB2[jual], ":");
+                            string[] starthms = strisl1.SplitByString(BUFFERB1[jual], ":");
+                            string[] endhms = strisl1.SplitByString(BUFFERB2[jual], ":");
 
-                            transientstart[analizcount] = Convert.ToInt32(strisl2[0]) * 60 * 60 + Convert.ToInt32(strisl2[1]) * 60 + Convert.ToInt32(strisl2[2]);
-                            transientend[analizcount] = Convert.ToInt32(strisl3[0]) * 60 * 60 + Convert.ToInt32(strisl3[1]) * 60 + Convert.ToInt32(strisl3[2]);
+                            transientstart[analizcount] = Convert.ToInt32(starthms[0]) * 60 * 60 + Convert.ToInt32(starthms[1]) * 60 + Convert.ToInt32(starthms[2]);
+                            transientend[analizcount] = Convert.ToInt32(endhms[0]) * 60 * 60 + Convert.ToInt32(endhms[1]) * 60 + Convert.ToInt32(endhms[2]);
 
                             int analizstartbuffer = transientstart[analizcount] - 300;
                             if (analizstartbuffer < 0) { analizstartbuffer = 0; }
@@ -289,7 +289,7 @@ namespace DalviVik
 
                     // The automatic correction overrides the CorrValue passed in, but only when at
                     // least one row exceeded 5 MW.
-                    if (CorrAuto && calismacount2 > 0) { CorrValue = calismaAVG1 / calismacount2; }
+                    if (CorrAuto && corrcount > 0) { CorrValue = corrsum / corrcount; }
 
                     analizcountRESET = false;
 
@@ -300,9 +300,9 @@ namespace DalviVik
                     int k = 0;
                     int dtime = 0;
                     calismaAVG = 0;
-                    bantdisiAVG = 0;
+                    calismaMWrealAVG = 0;
                     calismaaRM = 0;
-                    int calismacount3 = 0;
+                    int calismasamples = 0;
                     // Averages of set power, actual power and reserve margin span every row of
                     // every running period. dtime adds end minus start per period, so it is one
                     // second short per period.
@@ -312,14 +312,14 @@ namespace DalviVik
                         for (int i = calismastart[z]; i < calismaend[z] + 1; i++)
                         {
                             calismaAVG += col3[i];
-                            bantdisiAVG += col4[i];
+                            calismaMWrealAVG += col4[i];
                             calismaaRM += col6[i];
-                            calismacount3++;
+                            calismasamples++;
                         }
                     }
-                    if (calismacount3 > 0) { calismaAVG /= calismacount3; }
-                    if (calismacount3 > 0) { bantdisiAVG /= calismacount3; }
-                    if (calismacount3 > 0) { calismaaRM /= calismacount3; }
+                    if (calismasamples > 0) { calismaAVG /= calismasamples; }
+                    if (calismasamples > 0) { calismaMWrealAVG /= calismasamples; }
+                    if (calismasamples > 0) { calismaaRM /= calismasamples; }
 
                     // Normalised output may not exceed the rated value plus 5%; for example, an
                     // FFFKG of 200 gives a cap of 210.
@@ -489,15 +489,15 @@ namespace DalviVik
                     TItems[1] = unitestrlabel;
                     TItems[2] = FFFKG;
                     // splitdata1 is a month number from 1 to 12, used as an index into aylar2.
-                    TItems[3] = splitdata0 + "." + aylar2[Convert.ToInt16(splitdata1) - 1] + "." + splitdata2 + " " + dfw;
+                    TItems[3] = splitdata0 + "." + aylar2[Convert.ToInt16(splitdata1) - 1] + "." + splitdata2 + " " + dayofweek;
                     TItems[4] = bantdisicount.ToString();
                     // The page header carries the first event number shown on this page, 1-based.
                     TItems[5] = (g + 1).ToString();
                     TItems[6] = reportno.ToString();
-                    DataRow drow1 = dt.NewRow();
-                    drow1.ItemArray = TItems;
-                    dt.Rows.Add(drow1);
-                    TeiasData1.Tables[tableRef].ImportRow(drow1);
+                    DataRow headerrow = dt.NewRow();
+                    headerrow.ItemArray = TItems;
+                    dt.Rows.Add(headerrow);
+                    TeiasData1.Tables[tableRef].ImportRow(headerrow);
                     progressBar1.Value = 10;
                     progressBar1.Refresh();
 
@@ -508,75 +508,75 @@ namespace DalviVik
                         {
                             FillDataTableFull(activedate, DataDilute);
 
-                            double vfwq = 0.0;
-                            vfwq = FillDataTableCloud(calismacount, activedate, filterFET, Rapor24Ekle, DataDilute, CorrAktif, CorrValue, FFFRMEmul, FFFRMEmulValue, calismaAVG, deger, FFFKG);
+                            double scorepct = 0.0;
+                            scorepct = FillDataTableCloud(calismacount, activedate, filterFET, Rapor24Ekle, DataDilute, CorrAktif, CorrValue, FFFRMEmul, FFFRMEmulValue, calismaAVG, deger, FFFKG);
                             TeiasData1.AcceptChanges();
 
-                            string teiasisthedata = "";
+                            string gradetext = "";
                             // The grade bands are ≥98, ≥95, ≥90, ≥70, ≥50, then failure. A score
                             // of 0 or below, or the detailed analysis flag being off, gives an
                             // out-of-evaluation label.
-                            if (FFFDetayliAnalizBool && vfwq > 0.0)
+                            if (FFFDetayliAnalizBool && scorepct > 0.0)
                             {
-                                if (vfwq >= 98.0) { teiasisthedata = "MÜKEMMEL (%" + Convert.ToString(vfwq) + ")"; }
-                                else if (vfwq >= 95.0 && vfwq < 98.0) { teiasisthedata = "ÇOK İYİ (%" + Convert.ToString(vfwq) + ")"; }
-                                else if (vfwq >= 90.0 && vfwq < 95.0) { teiasisthedata = "İYİ (%" + Convert.ToString(vfwq) + ")"; }
-                                else if (vfwq >= 70.0 && vfwq < 90.0) { teiasisthedata = "NORMAL (%" + Convert.ToString(vfwq) + ")"; }
-                                else if (vfwq >= 50.0 && vfwq < 70.0) { teiasisthedata = "VASAT (%" + Convert.ToString(vfwq) + ")"; }
-                                else { teiasisthedata = "BAŞARISIZ (%" + Convert.ToString(vfwq) + ")"; }
+                                if (scorepct >= 98.0) { gradetext = "MÜKEMMEL (%" + Convert.ToString(scorepct) + ")"; }
+                                else if (scorepct >= 95.0 && scorepct < 98.0) { gradetext = "ÇOK İYİ (%" + Convert.ToString(scorepct) + ")"; }
+                                else if (scorepct >= 90.0 && scorepct < 95.0) { gradetext = "İYİ (%" + Convert.ToString(scorepct) + ")"; }
+                                else if (scorepct >= 70.0 && scorepct < 90.0) { gradetext = "NORMAL (%" + Convert.ToString(scorepct) + ")"; }
+                                else if (scorepct >= 50.0 && scorepct < 70.0) { gradetext = "VASAT (%" + Convert.ToString(scorepct) + ")"; }
+                                else { gradetext = "BAŞARISIZ (%" + Convert.ToString(scorepct) + ")"; }
 
                             }
-                            else { teiasisthedata = "DEĞERLENDİRME DIŞI"; }
+                            else { gradetext = "DEĞERLENDİRME DIŞI"; }
 
                             progressBar1.Value = 20;
                             progressBar1.Refresh();
 
                             tableRef = "TeiasDataTable5";
-                            DataTable dt5 = MakeTableWithAutoIncrement4(tableRef);
-                            object[] T5Items = new object[15];
-                            T5Items[0] = dtime_str;
-                            T5Items[1] = SetMedianY1;
-                            T5Items[2] = SetX1;
-                            T5Items[3] = SetUpperY1;
-                            T5Items[4] = SetLowerY1;
-                            T5Items[5] = deger;
-                            T5Items[6] = filterFET;
-                            T5Items[7] = teiasisthedata;
-                            T5Items[8] = Convert.ToString(RoundDownDigits(coefficientA, 3));
-                            T5Items[9] = Convert.ToString(RoundDownDigits(coefficientB, 3));
-                            T5Items[10] = FFFRMEmul;
-                            if (FFFRMEmul == "% KG" || FFFRMEmul == "% KG PU" || FFFRMEmul == "% Ort RM" || FFFRMEmul == "Regresyon" || FFFRMEmul == "Makas") { T5Items[11] = "% " + FFFRMEmulValue; }
-                            else { T5Items[11] = FFFRMEmulValue + " MW"; }
-                            if (FFFDataNormalization) { T5Items[12] = "EVET"; } else { T5Items[12] = "HAYIR"; }
-                            if (CorrAktif) { T5Items[13] = "EVET"; } else { T5Items[13] = "HAYIR"; }
-                            T5Items[14] = diftime_str;
-                            DataRow drow5 = dt5.NewRow();
-                            drow5.ItemArray = T5Items;
-                            dt5.Rows.Add(drow5);
-                            TeiasData1.Tables[tableRef].ImportRow(drow5);
+                            DataTable resulttable = MakeTableWithAutoIncrement4(tableRef);
+                            object[] resultitems = new object[15];
+                            resultitems[0] = dtime_str;
+                            resultitems[1] = SetMedianY1;
+                            resultitems[2] = SetX1;
+                            resultitems[3] = SetUpperY1;
+                            resultitems[4] = SetLowerY1;
+                            resultitems[5] = deger;
+                            resultitems[6] = filterFET;
+                            resultitems[7] = gradetext;
+                            resultitems[8] = Convert.ToString(RoundDownDigits(coefficientA, 3));
+                            resultitems[9] = Convert.ToString(RoundDownDigits(coefficientB, 3));
+                            resultitems[10] = FFFRMEmul;
+                            if (FFFRMEmul == "% KG" || FFFRMEmul == "% KG PU" || FFFRMEmul == "% Ort RM" || FFFRMEmul == "Regresyon" || FFFRMEmul == "Makas") { resultitems[11] = "% " + FFFRMEmulValue; }
+                            else { resultitems[11] = FFFRMEmulValue + " MW"; }
+                            if (FFFDataNormalization) { resultitems[12] = "EVET"; } else { resultitems[12] = "HAYIR"; }
+                            if (CorrAktif) { resultitems[13] = "EVET"; } else { resultitems[13] = "HAYIR"; }
+                            resultitems[14] = diftime_str;
+                            DataRow resultrow = resulttable.NewRow();
+                            resultrow.ItemArray = resultitems;
+                            resulttable.Rows.Add(resultrow);
+                            TeiasData1.Tables[tableRef].ImportRow(resultrow);
 
                             // The second row repeats the first but uses the second fit set and the
                             // raw score instead of the grade, and leaves field 14 unset.
-                            dt5 = MakeTableWithAutoIncrement4(tableRef);
-                            T5Items[0] = dtime_str;
-                            T5Items[1] = SetMedianY2;
-                            T5Items[2] = SetX2;
-                            T5Items[3] = SetUpperY2;
-                            T5Items[4] = SetLowerY2;
-                            T5Items[5] = deger;
-                            T5Items[6] = filterFET;
-                            T5Items[7] = Convert.ToString(vfwq);
-                            T5Items[8] = Convert.ToString(RoundDownDigits(coefficientA, 3));
-                            T5Items[9] = Convert.ToString(RoundDownDigits(coefficientB, 3));
-                            T5Items[10] = FFFRMEmul;
-                            if (FFFRMEmul == "% KG" || FFFRMEmul == "% KG PU" || FFFRMEmul == "% Ort RM" || FFFRMEmul == "Regresyon" || FFFRMEmul == "Makas") { T5Items[11] = "% " + FFFRMEmulValue; }
-                            else { T5Items[11] = FFFRMEmulValue + " MW"; }
-                            if (FFFDataNormalization) { T5Items[12] = "EVET"; } else { T5Items[12] = "HAYIR"; }
-                            if (CorrAktif) { T5Items[13] = "EVET"; } else { T5Items[13] = "HAYIR"; }
-                            drow5 = dt5.NewRow();
-                            drow5.ItemArray = T5Items;
-                            dt5.Rows.Add(drow5);
-                            TeiasData1.Tables[tableRef].ImportRow(drow5);
+                            resulttable = MakeTableWithAutoIncrement4(tableRef);
+                            resultitems[0] = dtime_str;
+                            resultitems[1] = SetMedianY2;
+                            resultitems[2] = SetX2;
+                            resultitems[3] = SetUpperY2;
+                            resultitems[4] = SetLowerY2;
+                            resultitems[5] = deger;
+                            resultitems[6] = filterFET;
+                            resultitems[7] = Convert.ToString(scorepct);
+                            resultitems[8] = Convert.ToString(RoundDownDigits(coefficientA, 3));
+                            resultitems[9] = Convert.ToString(RoundDownDigits(coefficientB, 3));
+                            resultitems[10] = FFFRMEmul;
+                            if (FFFRMEmul == "% KG" || FFFRMEmul == "% KG PU" || FFFRMEmul == "% Ort RM" || FFFRMEmul == "Regresyon" || FFFRMEmul == "Makas") { resultitems[11] = "% " + FFFRMEmulValue; }
+                            else { resultitems[11] = FFFRMEmulValue + " MW"; }
+                            if (FFFDataNormalization) { resultitems[12] = "EVET"; } else { resultitems[12] = "HAYIR"; }
+                            if (CorrAktif) { resultitems[13] = "EVET"; } else { resultitems[13] = "HAYIR"; }
+                            resultrow = resulttable.NewRow();
+                            resultrow.ItemArray = resultitems;
+                            resulttable.Rows.Add(resultrow);
+                            TeiasData1.Tables[tableRef].ImportRow(resultrow);
 
                             TeiasData1.AcceptChanges();
 
@@ -600,7 +600,7 @@ namespace DalviVik
                             Thread.Sleep(1000);
                             // A negative score always prints the reduced report. Otherwise each
                             // richer layout is tried, falling back to the next if saving throws.
-                            if (vfwq < 0.0) { saveRptAs(RaporTuru, reportViewer7, originpath + reportno.ToString() + "_" + AnalizOutputFile); }
+                            if (scorepct < 0.0) { saveRptAs(RaporTuru, reportViewer7, originpath + reportno.ToString() + "_" + AnalizOutputFile); }
                             else
                             {
                                 try { saveRptAs(RaporTuru, reportViewer5, originpath + reportno.ToString() + "_" + AnalizOutputFile); }
@@ -620,27 +620,27 @@ namespace DalviVik
                             TeiasData1.AcceptChanges();
 
                             tableRef = "TeiasDataTable5";
-                            DataTable dt5 = MakeTableWithAutoIncrement4(tableRef);
-                            object[] T5Items = new object[15];
-                            T5Items[0] = dtime_str;
-                            T5Items[1] = SetMedianY1;
-                            T5Items[2] = SetX1;
-                            T5Items[3] = SetUpperY1;
-                            T5Items[4] = SetLowerY1;
-                            T5Items[5] = deger;
-                            T5Items[6] = filterFET;
-                            T5Items[7] = "";
-                            T5Items[8] = "";
-                            T5Items[9] = "";
-                            T5Items[10] = "";
-                            T5Items[11] = "";
-                            T5Items[12] = "";
-                            T5Items[13] = "";
-                            T5Items[14] = diftime_str;
-                            DataRow drow5 = dt5.NewRow();
-                            drow5.ItemArray = T5Items;
-                            dt5.Rows.Add(drow5);
-                            TeiasData1.Tables[tableRef].ImportRow(drow5);
+                            DataTable resulttable = MakeTableWithAutoIncrement4(tableRef);
+                            object[] resultitems = new object[15];
+                            resultitems[0] = dtime_str;
+                            resultitems[1] = SetMedianY1;
+                            resultitems[2] = SetX1;
+                            resultitems[3] = SetUpperY1;
+                            resultitems[4] = SetLowerY1;
+                            resultitems[5] = deger;
+                            resultitems[6] = filterFET;
+                            resultitems[7] = "";
+                            resultitems[8] = "";
+                            resultitems[9] = "";
+                            resultitems[10] = "";
+                            resultitems[11] = "";
+                            resultitems[12] = "";
+                            resultitems[13] = "";
+                            resultitems[14] = diftime_str;
+                            DataRow resultrow = resulttable.NewRow();
+                            resultrow.ItemArray = resultitems;
+                            resulttable.Rows.Add(resultrow);
+                            TeiasData1.Tables[tableRef].ImportRow(resultrow);
 
                             TeiasData1.AcceptChanges();
 
@@ -704,14 +704,14 @@ namespace DalviVik
                             TItems[0] = UcUzunAdi;
                             TItems[1] = unitestrlabel;
                             TItems[2] = FFFKG;
-                            TItems[3] = splitdata0 + "." + aylar2[Convert.ToInt16(splitdata1) - 1] + "." + splitdata2 + " " + dfw;
+                            TItems[3] = splitdata0 + "." + aylar2[Convert.ToInt16(splitdata1) - 1] + "." + splitdata2 + " " + dayofweek;
                             TItems[4] = bantdisicount.ToString();
                             TItems[5] = (g + 1).ToString();
                             TItems[6] = reportno.ToString();
-                            drow1 = dt.NewRow();
-                            drow1.ItemArray = TItems;
-                            dt.Rows.Add(drow1);
-                            TeiasData1.Tables[tableRef].ImportRow(drow1);
+                            headerrow = dt.NewRow();
+                            headerrow.ItemArray = TItems;
+                            dt.Rows.Add(headerrow);
+                            TeiasData1.Tables[tableRef].ImportRow(headerrow);
 
                             // The g == 0 branch runs only when the 24-hour report was used; the
                             // first page then shows events from 0.
