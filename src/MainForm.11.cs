@@ -508,8 +508,7 @@ namespace DalviVik
                         {
                             FillDataTableFull(activedate, DataDilute);
 
-                            double scorepct = 0.0;
-                            scorepct = FillDataTableCloud(calismacount, activedate, filterFET, Rapor24Ekle, DataDilute, CorrAktif, CorrValue, FFFRMEmul, FFFRMEmulValue, calismaAVG, deger, FFFKG);
+                            double scorepct = FillDataTableCloud(calismacount, activedate, filterFET, Rapor24Ekle, DataDilute, CorrAktif, CorrValue, FFFRMEmul, FFFRMEmulValue, calismaAVG, deger, FFFKG);
                             TeiasData1.AcceptChanges();
 
                             string gradetext = "";
@@ -856,8 +855,7 @@ namespace DalviVik
                         doc.Merge(files, outputFile, true);
                         foreach (string o in files)
                         {
-                            string Files = o;
-                            if (File.Exists(Files)) { File.Delete(Files); }
+                            if (File.Exists(o)) { File.Delete(o); }
                         }
                     }
                     else if (RaporTuru == "Excel")
@@ -873,8 +871,7 @@ namespace DalviVik
                         doc.CombineWorkBooks(outputFile, files, true);
                         foreach (string o in files)
                         {
-                            string Files = o;
-                            if (File.Exists(Files)) { File.Delete(Files); }
+                            if (File.Exists(o)) { File.Delete(o); }
                         }
                     }
                     else if (RaporTuru == "Image")
@@ -890,8 +887,7 @@ namespace DalviVik
                         doc.mergeTiffPages(files, outputFile);
                         foreach (string o in files)
                         {
-                            string Files = o;
-                            if (File.Exists(Files)) { File.Delete(Files); }
+                            if (File.Exists(o)) { File.Delete(o); }
                         }
                     }
 
