@@ -479,7 +479,7 @@ namespace DalviVik
                         // col7, so they plot along the bottom edge. Others get DBNull.
                         object[] values1 = { col1[i], col2[i], col4[i], col3[i], ((col7[i] == 1) ? (object)minvalue : DBNull.Value) };
                         DataRow row1 = aDataTable1.NewRow();
-                        row1.ItemArray = (object[])values1;
+                        row1.ItemArray = values1;
                         aDataTable1.Rows.Add(row1);
                         this.TeiasData1.Tables[tablename].ImportRow(row1);
                         feqdataFrequencyCounter = 0;
@@ -497,15 +497,15 @@ namespace DalviVik
             // Second 0 and second 86399 split into hours, minutes and seconds, giving 00:00:00 and
             // 23:59:59. The duration column becomes 23:59:59.
             int ssssss = 0;
-            int HHHHHHHH = (int)(ssssss / 3600);
+            int HHHHHHHH = ssssss / 3600;
             ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = (int)(ssssss / 60);
+            int mmmmmmmm = ssssss / 60;
             ssssss = ssssss - (mmmmmmmm * 60);
             int ssssssssss = ssssss;
             int sssss = 86399;
-            int HHHHH = (int)(sssss / 3600);
+            int HHHHH = sssss / 3600;
             sssss = sssss - (HHHHH * 3600);
-            int mmmmm = (int)(sssss / 60);
+            int mmmmm = sssss / 60;
             sssss = sssss - (mmmmm * 60);
             int sssss1 = sssss;
             // Convert.ToDateTime parses with the current thread culture, so activedate must match
@@ -514,15 +514,15 @@ namespace DalviVik
             values2[1] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)));
             values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
             ssssss = 0;
-            HHHHHHHH = (int)(ssssss / 3600);
+            HHHHHHHH = ssssss / 3600;
             ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = (int)(ssssss / 60);
+            mmmmmmmm = ssssss / 60;
             ssssss = ssssss - (mmmmmmmm * 60);
             ssssssssss = ssssss;
             sssss = 86399;
-            HHHHH = (int)(sssss / 3600);
+            HHHHH = sssss / 3600;
             sssss = sssss - (HHHHH * 3600);
-            mmmmm = (int)(sssss / 60);
+            mmmmm = sssss / 60;
             sssss = sssss - (mmmmm * 60);
             sssss1 = sssss;
             values2[3] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
@@ -533,7 +533,7 @@ namespace DalviVik
             values2[8] = sval;
             values2[9] = RoundDownDigits(avgvalue, 3);
             row2 = aDataTable2.NewRow();
-            row2.ItemArray = (object[])values2;
+            row2.ItemArray = values2;
             aDataTable2.Rows.Add(row2);
             this.TeiasData1.Tables[tablename].ImportRow(row2);
             //end -- 24 hr
@@ -617,7 +617,7 @@ namespace DalviVik
                             object[] values1 = { col1[i], col2[i], col4norm[i], avrmwset2 };
 
                             DataRow row1 = aDataTable1.NewRow();
-                            row1.ItemArray = (object[])values1;
+                            row1.ItemArray = values1;
                             aDataTable1.Rows.Add(row1);
                             this.TeiasData1.Tables[tablename].ImportRow(row1);
 
@@ -888,15 +888,15 @@ namespace DalviVik
             DataRow row2;
             object[] values2 = new object[10];
             int ssssss = 0;
-            int HHHHHHHH = (int)(ssssss / 3600);
+            int HHHHHHHH = ssssss / 3600;
             ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = (int)(ssssss / 60);
+            int mmmmmmmm = ssssss / 60;
             ssssss = ssssss - (mmmmmmmm * 60);
             int ssssssssss = ssssss;
             int sssss = 86399;
-            int HHHHH = (int)(sssss / 3600);
+            int HHHHH = sssss / 3600;
             sssss = sssss - (HHHHH * 3600);
-            int mmmmm = (int)(sssss / 60);
+            int mmmmm = sssss / 60;
             sssss = sssss - (mmmmm * 60);
             int sssss1 = sssss;
             // Unlike FillDataTableFull, the start and end are stored as built strings, without
@@ -905,15 +905,15 @@ namespace DalviVik
             values2[1] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1));
             values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
             ssssss = 0;
-            HHHHHHHH = (int)(ssssss / 3600);
+            HHHHHHHH = ssssss / 3600;
             ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = (int)(ssssss / 60);
+            mmmmmmmm = ssssss / 60;
             ssssss = ssssss - (mmmmmmmm * 60);
             ssssssssss = ssssss;
             sssss = 86399;
-            HHHHH = (int)(sssss / 3600);
+            HHHHH = sssss / 3600;
             sssss = sssss - (HHHHH * 3600);
-            mmmmm = (int)(sssss / 60);
+            mmmmm = sssss / 60;
             sssss = sssss - (mmmmm * 60);
             sssss1 = sssss;
             values2[3] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss));
@@ -924,7 +924,7 @@ namespace DalviVik
             values2[8] = sval;
             values2[9] = RoundDownDigits(avgvalue, 3);
             row2 = aDataTable2.NewRow();
-            row2.ItemArray = (object[])values2;
+            row2.ItemArray = values2;
             aDataTable2.Rows.Add(row2);
             this.TeiasData1.Tables[tablename].ImportRow(row2);
             if (RapordakiSonucGosterimi)
