@@ -64,7 +64,7 @@ namespace DalviVik
 
                 #region ZIP DOSYALARI ER-TUL
 
-                string location = System.Environment.CurrentDirectory.ToString();
+                string location = System.Environment.CurrentDirectory;
                 string attachmentpath = location + "\\ZIPDATA";
                 
                 if (System.IO.Directory.Exists(attachmentpath))
@@ -98,7 +98,7 @@ namespace DalviVik
                 {
                     #region ZIP DOSYALARI ER-TUL
 
-                    string location = System.Environment.CurrentDirectory.ToString();
+                    string location = System.Environment.CurrentDirectory;
                     string attachmentpath = location + "\\ZIPDATA";
 
                     if (System.IO.Directory.Exists(attachmentpath))
@@ -179,7 +179,7 @@ namespace DalviVik
                 {
                     #region ZIP DOSYALARI ER-TUL
 
-                    string location = System.Environment.CurrentDirectory.ToString();
+                    string location = System.Environment.CurrentDirectory;
                     string attachmentpath = location + "\\ZIPDATA";
 
                     if (System.IO.Directory.Exists(attachmentpath))

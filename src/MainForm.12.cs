@@ -901,8 +901,8 @@ namespace DalviVik
             int sssss1 = sssss;
             // Unlike FillDataTableFull, the start and end are stored as built strings, without
             // parsing through DateTime.
-            values2[0] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss));
-            values2[1] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1));
+            values2[0] = activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss);
+            values2[1] = activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1);
             values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
             ssssss = 0;
             HHHHHHHH = ssssss / 3600;
@@ -916,8 +916,8 @@ namespace DalviVik
             mmmmm = sssss / 60;
             sssss = sssss - (mmmmm * 60);
             sssss1 = sssss;
-            values2[3] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss));
-            values2[4] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1));
+            values2[3] = activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss);
+            values2[4] = activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1);
             values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
             values2[6] = minvalue;
             values2[7] = maxvalue;

@@ -516,8 +516,8 @@ namespace DalviVik
                 int Min2 = Time2 / 60;
                 Time2 = Time2 - Min2 * 60;
                 int Sec2 = Time2;
-                colmnDataArray[0] = Convert.ToString(activedate + " " + string.Format("{0:00}", (Hour1)) + ":" + string.Format("{0:00}", (Min1)) + ":" + string.Format("{0:00}", (Sec1)));
-                colmnDataArray[1] = Convert.ToString(activedate + " " + string.Format("{0:00}", (Hour2)) + ":" + string.Format("{0:00}", (Min2)) + ":" + string.Format("{0:00}", (Sec2)));
+                colmnDataArray[0] = activedate + " " + string.Format("{0:00}", (Hour1)) + ":" + string.Format("{0:00}", (Min1)) + ":" + string.Format("{0:00}", (Sec1));
+                colmnDataArray[1] = activedate + " " + string.Format("{0:00}", (Hour2)) + ":" + string.Format("{0:00}", (Min2)) + ":" + string.Format("{0:00}", (Sec2));
                 // The duration is the difference of two time-of-day values parsed on today's date.
                 // It is correct only when the end is not earlier than the start within the same
                 // day. The same holds for the transient pair below.
@@ -535,8 +535,8 @@ namespace DalviVik
                 Min2 = Time2 / 60;
                 Time2 = Time2 - Min2 * 60;
                 Sec2 = Time2;
-                colmnDataArray[3] = Convert.ToString(activedate + " " + string.Format("{0:00}", (Hour1)) + ":" + string.Format("{0:00}", (Min1)) + ":" + string.Format("{0:00}", (Sec1)));
-                colmnDataArray[4] = Convert.ToString(activedate + " " + string.Format("{0:00}", (Hour2)) + ":" + string.Format("{0:00}", (Min2)) + ":" + string.Format("{0:00}", (Sec2)));
+                colmnDataArray[3] = activedate + " " + string.Format("{0:00}", (Hour1)) + ":" + string.Format("{0:00}", (Min1)) + ":" + string.Format("{0:00}", (Sec1));
+                colmnDataArray[4] = activedate + " " + string.Format("{0:00}", (Hour2)) + ":" + string.Format("{0:00}", (Min2)) + ":" + string.Format("{0:00}", (Sec2));
                 colmnDataArray[5] = Convert.ToString(Convert.ToDateTime(string.Format("{0:00}", (Hour2)) + ":" + string.Format("{0:00}", (Min2)) + ":" + string.Format("{0:00}", (Sec2))) - Convert.ToDateTime(string.Format("{0:00}", (Hour1)) + ":" + string.Format("{0:00}", (Min1)) + ":" + string.Format("{0:00}", (Sec1))));
 
                 colmnDataArray[6] = prmin;
@@ -787,7 +787,7 @@ namespace DalviVik
             if ((dateTimePicker1.Value.AddDays(-1)).Date != dtActive.Date)
                 dtActive = (dateTimePicker1.Value.AddDays(-1));
 
-            auto = Convert.ToDateTime(dtActive);
+            auto = dtActive;
 
             string yr = Convert.ToString(auto.Year);
 
@@ -855,7 +855,7 @@ namespace DalviVik
                 DateTime auto;
                 string year, month, day;
 
-                auto = Convert.ToDateTime(dtodb);
+                auto = dtodb;
 
                 year = Convert.ToString(auto.Year);
                 month = Convert.ToString(auto.Month);

@@ -551,7 +551,7 @@ namespace DalviVik
         /// </summary>
         private string BinToDecimal(string bin_in)
         {
-            return Convert.ToInt64(Convert.ToInt64(bin_in, 2)).ToString();
+            return Convert.ToInt64(bin_in, 2).ToString();
         }
         private void bt_VeriTuruEkle_Click(object sender, EventArgs e)
         {
