@@ -306,15 +306,15 @@ namespace DalviVik
             {
                 // The offset is fixed at that percent of the line's value at 50, so the upper and
                 // lower lines stay parallel to the median.
-                double FFFRMEmulvalue = (coefficientA + coefficientB * 50) * FFFRMEmulValue / 100;
+                double regoffset = (coefficientA + coefficientB * 50) * FFFRMEmulValue / 100;
                 SetX1 = 49.6;
                 SetMedianY1 = coefficientA + coefficientB * SetX1;
                 SetX2 = 50.4;
                 SetMedianY2 = coefficientA + coefficientB * SetX2;
-                SetUpperY1 = SetMedianY1 + FFFRMEmulvalue;
-                SetUpperY2 = SetMedianY2 + FFFRMEmulvalue;
-                SetLowerY1 = SetMedianY1 - FFFRMEmulvalue;
-                SetLowerY2 = SetMedianY2 - FFFRMEmulvalue;
+                SetUpperY1 = SetMedianY1 + regoffset;
+                SetUpperY2 = SetMedianY2 + regoffset;
+                SetLowerY1 = SetMedianY1 - regoffset;
+                SetLowerY2 = SetMedianY2 - regoffset;
             }
             else
             {
@@ -496,38 +496,38 @@ namespace DalviVik
             object[] values2 = new object[10];
             // Second 0 and second 86399 split into hours, minutes and seconds, giving 00:00:00 and
             // 23:59:59. The duration column becomes 23:59:59.
-            int ssssss = 0;
-            int HHHHHHHH = ssssss / 3600;
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = ssssss / 60;
-            ssssss = ssssss - (mmmmmmmm * 60);
-            int ssssssssss = ssssss;
-            int sssss = 86399;
-            int HHHHH = sssss / 3600;
-            sssss = sssss - (HHHHH * 3600);
-            int mmmmm = sssss / 60;
-            sssss = sssss - (mmmmm * 60);
-            int sssss1 = sssss;
+            int Time1 = 0;
+            int Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            int Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            int Sec1 = Time1;
+            int Time2 = 86399;
+            int Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            int Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            int Sec2 = Time2;
             // Convert.ToDateTime parses with the current thread culture, so activedate must match
             // that culture's date format. SetCultureeInfo changes the separator to "/".
-            values2[0] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            values2[1] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)));
-            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            ssssss = 0;
-            HHHHHHHH = ssssss / 3600;
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = ssssss / 60;
-            ssssss = ssssss - (mmmmmmmm * 60);
-            ssssssssss = ssssss;
-            sssss = 86399;
-            HHHHH = sssss / 3600;
-            sssss = sssss - (HHHHH * 3600);
-            mmmmm = sssss / 60;
-            sssss = sssss - (mmmmm * 60);
-            sssss1 = sssss;
-            values2[3] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            values2[4] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)));
-            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
+            values2[0] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            values2[1] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)));
+            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            Time1 = 0;
+            Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            Sec1 = Time1;
+            Time2 = 86399;
+            Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            Sec2 = Time2;
+            values2[3] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            values2[4] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)));
+            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
             values2[6] = minvalue;
             values2[7] = maxvalue;
             values2[8] = sval;
@@ -887,38 +887,38 @@ namespace DalviVik
             //start -- 24 hr
             DataRow row2;
             object[] values2 = new object[10];
-            int ssssss = 0;
-            int HHHHHHHH = ssssss / 3600;
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = ssssss / 60;
-            ssssss = ssssss - (mmmmmmmm * 60);
-            int ssssssssss = ssssss;
-            int sssss = 86399;
-            int HHHHH = sssss / 3600;
-            sssss = sssss - (HHHHH * 3600);
-            int mmmmm = sssss / 60;
-            sssss = sssss - (mmmmm * 60);
-            int sssss1 = sssss;
+            int Time1 = 0;
+            int Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            int Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            int Sec1 = Time1;
+            int Time2 = 86399;
+            int Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            int Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            int Sec2 = Time2;
             // Unlike FillDataTableFull, the start and end are stored as built strings, without
             // parsing through DateTime.
-            values2[0] = activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss);
-            values2[1] = activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1);
-            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            ssssss = 0;
-            HHHHHHHH = ssssss / 3600;
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = ssssss / 60;
-            ssssss = ssssss - (mmmmmmmm * 60);
-            ssssssssss = ssssss;
-            sssss = 86399;
-            HHHHH = sssss / 3600;
-            sssss = sssss - (HHHHH * 3600);
-            mmmmm = sssss / 60;
-            sssss = sssss - (mmmmm * 60);
-            sssss1 = sssss;
-            values2[3] = activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss);
-            values2[4] = activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1);
-            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
+            values2[0] = activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1);
+            values2[1] = activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2);
+            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            Time1 = 0;
+            Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            Sec1 = Time1;
+            Time2 = 86399;
+            Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            Sec2 = Time2;
+            values2[3] = activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1);
+            values2[4] = activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2);
+            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
             values2[6] = minvalue;
             values2[7] = maxvalue;
             values2[8] = sval;
