@@ -669,11 +669,11 @@ namespace DalviVik
             else if (StrExp.Contains(@"-"))
             {
                 string Strwithoutparan = StrExp.Replace(@"(", "").Replace(@")", "");
-                string[] BuigGap = strisl1.SplitByString(Strwithoutparan, @"-");
+                string[] minusparts = strisl1.SplitByString(Strwithoutparan, @"-");
                 // A lone leading minus on a number, such as "(-5)" or "-5", is a negative literal
                 // and not an expression, so the parentheses are stripped and no evaluation
                 // happens.
-                if ((BuigGap.Length == 2) && ( BuigGap[0] == ""  && IsNumber(BuigGap[1])))
+                if ((minusparts.Length == 2) && ( minusparts[0] == ""  && IsNumber(minusparts[1])))
                 {
                     StrExp = Strwithoutparan;
                     FindMath = false;

@@ -1076,12 +1076,12 @@ namespace DalviVik
                     tb_Message.Refresh();
                     pl_Frekans.BackColor = Color.Lime;
                     pl_Frekans.Refresh();
-                    FileInfo Database = new FileInfo(originpath + dataDate + ".txt");
+                    FileInfo freqfile = new FileInfo(originpath + dataDate + ".txt");
                     // A downloaded file under 500000 bytes is deleted and treated as a failure, so
                     // the next pass sees no file and downloads it again. The catch below reports
                     // it and FREKANSBASARI stays false. The green panel set just above is
                     // overwritten with red in that case.
-                    if (Database.Length < 500000)
+                    if (freqfile.Length < 500000)
                     {
                         System.IO.File.Delete(originpath + dataDate + ".txt");
                         throw new System.IO.IOException();

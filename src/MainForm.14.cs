@@ -358,9 +358,9 @@ namespace DalviVik
         /// </summary>
         private void button5_Click_1(object sender, EventArgs e)
         {
-            string vv;
+            string fkveri;
             Int32 ind = SELECTEDDATAIND2;
-            vv = dgv_FK.Rows[ind].Cells[0].Value.ToString();
+            fkveri = dgv_FK.Rows[ind].Cells[0].Value.ToString();
             if ((ind == 0) && (dgv_FK.Rows.Count == 1)) { MessageBox.Show("En Az 1 FK Veri Satırı Bulunmalı. Silme İşlemi Gerçekleştirilemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); }
             else
             {
@@ -374,7 +374,7 @@ namespace DalviVik
                         {
                             for (int jcount = 0; jcount < GelenVeriSayisi[icount]; jcount++)
                             {
-                                if (VeriDeposu[icount, jcount, 16] == vv) { VeriDeposu[icount, jcount, 16] = ""; }
+                                if (VeriDeposu[icount, jcount, 16] == fkveri) { VeriDeposu[icount, jcount, 16] = ""; }
                             }
                         }
                         dgv_FK.Rows[ind].Cells[0].Selected = false;
@@ -495,10 +495,10 @@ namespace DalviVik
         private void bt_VeriTuruSil_Click(object sender, EventArgs e)
         {
             Int32 ind = SELECTEDDATAIND3;
-            string Zz = dgv_VeriTuru.Rows[ind].Cells["Kis"].Value.ToString();
+            string kisaad = dgv_VeriTuru.Rows[ind].Cells["Kis"].Value.ToString();
             for (int i = 0; i < (dgv_FK.RowCount); i++)
             {
-                if (dgv_FK.Rows[i].Cells["Tur"].Value.ToString().Contains(Zz)) { MessageBox.Show("Veri Türü Bağlı Bağlı Olduğu İçin Silinemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
+                if (dgv_FK.Rows[i].Cells["Tur"].Value.ToString().Contains(kisaad)) { MessageBox.Show("Veri Türü Bağlı Bağlı Olduğu İçin Silinemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
             }
             // At least one data-type row must remain.
             if ((ind == 0) && (dgv_VeriTuru.RowCount == 1)) { MessageBox.Show("En Az 1 FK Veri Satırı Bulunmalı. Silme İşlemi Gerçekleştirilemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); }

@@ -313,11 +313,11 @@ namespace DalviVik
 			}
 			else
 			{
-				DialogResult result1 = MessageBox.Show ("Seçili Satırdaki Dosya Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Veriler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-				if(result1== DialogResult.Yes)
+				DialogResult confirmdelete = MessageBox.Show ("Seçili Satırdaki Dosya Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Veriler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+				if(confirmdelete== DialogResult.Yes)
 				{
-					DialogResult result2 = MessageBox.Show ("Lütfen Silme İşlemini Yeniden Onaylayınız...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-					if(result2== DialogResult.Yes)
+					DialogResult reconfirmdelete = MessageBox.Show ("Lütfen Silme İşlemini Yeniden Onaylayınız...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+					if(reconfirmdelete== DialogResult.Yes)
 					{
 						dgv_DosyaListesi.Rows[index].Cells[0].Selected = false;
 						if (index > 0)
@@ -469,7 +469,7 @@ namespace DalviVik
 				string[] KisimVeriAdi = strisl1.SplitByString(dgv_Butunlestirme.Rows[i].Cells["BTVeriAdi"].Value.ToString(), "_UC");
 				int Veri1AdiUcID = Convert.ToInt16(KisimVeriAdi[KisimVeriAdi.Length - 1]) - 1;
 				
-				string veritipi = dgv_DosyaListesi.Rows[SELECTEDDATAIND4].Cells["DLBlokTuru"].Value.ToString();
+				string bloktipi = dgv_DosyaListesi.Rows[SELECTEDDATAIND4].Cells["DLBlokTuru"].Value.ToString();
 				string ucadi = dgv_Uc.Rows[Veri1AdiUcID].Cells["UcKisaAdi"].Value.ToString();
 				
 				if (!Veri1Xi2YeDahilmi)
@@ -481,12 +481,12 @@ namespace DalviVik
 					}
 					intverisatiri = newstring;
 				}
-				if (veritipi != ucadi)
+				if (bloktipi != ucadi)
 				{
 					string newstring = intverisatiri.Replace(VeriID,"");
 					if (intverisatiri != newstring)
 					{
-						rtb_ButunlestirmeMesaj.Text += VeriID + " " + veritipi + " blok türü olduğundan kaldırıldı;" + "   ";
+						rtb_ButunlestirmeMesaj.Text += VeriID + " " + bloktipi + " blok türü olduğundan kaldırıldı;" + "   ";
 					}
 					intverisatiri = newstring;
 				}
@@ -694,11 +694,11 @@ namespace DalviVik
 				System.Media.SystemSounds.Beep.Play();
 				return;
 			}
-			DialogResult result1 = MessageBox.Show ("Seçili Satırdaki Gün Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Veriler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-			if(result1== DialogResult.Yes)
+			DialogResult confirmdelete = MessageBox.Show ("Seçili Satırdaki Gün Bilgileri Silinecektir. Bu İşlemde Geri Dönüş Yoktur. Silinen Veriler Kaybolacaktır!... Silme İşlemine Devam Etmek İstiyormusunuz?...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+			if(confirmdelete== DialogResult.Yes)
 			{
-				DialogResult result2 = MessageBox.Show ("Lütfen Silme İşlemini Yeniden Onaylayınız...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-				if(result2== DialogResult.Yes)
+				DialogResult reconfirmdelete = MessageBox.Show ("Lütfen Silme İşlemini Yeniden Onaylayınız...","DalviVik", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+				if(reconfirmdelete== DialogResult.Yes)
 				{
 					dgv_TatilGunleri.Rows[index].Cells[0].Selected = false;
 					TATILGUNLERISIL (dgv_TatilGunleri.Rows[index].Cells[0].Value.ToString());
