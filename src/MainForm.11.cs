@@ -838,8 +838,8 @@ namespace DalviVik
                         // remain on disk.
                         foreach (string o in l)
                         {
-                            string Files = originpath + o;
-                            if (File.Exists(Files)) { File.Delete(Files); }
+                            string partfile = originpath + o;
+                            if (File.Exists(partfile)) { File.Delete(partfile); }
                         }
                     }
                     else if (RaporTuru == "Word")

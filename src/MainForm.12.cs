@@ -628,7 +628,7 @@ namespace DalviVik
 
                         if (RapordakiSonucGosterimi)
                         {
-                            double reservmargin2 = 0;
+                            double lowerdroopline = 0;
                             double avrmwset3;
                             // avrmwset3 is the reference value the sample is compared with. In
                             // "Regresyon" it is the regression value at 50, the same for every
@@ -649,9 +649,9 @@ namespace DalviVik
                                         avrmwset3 = MarginCalc(col2[i], speeddroopupper, avrmwset2 + CorrValue);
                                     double speeddroopdown = speeddroop2 - speeddroop2 * FFFRMEmulValue / 100;
                                     if (!CorrAktif)
-                                        reservmargin2 = MarginCalc(col2[i], speeddroopdown, avrmwset2);
+                                        lowerdroopline = MarginCalc(col2[i], speeddroopdown, avrmwset2);
                                     else
-                                        reservmargin2 = MarginCalc(col2[i], speeddroopdown, avrmwset2 + CorrValue);
+                                        lowerdroopline = MarginCalc(col2[i], speeddroopdown, avrmwset2 + CorrValue);
                                 }
                                 else
                                 {
@@ -686,16 +686,16 @@ namespace DalviVik
                                     // order depending on the side of 50 and the sign of the
                                     // percentage. The sample counts when it lies between them,
                                     // whichever is higher.
-                                    if (avrmwset3 >= reservmargin2)
+                                    if (avrmwset3 >= lowerdroopline)
                                     {
-                                        if ((avrmwset3 >= col4norm[i]) && (reservmargin2 <= col4norm[i]))
+                                        if ((avrmwset3 >= col4norm[i]) && (lowerdroopline <= col4norm[i]))
                                         {
                                             rmContibutionCounter = rmContibutionCounter + 1;
                                         }
                                     }
                                     else
                                     {
-                                        if ((reservmargin2 >= col4norm[i]) && (avrmwset3 <= col4norm[i]))
+                                        if ((lowerdroopline >= col4norm[i]) && (avrmwset3 <= col4norm[i]))
                                         {
                                             rmContibutionCounter = rmContibutionCounter + 1;
                                         }

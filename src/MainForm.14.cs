@@ -583,10 +583,10 @@ namespace DalviVik
             for (int i = 1; i < Maxdecint + 1; i++)
             {
                 string mybin = ToBinary(i);
-                int part1 = mybin.Length;
+                int binlength = mybin.Length;
                 string dellt = "";
                 // Left-pads with zeros to the row count, so bit j lines up with row j.
-                for (int jj = 0; jj < (dgv_VeriTuru.RowCount - part1); jj++) { mybin = "0" + mybin; }
+                for (int jj = 0; jj < (dgv_VeriTuru.RowCount - binlength); jj++) { mybin = "0" + mybin; }
                 for (int j = 0; j < Total_FK; j++)
                 {
                     if (mybin.Substring(j, 1) == "1") { dellt += dgv_VeriTuru.Rows[j].Cells["Kis"].Value.ToString() + ";"; }
@@ -653,9 +653,9 @@ namespace DalviVik
             for (int i = 1; i < Maxdecint + 1; i++)
             {
                 string mybin = ToBinary(i);
-                int part1 = mybin.Length;
+                int binlength = mybin.Length;
                 string dellt = "";
-                for (int jj = 0; jj < (Total_FK - part1); jj++) { mybin = "0" + mybin; }
+                for (int jj = 0; jj < (Total_FK - binlength); jj++) { mybin = "0" + mybin; }
                 for (int j = 0; j < Total_FK; j++)
                 {
                     if (mybin.Substring(j, 1) == "1") { dellt += themember[j] + ";"; }
