@@ -81,11 +81,7 @@ namespace DalviVik
 			}
 			else
 			{
-				string dosyaadi2;
-				
-				dosyaadi2 = tb_HamVeri.Text + "\\HEADERS\\head_" + cb_BaslikUc.SelectedItem.ToString() + ".txt";
-				
-				return dosyaadi2;
+				return tb_HamVeri.Text + "\\HEADERS\\head_" + cb_BaslikUc.SelectedItem.ToString() + ".txt";
 			}
 		}
 		
