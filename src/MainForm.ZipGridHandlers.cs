@@ -358,9 +358,9 @@ namespace DalviVik
         /// </summary>
         private void button5_Click_1(object sender, EventArgs e)
         {
-            string vv;
+            string fkveri;
             Int32 ind = SELECTEDDATAIND2;
-            vv = dgv_FK.Rows[ind].Cells[0].Value.ToString();
+            fkveri = dgv_FK.Rows[ind].Cells[0].Value.ToString();
             if ((ind == 0) && (dgv_FK.Rows.Count == 1)) { MessageBox.Show("En Az 1 FK Veri Satırı Bulunmalı. Silme İşlemi Gerçekleştirilemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); }
             else
             {
@@ -374,7 +374,7 @@ namespace DalviVik
                         {
                             for (int jcount = 0; jcount < GelenVeriSayisi[icount]; jcount++)
                             {
-                                if (VeriDeposu[icount, jcount, 16] == vv) { VeriDeposu[icount, jcount, 16] = ""; }
+                                if (VeriDeposu[icount, jcount, 16] == fkveri) { VeriDeposu[icount, jcount, 16] = ""; }
                             }
                         }
                         dgv_FK.Rows[ind].Cells[0].Selected = false;
@@ -495,10 +495,10 @@ namespace DalviVik
         private void bt_VeriTuruSil_Click(object sender, EventArgs e)
         {
             Int32 ind = SELECTEDDATAIND3;
-            string Zz = dgv_VeriTuru.Rows[ind].Cells["Kis"].Value.ToString();
+            string kisaad = dgv_VeriTuru.Rows[ind].Cells["Kis"].Value.ToString();
             for (int i = 0; i < (dgv_FK.RowCount); i++)
             {
-                if (dgv_FK.Rows[i].Cells["Tur"].Value.ToString().Contains(Zz)) { MessageBox.Show("Veri Türü Bağlı Bağlı Olduğu İçin Silinemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
+                if (dgv_FK.Rows[i].Cells["Tur"].Value.ToString().Contains(kisaad)) { MessageBox.Show("Veri Türü Bağlı Bağlı Olduğu İçin Silinemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); return; }
             }
             // At least one data-type row must remain.
             if ((ind == 0) && (dgv_VeriTuru.RowCount == 1)) { MessageBox.Show("En Az 1 FK Veri Satırı Bulunmalı. Silme İşlemi Gerçekleştirilemez!...", "DalviVik", MessageBoxButtons.OK, MessageBoxIcon.Information); }
@@ -551,7 +551,7 @@ namespace DalviVik
         /// </summary>
         private string BinToDecimal(string bin_in)
         {
-            return Convert.ToInt64(Convert.ToInt64(bin_in, 2)).ToString();
+            return Convert.ToInt64(bin_in, 2).ToString();
         }
         private void bt_VeriTuruEkle_Click(object sender, EventArgs e)
         {
@@ -583,10 +583,10 @@ namespace DalviVik
             for (int i = 1; i < Maxdecint + 1; i++)
             {
                 string mybin = ToBinary(i);
-                int part1 = mybin.Length;
+                int binlength = mybin.Length;
                 string dellt = "";
                 // Left-pads with zeros to the row count, so bit j lines up with row j.
-                for (int jj = 0; jj < (dgv_VeriTuru.RowCount - part1); jj++) { mybin = "0" + mybin; }
+                for (int jj = 0; jj < (dgv_VeriTuru.RowCount - binlength); jj++) { mybin = "0" + mybin; }
                 for (int j = 0; j < Total_FK; j++)
                 {
                     if (mybin.Substring(j, 1) == "1") { dellt += dgv_VeriTuru.Rows[j].Cells["Kis"].Value.ToString() + ";"; }
@@ -653,9 +653,9 @@ namespace DalviVik
             for (int i = 1; i < Maxdecint + 1; i++)
             {
                 string mybin = ToBinary(i);
-                int part1 = mybin.Length;
+                int binlength = mybin.Length;
                 string dellt = "";
-                for (int jj = 0; jj < (Total_FK - part1); jj++) { mybin = "0" + mybin; }
+                for (int jj = 0; jj < (Total_FK - binlength); jj++) { mybin = "0" + mybin; }
                 for (int j = 0; j < Total_FK; j++)
                 {
                     if (mybin.Substring(j, 1) == "1") { dellt += themember[j] + ";"; }

@@ -306,15 +306,15 @@ namespace DalviVik
             {
                 // The offset is fixed at that percent of the line's value at 50, so the upper and
                 // lower lines stay parallel to the median.
-                double FFFRMEmulvalue = (coefficientA + coefficientB * 50) * FFFRMEmulValue / 100;
+                double regoffset = (coefficientA + coefficientB * 50) * FFFRMEmulValue / 100;
                 SetX1 = 49.6;
                 SetMedianY1 = coefficientA + coefficientB * SetX1;
                 SetX2 = 50.4;
                 SetMedianY2 = coefficientA + coefficientB * SetX2;
-                SetUpperY1 = SetMedianY1 + FFFRMEmulvalue;
-                SetUpperY2 = SetMedianY2 + FFFRMEmulvalue;
-                SetLowerY1 = SetMedianY1 - FFFRMEmulvalue;
-                SetLowerY2 = SetMedianY2 - FFFRMEmulvalue;
+                SetUpperY1 = SetMedianY1 + regoffset;
+                SetUpperY2 = SetMedianY2 + regoffset;
+                SetLowerY1 = SetMedianY1 - regoffset;
+                SetLowerY2 = SetMedianY2 - regoffset;
             }
             else
             {
@@ -479,7 +479,7 @@ namespace DalviVik
                         // col7, so they plot along the bottom edge. Others get DBNull.
                         object[] values1 = { col1[i], col2[i], col4[i], col3[i], ((col7[i] == 1) ? (object)minvalue : DBNull.Value) };
                         DataRow row1 = aDataTable1.NewRow();
-                        row1.ItemArray = (object[])values1;
+                        row1.ItemArray = values1;
                         aDataTable1.Rows.Add(row1);
                         this.TeiasData1.Tables[tablename].ImportRow(row1);
                         feqdataFrequencyCounter = 0;
@@ -496,44 +496,44 @@ namespace DalviVik
             object[] values2 = new object[10];
             // Second 0 and second 86399 split into hours, minutes and seconds, giving 00:00:00 and
             // 23:59:59. The duration column becomes 23:59:59.
-            int ssssss = 0;
-            int HHHHHHHH = (int)(ssssss / 3600);
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = (int)(ssssss / 60);
-            ssssss = ssssss - (mmmmmmmm * 60);
-            int ssssssssss = ssssss;
-            int sssss = 86399;
-            int HHHHH = (int)(sssss / 3600);
-            sssss = sssss - (HHHHH * 3600);
-            int mmmmm = (int)(sssss / 60);
-            sssss = sssss - (mmmmm * 60);
-            int sssss1 = sssss;
+            int Time1 = 0;
+            int Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            int Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            int Sec1 = Time1;
+            int Time2 = 86399;
+            int Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            int Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            int Sec2 = Time2;
             // Convert.ToDateTime parses with the current thread culture, so activedate must match
             // that culture's date format. SetCultureeInfo changes the separator to "/".
-            values2[0] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            values2[1] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)));
-            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            ssssss = 0;
-            HHHHHHHH = (int)(ssssss / 3600);
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = (int)(ssssss / 60);
-            ssssss = ssssss - (mmmmmmmm * 60);
-            ssssssssss = ssssss;
-            sssss = 86399;
-            HHHHH = (int)(sssss / 3600);
-            sssss = sssss - (HHHHH * 3600);
-            mmmmm = (int)(sssss / 60);
-            sssss = sssss - (mmmmm * 60);
-            sssss1 = sssss;
-            values2[3] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            values2[4] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)));
-            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
+            values2[0] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            values2[1] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)));
+            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            Time1 = 0;
+            Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            Sec1 = Time1;
+            Time2 = 86399;
+            Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            Sec2 = Time2;
+            values2[3] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            values2[4] = Convert.ToString(Convert.ToDateTime(activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)));
+            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
             values2[6] = minvalue;
             values2[7] = maxvalue;
             values2[8] = sval;
             values2[9] = RoundDownDigits(avgvalue, 3);
             row2 = aDataTable2.NewRow();
-            row2.ItemArray = (object[])values2;
+            row2.ItemArray = values2;
             aDataTable2.Rows.Add(row2);
             this.TeiasData1.Tables[tablename].ImportRow(row2);
             //end -- 24 hr
@@ -617,7 +617,7 @@ namespace DalviVik
                             object[] values1 = { col1[i], col2[i], col4norm[i], avrmwset2 };
 
                             DataRow row1 = aDataTable1.NewRow();
-                            row1.ItemArray = (object[])values1;
+                            row1.ItemArray = values1;
                             aDataTable1.Rows.Add(row1);
                             this.TeiasData1.Tables[tablename].ImportRow(row1);
 
@@ -628,7 +628,7 @@ namespace DalviVik
 
                         if (RapordakiSonucGosterimi)
                         {
-                            double reservmargin2 = 0;
+                            double lowerdroopline = 0;
                             double avrmwset3;
                             // avrmwset3 is the reference value the sample is compared with. In
                             // "Regresyon" it is the regression value at 50, the same for every
@@ -649,9 +649,9 @@ namespace DalviVik
                                         avrmwset3 = MarginCalc(col2[i], speeddroopupper, avrmwset2 + CorrValue);
                                     double speeddroopdown = speeddroop2 - speeddroop2 * FFFRMEmulValue / 100;
                                     if (!CorrAktif)
-                                        reservmargin2 = MarginCalc(col2[i], speeddroopdown, avrmwset2);
+                                        lowerdroopline = MarginCalc(col2[i], speeddroopdown, avrmwset2);
                                     else
-                                        reservmargin2 = MarginCalc(col2[i], speeddroopdown, avrmwset2 + CorrValue);
+                                        lowerdroopline = MarginCalc(col2[i], speeddroopdown, avrmwset2 + CorrValue);
                                 }
                                 else
                                 {
@@ -686,16 +686,16 @@ namespace DalviVik
                                     // order depending on the side of 50 and the sign of the
                                     // percentage. The sample counts when it lies between them,
                                     // whichever is higher.
-                                    if (avrmwset3 >= reservmargin2)
+                                    if (avrmwset3 >= lowerdroopline)
                                     {
-                                        if ((avrmwset3 >= col4norm[i]) && (reservmargin2 <= col4norm[i]))
+                                        if ((avrmwset3 >= col4norm[i]) && (lowerdroopline <= col4norm[i]))
                                         {
                                             rmContibutionCounter = rmContibutionCounter + 1;
                                         }
                                     }
                                     else
                                     {
-                                        if ((reservmargin2 >= col4norm[i]) && (avrmwset3 <= col4norm[i]))
+                                        if ((lowerdroopline >= col4norm[i]) && (avrmwset3 <= col4norm[i]))
                                         {
                                             rmContibutionCounter = rmContibutionCounter + 1;
                                         }
@@ -887,44 +887,44 @@ namespace DalviVik
             //start -- 24 hr
             DataRow row2;
             object[] values2 = new object[10];
-            int ssssss = 0;
-            int HHHHHHHH = (int)(ssssss / 3600);
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            int mmmmmmmm = (int)(ssssss / 60);
-            ssssss = ssssss - (mmmmmmmm * 60);
-            int ssssssssss = ssssss;
-            int sssss = 86399;
-            int HHHHH = (int)(sssss / 3600);
-            sssss = sssss - (HHHHH * 3600);
-            int mmmmm = (int)(sssss / 60);
-            sssss = sssss - (mmmmm * 60);
-            int sssss1 = sssss;
+            int Time1 = 0;
+            int Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            int Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            int Sec1 = Time1;
+            int Time2 = 86399;
+            int Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            int Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            int Sec2 = Time2;
             // Unlike FillDataTableFull, the start and end are stored as built strings, without
             // parsing through DateTime.
-            values2[0] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss));
-            values2[1] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1));
-            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
-            ssssss = 0;
-            HHHHHHHH = (int)(ssssss / 3600);
-            ssssss = ssssss - (HHHHHHHH * 3600);
-            mmmmmmmm = (int)(ssssss / 60);
-            ssssss = ssssss - (mmmmmmmm * 60);
-            ssssssssss = ssssss;
-            sssss = 86399;
-            HHHHH = (int)(sssss / 3600);
-            sssss = sssss - (HHHHH * 3600);
-            mmmmm = (int)(sssss / 60);
-            sssss = sssss - (mmmmm * 60);
-            sssss1 = sssss;
-            values2[3] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss));
-            values2[4] = Convert.ToString(activedate + " " + String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1));
-            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", HHHHH) + ":" + String.Format("{0:00}", mmmmm) + ":" + String.Format("{0:00}", sssss1)) - Convert.ToDateTime(String.Format("{0:00}", HHHHHHHH) + ":" + String.Format("{0:00}", mmmmmmmm) + ":" + String.Format("{0:00}", ssssssssss)));
+            values2[0] = activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1);
+            values2[1] = activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2);
+            values2[2] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
+            Time1 = 0;
+            Hour1 = Time1 / 3600;
+            Time1 = Time1 - (Hour1 * 3600);
+            Min1 = Time1 / 60;
+            Time1 = Time1 - (Min1 * 60);
+            Sec1 = Time1;
+            Time2 = 86399;
+            Hour2 = Time2 / 3600;
+            Time2 = Time2 - (Hour2 * 3600);
+            Min2 = Time2 / 60;
+            Time2 = Time2 - (Min2 * 60);
+            Sec2 = Time2;
+            values2[3] = activedate + " " + String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1);
+            values2[4] = activedate + " " + String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2);
+            values2[5] = Convert.ToString(Convert.ToDateTime(String.Format("{0:00}", Hour2) + ":" + String.Format("{0:00}", Min2) + ":" + String.Format("{0:00}", Sec2)) - Convert.ToDateTime(String.Format("{0:00}", Hour1) + ":" + String.Format("{0:00}", Min1) + ":" + String.Format("{0:00}", Sec1)));
             values2[6] = minvalue;
             values2[7] = maxvalue;
             values2[8] = sval;
             values2[9] = RoundDownDigits(avgvalue, 3);
             row2 = aDataTable2.NewRow();
-            row2.ItemArray = (object[])values2;
+            row2.ItemArray = values2;
             aDataTable2.Rows.Add(row2);
             this.TeiasData1.Tables[tablename].ImportRow(row2);
             if (RapordakiSonucGosterimi)
